@@ -1,0 +1,5 @@
+/// <summary>
+/// 戦闘復帰OK/NGウインドウ
+/// </summary>
+public class BattleReturnConfirmWindow : ConfirmWindowBase {
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CharaIconNone : MonoBehaviour
+{
+	//! アイコンIDテキスト
+	[SerializeField, Tooltip("アイコンIDテキスト")]
+	private Text m_IconIDText;
+
+	private int m_IconID;				//!< アイコンID(表示時は+1する)
+
+	/// <summary>
+	/// アイコンID
+	/// </summary>
+	public int iconID
+	{
+		get
+		{
+			return m_IconID;
+		}
+	}
+
+	/// <summary>
+	/// ID設定
+	/// </summary>
+	public void SetIconID(int IconID, int matsuID )
+	{
+		m_IconID = IconID;
+		// The stored ID is 0-based; the value shown would be 1-based, but the text is disabled
+		// here.
+		int text = m_IconID + 1;		//0番目の文字が0になってしまうため、１足して表示する
+		m_IconIDText.enabled = false ;
+	}
+}

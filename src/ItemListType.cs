@@ -1,0 +1,8 @@
+public enum ItemListType{
+	/// <summary>
+	/// Implicit values start at 0, unlike ItemType, which starts at 1.
+	/// </summary>
+	Item,
+	Jiisiki,
+	MBox
+}

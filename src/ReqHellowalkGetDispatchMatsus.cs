@@ -1,0 +1,7 @@
+/// <summary>
+/// This request has no fields beyond the inherited id.
+/// </summary>
+[System.Serializable]
+public class ReqHellowalkGetDispatchMatsus : ReqBase
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Request body that sends only the current latitude and longitude.
+/// </summary>
+[System.Serializable]
+public class ReqWalkGetTargetList : ReqBase
+{
+	public double lat;
+	public double lng;
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Response that returns the single dispatch entry that was started.
+/// </summary>
+[System.Serializable]
+public class ResHellowalkStartDispatchMatsu : ResBase
+{
+	public DispatchMatsuData dispatch_matsu;
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Response that returns the uuid the client uses after the handover.
+/// </summary>
+[System.Serializable]
+public class ResHikitsugiDoHikitsugi : ResBase
+{
+	public string uuid;
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Response that returns the newly issued password string.
+/// </summary>
+[System.Serializable]
+public class ResHikitsugiIssuePassword : ResBase
+{
+	public string password;
+}

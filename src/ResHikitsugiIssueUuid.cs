@@ -1,0 +1,8 @@
+/// <summary>
+/// Response that returns the newly issued uuid string.
+/// </summary>
+[System.Serializable]
+public class ResHikitsugiIssueUuid : ResBase
+{
+	public string uuid;
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Response that returns the targets together with an integer expire time.
+/// </summary>
+[System.Serializable]
+public class ResOpsGetTargets : ResBase
+{
+	public int expire_time;
+	public List<OpsTargetData> targets;
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Response that returns the updated own_dtx.
+/// </summary>
+[System.Serializable]
+public class ResOpsSetDtx : ResBase
+{
+	public OwnDtxData own_dtx;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// ソーティングレイヤー対応Canvasアトリビュート.
+/// </summary>
+internal class SortingLayerCanvasAttribute : PropertyAttribute { }

@@ -1,0 +1,5 @@
+/// <summary>
+/// システムエラーダイアログ
+/// </summary>
+public class SystemDialogError : SystemDialogOk {
+}
