@@ -39,7 +39,7 @@ public class AnimTriggerController : MonoBehaviour {
 	public int lastPlayAnimId { get { return m_LastAnimId; } }
 
 
-	public void Setup(Animator i_animator, TriggerInfo[] i_triggerInfo)
+	public void Setup(Animator i_animator, params TriggerInfo[] i_triggerInfo)
 	{
 		m_Animator = i_animator;
 		

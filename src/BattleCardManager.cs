@@ -19,6 +19,7 @@ public class BattleCardManager : calvonor.SingletonMono<BattleCardManager> {
     /// カードの種類
     /// </summary>
     public enum CardType {
+        None = -1,  // なし
         Rock,       // グー
         Scissors,   // チョキ
         Paper       // パー

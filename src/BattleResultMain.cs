@@ -117,7 +117,7 @@ public class BattleResultMain : MonoBehaviour
         calvonor.SingletonMono<AudioManager>.instance.PlaySe(SeId.SYS_DECIDE);
         var nextScene = calvonor.Singleton<GameDataManager>.instance.nextSceneIdBattle;
         // Falls back to SceneId.Ops when no return scene was stored.
-        if(nextScene == SceneId.None)
+        if(nextScene == SceneId.Boot)
         {
             nextScene = SceneId.Ops;
         }

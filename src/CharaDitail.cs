@@ -127,7 +127,7 @@ public class CharaDitail : MonoBehaviour
         m_isFirstComment = true;
         SetComment();
         //ステータスのほうを初期化
-        CharaStatus.DispType type = isDispatc ? CharaStatus.DispType.Dispatc : CharaStatus.DispType.Show;
+        CharaStatus.DispType type = isDispatc ? CharaStatus.DispType.Dispatc : CharaStatus.DispType.Commentary;
         m_CharaStatus.Setup(matsuID, type);
         m_CharaStatus.SetDispatcBtnAction(PushDispatcBtn);
         m_CharaStatus.Open();

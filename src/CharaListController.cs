@@ -173,7 +173,7 @@ public class CharaListController : MonoBehaviour
 	{
 		SingletonMono<AudioManager>.instance.PlaySe( SeId.SYS_CANCEL );
 
-		SceneId nextScane = Singleton<GameDataManager>.instance.isDispatch ? SceneId.DispatchTop : SceneId.HomeScene;
+		SceneId nextScane = Singleton<GameDataManager>.instance.isDispatch ? SceneId.HelloWalk : SceneId.Ops;
 		ChangeScane( nextScane );
 	}
 

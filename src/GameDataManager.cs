@@ -1629,7 +1629,7 @@ public class GameDataManager : calvonor.Singleton<GameDataManager>
 		foreach(OwnItemData itemData in m_OwnItemList)
 		{
 			//	アイテム数取得時は時化識(大)は除外する
-			if(itemData.itemData.item_type!=(int)ItemType.OPS)
+			if(itemData.itemData.item_type!=(int)ItemType.Jiisiki)
 			{
 				ret += itemData.num;
 			}
@@ -1662,7 +1662,7 @@ public class GameDataManager : calvonor.Singleton<GameDataManager>
 		int ret = 0;
 		foreach(OwnItemData itemData in m_OwnItemList)
 		{
-			if(itemData.itemData.item_type==(int)ItemType.OPS)
+			if(itemData.itemData.item_type==(int)ItemType.Jiisiki)
 			{
 				ret += itemData.num;
 			}

@@ -82,7 +82,7 @@ public class ItemListController : MonoBehaviour
 
             // 次シーンID設定
             SceneId nextScene = useJisikiData.type == 1 ? 
-                SceneId.MnmPlay : SceneId.MnmHangeup;
+                SceneId.HelloWalk : SceneId.Ops;
 
             // じしき使用演出開始
             m_JiisikiUseEfffect.StartUseJiisikiEffect(() =>
@@ -108,7 +108,7 @@ public class ItemListController : MonoBehaviour
 
         // Falls back to Ops when no return scene was recorded.
         SceneId nextSceneId = GameDataManager.instance.nextSceneIdItemList;
-        if(nextSceneId == SceneId.Invalid)
+        if(nextSceneId == SceneId.Boot)
         {
             nextSceneId = SceneId.Ops;
         }

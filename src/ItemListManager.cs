@@ -326,7 +326,7 @@ public class ItemListManager : MonoBehaviour
         SingletonMono<NetworkIndicator>.instance.Undisp(()=> {
 
             // エラーの場合はエラーダイアログ表示
-            if (result != NetworkClient.Result.SUCCESS || res.err_no != 0)
+            if (result != NetworkClient.Result.Success || res.err_no != 0)
             {
                 m_DispItemUseWindow.onClosed = () => {
 

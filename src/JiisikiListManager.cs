@@ -467,7 +467,7 @@ public class JiisikiListManager : MonoBehaviour
         SingletonMono<NetworkIndicator>.instance.Undisp(() => {
             // Both a transport failure and a server error number close the window and show a
             // dialog. Only the two known codes get text; any other error shows an empty message.
-            if (result != NetworkClient.Result.OK || res.err_no != 0)
+            if (result != NetworkClient.Result.Success || res.err_no != 0)
             {
                 string[] errorList = null;
                 string errorMessage = string.Empty;

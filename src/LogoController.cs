@@ -77,7 +77,7 @@ public class LogoController : MonoBehaviour
       case State.Idle:
         // Reaching Save or a later type ends the sequence; SetFinishAction must have been called
         // by then.
-        if ( m_Logo.nowType >= UISplash.LogoType.Save )
+        if ( m_Logo.nowType >= UISplash.LogoType.num )
         {
           m_Fade.SetActive ( false );
           m_Logo.SetActive ( false );

@@ -293,7 +293,7 @@ public class MapObjectRequester : MonoBehaviour
 		req.rise_rate = skillEffectData.matsuAppearRiseRate;
 
 		calvonor.Singleton<NetworkManager>.instance.Request<ResOpsGetTargetMatsus>("ops/get_target_matsus", req, (result, error, res) => {
-			if(result != NetworkClient.Result.SUCCESS)
+			if(result != NetworkClient.Result.Success)
 				return;
 
 			if(calvonor.SingletonMono<MapObjectManager>.instance == null || calvonor.SingletonMono<OpsManager>.instance == null)
@@ -400,7 +400,7 @@ public class MapObjectRequester : MonoBehaviour
 		req.rise_rate							= skillEffectData.mboxAppearRiseRate;
 
 		calvonor.Singleton<NetworkManager>.instance.Request<ResOpsGetTargetMboxs>("ops/get_target_mboxs", req, (result, error, res) => {
-			if(result != NetworkClient.Result.SUCCESS)
+			if(result != NetworkClient.Result.Success)
 				return;
 
 			if(calvonor.SingletonMono<MapObjectManager>.instance == null || calvonor.SingletonMono<OpsManager>.instance == null)
@@ -474,7 +474,7 @@ public class MapObjectRequester : MonoBehaviour
 		req.lng							= calvonor.SingletonMono<OpsManager>.instance.playerLongitude;
 
 		calvonor.Singleton<NetworkManager>.instance.Request<ResOpsGetTargetSpots>("ops/get_spots", req, (result, error, res) => {
-			if(result != NetworkClient.Result.SUCCESS)
+			if(result != NetworkClient.Result.Success)
 				return;
 
 			if(calvonor.SingletonMono<MapObjectManager>.instance == null || calvonor.SingletonMono<OpsManager>.instance == null)

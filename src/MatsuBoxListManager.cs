@@ -294,7 +294,7 @@ public class MatsuBoxListManager : MonoBehaviour
             GameDataManager.instance.SetOwnItemDataList(res.own_items);
             // A count of -1 marks the DTXR type; any other value is a plain DTX.
             var dtxType = m_NodeList[m_OpenLockMBoxIndex].Node.DtxData.count == -1
-                             ? DtxType.DTXR : DtxType.DTX;
+                             ? DtxType.MassProduction : DtxType.Original;
 
             GameDataManager.instance.openLockGetOwnMatusId = res.own_matsu.id;
             GameDataManager.instance.openLockGetOwnItems = res.own_items;

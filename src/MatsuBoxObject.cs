@@ -702,7 +702,7 @@ public class MatsuBoxObject : MapObject
 		}
 		
 		// 今の場所から設定した位置範囲に出現する
-		Vector2 offset = ( MasterDataManager.instance.cfgCaptureRangeOps ) * Random.insideUnitCircle;
+		Vector2 offset = (float)( MasterDataManager.instance.cfgCaptureRangeOps ) * Random.insideUnitCircle;
 		float newPosX = ( OpsManager.instance.playerPosition.x + ( offset.x ) );
 		float newPosZ = ( OpsManager.instance.playerPosition.z + ( offset.y ) );
 		

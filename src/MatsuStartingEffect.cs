@@ -78,7 +78,7 @@ using UnityEngine.Events;
 		/// <summary>
 		/// An unknown effect id starts nothing and the finish action is never called.
 		/// </summary>
-		public void Play(int i_effectId, UnityAction i_finishAction)
+		public void Play(int i_effectId, UnityAction i_finishAction = null)
 		{
 			EffectItem	exe = m_Effects.Find(e => e.effectId == i_effectId);
 			if (exe != null)

@@ -22,7 +22,7 @@ public class OpsUIManager : SingletonMono<OpsUIManager>
 	{
 		// cfgCaptureRangeOps is read as a percentage, so 150 gives a scale of 1.5 on X and Z while
 		// Y stays at 1.
-		float captureScale = MasterDataManager.instance.cfgCaptureRangeOps / 100f;
+		float captureScale = (float)MasterDataManager.instance.cfgCaptureRangeOps / 100f;
 		m_CaptureRange.transform.localScale = new Vector3(captureScale, 1, captureScale);
 
 		m_PlayerIcon.SetMatsuType(GameDataManager.instance.favoriteMatsuType);

@@ -220,7 +220,7 @@ public class OptionDialogManager : MonoBehaviour {
 		// and the confirm dialog stays open.
 		Singleton<NetworkManager>.instance.Request<ResHikitsugiIssuePassword>("hikitsugi/issue_password",reqHikitsugiIssuePassword,delegate (NetworkClient.Result result,string error,ResHikitsugiIssuePassword res){
             SingletonMono<NetworkIndicator>.instance.Undisp(delegate (){
-                if(result != NetworkClient.Result.SUCCESS) 
+                if(result != NetworkClient.Result.Success) 
                 {
                     return;
                 }

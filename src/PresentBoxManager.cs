@@ -104,7 +104,7 @@ public class PresentBoxManager : MonoBehaviour
     {
         // A failed list request only logs; the count texts, the node list and the fade-in are left
         // as they were.
-        if (result != NetworkClient.Result.SUCCESS)
+        if (result != NetworkClient.Result.Success)
         {
             Debug.LogError("Error：" + error);
             return;
@@ -282,7 +282,7 @@ public class PresentBoxManager : MonoBehaviour
         SingletonMono<NetworkIndicator>.instance.Undisp(() => 
         {
             //プレゼントの期限が切れた時
-            if (result != NetworkClient.Result.SUCCESS || res.err_no == NetworkCode.API_CODE_PRESENT_NOT_FOUND_EXPIRED)
+            if (result != NetworkClient.Result.Success || res.err_no == NetworkCode.API_CODE_PRESENT_NOT_FOUND_EXPIRED)
             {
                 string[] textList = { "選択したプレゼントは",
                                       "受け取り期限を過ぎているため",

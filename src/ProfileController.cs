@@ -72,7 +72,7 @@ public class ProfileController : MonoBehaviour
             {
                 // On failure the flag stays true, so OnResponse never completes and the indicator
                 // stays shown with no fade-in.
-                if (ret != NetworkClient.Result.OK) { return; }
+                if (ret != NetworkClient.Result.Success) { return; }
 
                 GameDataManager.instance.coinBuy = res.coin_pay;
                 GameDataManager.instance.coinFree = res.coin_free;
@@ -90,7 +90,7 @@ public class ProfileController : MonoBehaviour
             NetworkManager.instance.Request<ResPlayerGetNotification>("player/get_notification", req_param, (NetworkClient.Result ret, string error, ResPlayerGetNotification res) =>
             {
                 // As above, a failed notification request leaves the screen waiting on this flag.
-                if (ret != NetworkClient.Result.OK) { return; }
+                if (ret != NetworkClient.Result.Success) { return; }
 
                 GameDataManager.instance.isNoticePresent = res.present;
                 GameDataManager.instance.isNoticeDtx = res.dtx;

@@ -26,7 +26,7 @@ public class ShopController : MonoBehaviour {
     void ChangeScane()
     { 
         SceneId nextScene = GameDataManager.instance.nextSceneIdShop;
-        if (nextScene == SceneId.NONE)
+        if (nextScene == SceneId.Boot)
         {
             nextScene = SceneId.Ops;
         }

@@ -131,7 +131,7 @@ public class ShopListManager : MonoBehaviour
         var req = new ReqShopGetItemList();
         // First of two chained requests. The product list is requested only after this one
         // succeeds.
-        NetworkManager.instance.Request("shop/get_item_list", req, ResponseShopGetItemList);
+        NetworkManager.instance.Request<ResShopGetItemList>("shop/get_item_list", req, ResponseShopGetItemList);
     }
 
     /// アイテムリスト取得した時.
@@ -151,7 +151,7 @@ public class ShopListManager : MonoBehaviour
         m_ShopDataList.Sort((ShopData x, ShopData y) => x.order - y.order);
 
         var req = new ReqMonetizeGetProductList();
-        NetworkManager.instance.Request("monetize/get_product_list", req, ResponseShopGetProductList);
+        NetworkManager.instance.Request<ResMonetizeGetProductList>("monetize/get_product_list", req, ResponseShopGetProductList);
     }
 
     /// 課金アイテムリスト取得した時.
@@ -439,7 +439,7 @@ public class ShopListManager : MonoBehaviour
 
                 var req = new ReqShopGetShopItem();
                 req.shop_item_id = shopItem.id;
-                NetworkManager.instance.Request("shop/get_shop_item", req, ResponseShopGetShopItem);
+                NetworkManager.instance.Request<ResShopGetShopItem>("shop/get_shop_item", req, ResponseShopGetShopItem);
             }
             else
             {
@@ -472,7 +472,7 @@ public class ShopListManager : MonoBehaviour
         var req = new ReqMonetizeBuyProduct();
         req.product_id = shopItem.id;
         req.receipt = data.receipt;
-        NetworkManager.instance.Request("monetize/buy_product", req, ResponseMonetizeBuyProduct);
+        NetworkManager.instance.Request<ResMonetizeBuyProduct>("monetize/buy_product", req, ResponseMonetizeBuyProduct);
     }
     /// アイテムの購入失敗.
     private void OnPurchaseFailure(string productId, UnityEngine.Purchasing.PurchaseFailureReason reason)

@@ -360,7 +360,7 @@ public class TitleController : MonoBehaviour
         Singleton<NetworkManager>.instance.Request<ResUserRegisterNewUser>("user/register_new_user", req, (result, error, res) => {
 
             // 通信エラー
-            if (result != NetworkClient.Result.SUCCESS) { return; }
+            if (result != NetworkClient.Result.Success) { return; }
             // APIエラー
             if (res.err_no != 0) { return; }
 

@@ -363,7 +363,7 @@ public class Tutorial : MonoBehaviour
     private void ResponsePlayerClearTutorial(NetworkClient.Result result, string error, ResPlayerClearTutorial res)
     {
         // On failure the finish callback never runs, so the tutorial stays open.
-        if (result != NetworkClient.Result.SUCCESS)
+        if (result != NetworkClient.Result.Success)
         {
 			Debug.LogError("Error：" + error);
             return;

@@ -15,7 +15,7 @@ public class WaitForAnimation : CustomYieldInstruction {
     /// </summary>
     /// <param name="animator">アニメーター</param>
     /// <param name="layerNo">レイヤー番号</param>
-    public WaitForAnimation( Animator animator, int layerNo ) {
+    public WaitForAnimation( Animator animator, int layerNo = 0 ) {
         // The state playing at construction is the one waited on; build this after the animation
         // has started.
         var animState = animator.GetCurrentAnimatorStateInfo( layerNo );

@@ -1,0 +1,39 @@
+// The start: does the host's part that Unity's player does for the game, and no more. It registers
+// each scene's root components (what the scene files would hold), loads scene 0 and runs the frame loop.
+using System;
+using UnityEngine;
+
+public static class Program
+{
+	/// <summary>
+	/// Registers every SceneId with its root components, one line a scene.
+	/// </summary>
+	public static void RegisterScenes()
+	{
+		Host.RegisterScene((int)SceneId.Boot, typeof(CommonObject), typeof(BootController));
+		Host.RegisterScene((int)SceneId.Title, typeof(TitleController));
+		Host.RegisterScene((int)SceneId.UserRegister, typeof(UserRegisterController));
+		Host.RegisterScene((int)SceneId.DataSetup, typeof(DataSetupController));
+		Host.RegisterScene((int)SceneId.Ops, typeof(OpsManager), typeof(OpsUIManager), typeof(MapObjectManager), typeof(TouchManager), typeof(OpsMain));
+		Host.RegisterScene((int)SceneId.Battle, typeof(BattleCardManager), typeof(BattleUIManager), typeof(BattleManager));
+		Host.RegisterScene((int)SceneId.HelloWalk, typeof(OnlineMapsTileSetControl), typeof(HelloWalkManager));
+		Host.RegisterScene((int)SceneId.CharaList, typeof(CharaListController));
+		Host.RegisterScene((int)SceneId.CharaDetail, typeof(CharaDetailController));
+		Host.RegisterScene((int)SceneId.BattleResult, typeof(BattleResultUIManager), typeof(BattleResultMain));
+		Host.RegisterScene((int)SceneId.ItemList, typeof(ItemListController));
+		Host.RegisterScene((int)SceneId.PresentBox, typeof(PresentBoxController));
+		Host.RegisterScene((int)SceneId.Profile, typeof(ProfileController));
+		Host.RegisterScene((int)SceneId.Gacha, typeof(GachaController));
+		Host.RegisterScene((int)SceneId.Shop, typeof(ShopController));
+		Host.RegisterScene((int)SceneId.Option, typeof(OptionController));
+		Host.RegisterScene((int)SceneId.MatsuBoxAnim, typeof(MatsuboxAnimController));
+	}
+
+	public static void Main(string[] args)
+	{
+		RegisterScenes();
+		Host.sceneLoaded += index => Debug.Log("---- SCENE " + (SceneId)index + " ----");
+		Host.LoadScene((int)SceneId.Boot);
+		Host.Run();
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// ops/get_targets: one target.
+/// </summary>
+[Serializable]
+public class OpsTargetData
+{
+}
