@@ -4,5 +4,6 @@ using UnityEngine.UI;
 /// スクロールビュー
 /// The profile's list view; rows are added under its content.
 /// </summary>
-public class CustomScrollView : ScrollRect {
+public class CustomScrollView : ScrollRect
+{
 }

@@ -6,9 +6,11 @@ using calvonor;
 /// Brings the master data up to date behind the connecting indicator, then goes on to the ops
 /// screen, which hides the indicator, fades in and starts its tutorial when it has not been seen.
 /// </summary>
-public class DataSetupController : MonoBehaviour {
+public class DataSetupController : MonoBehaviour
+{
 
-	void Start() {
+	void Start()
+	{
 		// 接続中表示
 		SingletonMono<NetworkIndicator>.instance.Disp();
 
@@ -20,18 +22,23 @@ public class DataSetupController : MonoBehaviour {
 	/// マスターデータ更新終了
 	/// A network failure never arrives here: CommonObject has already shown its error dialog.
 	/// </summary>
-	private void OnFinishUpdateData(bool result) {
-		if (result) {
+	private void OnFinishUpdateData(bool result)
+	{
+		if (result)
+		{
 			// The indicator stays shown; OpsMain hides it before its fade in.
 			SingletonMono<soltazo.SceneManager>.instance.LoadScene(SceneId.Ops);
 			return;
 		}
 
-		SingletonMono<NetworkIndicator>.instance.Undisp(() => {
+		SingletonMono<NetworkIndicator>.instance.Undisp(() =>
+		{
 			SystemDialogError dialog = SingletonMono<CommonObject>.instance.CreateSystemDialogError();
 			dialog.SetText("データの取得に失敗しました\n\nタイトルに戻ります");
-			dialog.onOk = () => {
-				SingletonMono<FadeManager>.instance.Play(FadeManager.Type.BLACK_IN_OUT_FAST, () => {
+			dialog.onOk = () =>
+			{
+				SingletonMono<FadeManager>.instance.Play(FadeManager.Type.BLACK_IN_OUT_FAST, () =>
+				{
 					SingletonMono<soltazo.SceneManager>.instance.LoadScene(SceneId.Title, true);
 				});
 			};

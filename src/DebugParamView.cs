@@ -4,9 +4,11 @@ using UnityEngine;
 /// デバッグパラメタ表示
 /// Created once by CommonObject when its debug switch is on, and kept across scene loads.
 /// </summary>
-public class DebugParamView : MonoBehaviour {
+public class DebugParamView : MonoBehaviour
+{
 
-	private void Awake() {
+	private void Awake()
+	{
 		DontDestroyOnLoad(gameObject);
 	}
 }

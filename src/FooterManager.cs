@@ -7,10 +7,12 @@ using calvonor;
 /// The footer's buttons each load the scene they name, through a fade out; SetType shows the
 /// footer for the current screen or hides it.
 /// </summary>
-public class FooterManager : SingletonMono<FooterManager> {
+public class FooterManager : SingletonMono<FooterManager>
+{
 
 	/// <summary>フッターの種類</summary>
-	public enum Type {
+	public enum Type
+	{
 		/// <summary>非表示</summary>
 		Undisp,
 		/// <summary>オペレーション画面</summary>
@@ -49,7 +51,8 @@ public class FooterManager : SingletonMono<FooterManager> {
 	public Type currType { get; private set; }
 
 	/// <summary>初期化</summary>
-	protected override void InitializeSingleton() {
+	protected override void InitializeSingleton()
+	{
 		DontDestroyOnLoad(gameObject);
 
 		m_OpsButton.onClick.AddListener(() => OnButtonClick(SceneId.Ops));
@@ -59,22 +62,26 @@ public class FooterManager : SingletonMono<FooterManager> {
 	}
 
 	/// <summary>種類を設定</summary>
-	public void SetType(Type type) {
+	public void SetType(Type type)
+	{
 		currType = type;
 		m_Root.SetActive(type != Type.Undisp);
 	}
 
 	/// <summary>ボタンクリック ※シーン遷移を行う</summary>
-	private void OnButtonClick(SceneId sceneId) {
+	private void OnButtonClick(SceneId sceneId)
+	{
 		// The scene manager ignores a load of the current scene, so that fade out would never end.
-		if (soltazo.SceneManager.instance.currentSceneId == sceneId) {
+		if (soltazo.SceneManager.instance.currentSceneId == sceneId)
+		{
 			return;
 		}
 
 		SingletonMono<AudioManager>.instance.PlaySe(SeId.SYS_DECIDE);
 
 		// フェードアウト後にシーンを読み込む
-		SingletonMono<FadeManager>.instance.Play(FadeManager.Type.OUT, () => {
+		SingletonMono<FadeManager>.instance.Play(FadeManager.Type.OUT, () =>
+		{
 			soltazo.SceneManager.instance.LoadScene(sceneId);
 		});
 	}

@@ -5,24 +5,29 @@ using calvonor;
 /// GPS管理
 /// Starts the device's location service and hands out its latest reading as GpsData.
 /// </summary>
-public class GpsManager : Singleton<GpsManager> {
+public class GpsManager : Singleton<GpsManager>
+{
 
 	/// <summary>Singletonからのみ生成</summary>
-	private GpsManager() {
+	private GpsManager()
+	{
 	}
 
 	/// <summary>位置情報取得中か</summary>
-	public bool isRunning {
+	public bool isRunning
+	{
 		get { return Input.location.status == LocationServiceStatus.Running; }
 	}
 
 	/// <summary>位置情報取得開始</summary>
-	public void StartGps() {
+	public void StartGps()
+	{
 		Input.location.Start();
 	}
 
 	/// <summary>最後に取得した位置情報 ※取得の度に新しいデータを返す</summary>
-	public GpsData GetLastData() {
+	public GpsData GetLastData()
+	{
 		LocationInfo info = Input.location.lastData;
 
 		GpsData data = new GpsData();

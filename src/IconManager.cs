@@ -10,7 +10,8 @@ using calvonor;
 /// Creates one icon per valid character in the scroll view, orders them by the sort type and
 /// reports when every icon's image has loaded.
 /// </summary>
-public class IconManager : MonoBehaviour {
+public class IconManager : MonoBehaviour
+{
 
 	/// <summary>スクロールビュー</summary>
 	[SerializeField, Tooltip("スクロールビュー")]
@@ -45,19 +46,22 @@ public class IconManager : MonoBehaviour {
 	private UnityAction m_LoadEndCallBack;
 
 	/// <summary>初期化</summary>
-	public void Init(SortMenu.SortType sortType, bool[] filterList) {
+	public void Init(SortMenu.SortType sortType, bool[] filterList)
+	{
 		m_SortType = sortType;
 		m_FilterList = filterList;
 	}
 
 	/// <summary>ヘッダー背景を設定</summary>
-	public void SetHeaderBg(FooterManager.Type type) {
+	public void SetHeaderBg(FooterManager.Type type)
+	{
 		m_HeaderBgBase.SetActive(type == FooterManager.Type.Inventory_Base_Scene);
 		m_HeaderBgDispatch.SetActive(type == FooterManager.Type.Inventory_Dispatch_Scene);
 	}
 
 	/// <summary>ロード終了時の処理を設定</summary>
-	public void SetLoadEndCellBack(UnityAction action) {
+	public void SetLoadEndCellBack(UnityAction action)
+	{
 		m_LoadEndCallBack = action;
 	}
 
@@ -65,16 +69,20 @@ public class IconManager : MonoBehaviour {
 	/// アイコン生成開始 ※終わるまで通信中表示を出す
 	/// </summary>
 	/// <param name="tapAction">アイコンをタップした時の処理</param>
-	public void CreateStart(UnityAction<OwnMatsuData> tapAction) {
+	public void CreateStart(UnityAction<OwnMatsuData> tapAction)
+	{
 		SingletonMono<NetworkIndicator>.instance.Disp();
 		StartCoroutine(CoCreate(tapAction));
 	}
 
 	/// <summary>アイコン生成</summary>
-	private IEnumerator CoCreate(UnityAction<OwnMatsuData> tapAction) {
+	private IEnumerator CoCreate(UnityAction<OwnMatsuData> tapAction)
+	{
 		// Only valid characters get an icon; rank 0 ones show as unobtained silhouettes.
-		foreach (OwnMatsuData data in Singleton<GameDataManager>.instance.GetOwnMatsuList()) {
-			if (data.matsuData.is_valid != 1) {
+		foreach (OwnMatsuData data in Singleton<GameDataManager>.instance.GetOwnMatsuList())
+		{
+			if (data.matsuData.is_valid != 1)
+			{
 				continue;
 			}
 			CharaIcon icon = Instantiate(m_CharaIconPrefab, m_ScrollRect.content, false);
@@ -86,25 +94,29 @@ public class IconManager : MonoBehaviour {
 		Filter();
 
 		// 全アイコンの画像読み込み待ち
-		while (m_IconList.Exists((x) => { return !x.isCharaLoad; })) {
+		while (m_IconList.Exists((x) => { return !x.isCharaLoad; }))
+		{
 			yield return null;
 		}
 
 		// The list comes back where it was left when returning from the detail screen.
 		SetScrollPosY(Singleton<GameDataManager>.instance.prevCharaListScrollPosY);
 
-		if (m_LoadEndCallBack != null) {
+		if (m_LoadEndCallBack != null)
+		{
 			m_LoadEndCallBack();
 		}
 	}
 
 	/// <summary>スクロール位置を取得</summary>
-	public float GetScrollPosY() {
+	public float GetScrollPosY()
+	{
 		return m_ScrollRect.content.anchoredPosition.y;
 	}
 
 	/// <summary>スクロール位置を設定</summary>
-	private void SetScrollPosY(float posY) {
+	private void SetScrollPosY(float posY)
+	{
 		Vector2 pos = m_ScrollRect.content.anchoredPosition;
 		pos.y = posY;
 		m_ScrollRect.content.anchoredPosition = pos;
@@ -115,25 +127,30 @@ public class IconManager : MonoBehaviour {
 	/// </summary>
 	/// <param name="sortType">ソートの種類</param>
 	/// <param name="isResetScroll">スクロール位置を先頭に戻すか</param>
-	public void Sort(SortMenu.SortType sortType, bool isResetScroll) {
+	public void Sort(SortMenu.SortType sortType, bool isResetScroll)
+	{
 		m_SortType = sortType;
-		m_IconList.Sort((a, b) => {
+		m_IconList.Sort((a, b) =>
+		{
 			int compare = a.matsuData.matsu_id - b.matsuData.matsu_id;
 			return (sortType == SortMenu.SortType.Sort_ID_Reverse) ? -compare : compare;
 		});
 
 		// 並び順をスクロールビューに反映
-		for (int i = 0; i < m_IconList.Count; i++) {
+		for (int i = 0; i < m_IconList.Count; i++)
+		{
 			m_IconList[i].transform.SetSiblingIndex(i);
 		}
 
-		if (isResetScroll) {
+		if (isResetScroll)
+		{
 			SetScrollPosY(0.0f);
 		}
 	}
 
 	/// <summary>フィルタを設定</summary>
-	public void SetFilterList(bool[] filterList) {
+	public void SetFilterList(bool[] filterList)
+	{
 		m_FilterList = filterList;
 	}
 
@@ -141,8 +158,10 @@ public class IconManager : MonoBehaviour {
 	/// フィルタ実行
 	/// No character data names a status type yet, so every icon passes the filter.
 	/// </summary>
-	public void Filter() {
-		foreach (CharaIcon icon in m_IconList) {
+	public void Filter()
+	{
+		foreach (CharaIcon icon in m_IconList)
+		{
 			icon.gameObject.SetActive(true);
 		}
 	}

@@ -5,15 +5,18 @@ using UnityEngine.EventSystems;
 /// 画像のタッチ操作
 /// Dragging the touch area moves this object; pinching with two fingers scales it.
 /// </summary>
-public class ImageTouchControl : MonoBehaviour {
+public class ImageTouchControl : MonoBehaviour
+{
 
 	/// <summary>
 	/// 初期化
 	/// </summary>
 	/// <param name="touchArea">ドラッグを受け付けるオブジェクト</param>
-	public void Initialize(GameObject touchArea) {
+	public void Initialize(GameObject touchArea)
+	{
 		EventTrigger trigger = touchArea.GetComponent<EventTrigger>();
-		if (trigger == null) {
+		if (trigger == null)
+		{
 			trigger = touchArea.AddComponent<EventTrigger>();
 		}
 		EventTrigger.Entry entry = new EventTrigger.Entry();
@@ -23,8 +26,10 @@ public class ImageTouchControl : MonoBehaviour {
 	}
 
 	/// <summary>ドラッグ ※ピンチ中は移動しない</summary>
-	private void OnDrag(PointerEventData data) {
-		if (Input.touchCount >= 2) {
+	private void OnDrag(PointerEventData data)
+	{
+		if (Input.touchCount >= 2)
+		{
 			return;
 		}
 
@@ -39,8 +44,10 @@ public class ImageTouchControl : MonoBehaviour {
 	}
 
 	/// <summary>ピンチで拡大縮小</summary>
-	private void Update() {
-		if (Input.touchCount != 2) {
+	private void Update()
+	{
+		if (Input.touchCount != 2)
+		{
 			return;
 		}
 
@@ -48,7 +55,8 @@ public class ImageTouchControl : MonoBehaviour {
 		Touch touch1 = Input.GetTouch(1);
 		float prevDist = Vector2.Distance(touch0.position - touch0.deltaPosition, touch1.position - touch1.deltaPosition);
 		float nowDist = Vector2.Distance(touch0.position, touch1.position);
-		if (prevDist <= 0.0f) {
+		if (prevDist <= 0.0f)
+		{
 			return;
 		}
 		transform.localScale *= nowDist / prevDist;

@@ -9,10 +9,12 @@ using calvonor;
 /// reverse), wires the buttons and keeps the name and favourite change buttons shut during their
 /// cool time.
 /// </summary>
-public class UiOptionManager : MonoBehaviour {
+public class UiOptionManager : MonoBehaviour
+{
 
 	/// <summary>ボタンの種類</summary>
-	public enum ButtonType {
+	public enum ButtonType
+	{
 		Back,
 		Help,
 		Migration,
@@ -70,16 +72,19 @@ public class UiOptionManager : MonoBehaviour {
 	/// 初期化
 	/// </summary>
 	/// <param name="settingData">表示する設定</param>
-	public void Init(OptionSettingData settingData) {
+	public void Init(OptionSettingData settingData)
+	{
 		m_BgmSlider.value = settingData.BgmVolume;
 		m_SeSlider.value = settingData.SeVolume;
 		m_VibrationToggle.isOn = settingData.Vibration;
 		m_CameraReverseToggle.isOn = settingData.CameraReverse;
 
-		m_BgmSlider.onValueChanged.AddListener((value) => {
+		m_BgmSlider.onValueChanged.AddListener((value) =>
+		{
 			SingletonMono<AudioManager>.instance.bgmVolume = value;
 		});
-		m_SeSlider.onValueChanged.AddListener((value) => {
+		m_SeSlider.onValueChanged.AddListener((value) =>
+		{
 			SingletonMono<AudioManager>.instance.seVolume = value;
 		});
 
@@ -87,12 +92,14 @@ public class UiOptionManager : MonoBehaviour {
 	}
 
 	/// <summary>ボタンのアクションを設定</summary>
-	public void SetBtnTapAction(ButtonType type, UnityAction action) {
+	public void SetBtnTapAction(ButtonType type, UnityAction action)
+	{
 		GetButton(type).onClick.AddListener(action);
 	}
 
 	/// <summary>画面の設定を取得 ※毎回新しいデータを返す</summary>
-	public OptionSettingData GetSettingData() {
+	public OptionSettingData GetSettingData()
+	{
 		// A new instance, so GameDataManager.SetOptionSettingData sees a change and saves it.
 		OptionSettingData settingData = new OptionSettingData();
 		settingData.BgmVolume = m_BgmSlider.value;
@@ -103,30 +110,36 @@ public class UiOptionManager : MonoBehaviour {
 	}
 
 	/// <summary>名前・推し松変更ボタンをクールタイムに合わせる</summary>
-	public void SetCountDownBtn() {
+	public void SetCountDownBtn()
+	{
 		UpdateCountDown(m_ChangeNameBtn, m_ChangeNameCountDownText, Singleton<GameDataManager>.instance.changeNameCoolTime);
 		UpdateCountDown(m_ChangeOsiMatsuBtn, m_ChangeOsiMatsuCountDownText, Singleton<GameDataManager>.instance.changeFavoriteMatsuCoolTime);
 	}
 
-	private void Update() {
+	private void Update()
+	{
 		// The cool times run on the real clock, so the buttons open again by themselves.
 		SetCountDownBtn();
 	}
 
 	/// <summary>クールタイム中はボタンを押せなくし、残り時間を表示</summary>
-	private void UpdateCountDown(Button button, Text text, float coolTime) {
+	private void UpdateCountDown(Button button, Text text, float coolTime)
+	{
 		bool isCoolTime = coolTime > 0.0f;
 		button.interactable = !isCoolTime;
 		text.gameObject.SetActive(isCoolTime);
-		if (isCoolTime) {
+		if (isCoolTime)
+		{
 			System.TimeSpan time = System.TimeSpan.FromSeconds(Mathf.CeilToInt(coolTime));
 			text.text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)time.TotalHours, time.Minutes, time.Seconds);
 		}
 	}
 
 	/// <summary>種類のボタンを取得</summary>
-	private Button GetButton(ButtonType type) {
-		switch (type) {
+	private Button GetButton(ButtonType type)
+	{
+		switch (type)
+		{
 		case ButtonType.Back:					return m_BackBtn;
 		case ButtonType.Help:					return m_HelpBtn;
 		case ButtonType.Migration:				return m_MigrationBtn;

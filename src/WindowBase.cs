@@ -8,10 +8,12 @@ using calvonor;
 /// Open plays the open sound and animation and locks input until it ends; Close plays the close
 /// sound and animation, then runs onClosed and destroys or disables the window.
 /// </summary>
-public class WindowBase : MonoBehaviour {
+public class WindowBase : MonoBehaviour
+{
 
 	/// <summary>閉じる時の挙動</summary>
-	public enum CloseType {
+	public enum CloseType
+	{
 		/// <summary>Destroyする</summary>
 		Destroy,
 		/// <summary>SetActive(false)にする</summary>
@@ -28,12 +30,16 @@ public class WindowBase : MonoBehaviour {
 	private Animator m_Animator;
 
 	/// <summary>CanvasGroup</summary>
-	public CanvasGroup canvasGroup {
-		get {
+	public CanvasGroup canvasGroup
+	{
+		get
+		{
 			// キャッシュが無ければ取得、無ければ追加
-			if (m_CanvasGroup == null) {
+			if (m_CanvasGroup == null)
+			{
 				m_CanvasGroup = gameObject.GetComponent<CanvasGroup>();
-				if (m_CanvasGroup == null) {
+				if (m_CanvasGroup == null)
+				{
 					m_CanvasGroup = gameObject.AddComponent<CanvasGroup>();
 				}
 			}
@@ -63,17 +69,20 @@ public class WindowBase : MonoBehaviour {
 	public string closeSeId = SeId.SYS_WND_CLOSE;
 
 	/// <summary>開く</summary>
-	public virtual void Open() {
+	public virtual void Open()
+	{
 		// 操作禁止
 		canvasGroup.interactable = false;
 
 		// 開く前処理
-		if (onBeginOpen != null) {
+		if (onBeginOpen != null)
+		{
 			onBeginOpen();
 		}
 
 		// 効果音再生
-		if (!string.IsNullOrEmpty(openSeId)) {
+		if (!string.IsNullOrEmpty(openSeId))
+		{
 			SingletonMono<AudioManager>.instance.PlaySe(openSeId);
 		}
 
@@ -83,17 +92,20 @@ public class WindowBase : MonoBehaviour {
 	}
 
 	/// <summary>閉じる</summary>
-	public virtual void Close() {
+	public virtual void Close()
+	{
 		// 操作禁止
 		canvasGroup.interactable = false;
 
 		// 閉じる前処理
-		if (onBeginClose != null) {
+		if (onBeginClose != null)
+		{
 			onBeginClose();
 		}
 
 		// 効果音再生
-		if (!string.IsNullOrEmpty(closeSeId)) {
+		if (!string.IsNullOrEmpty(closeSeId))
+		{
 			SingletonMono<AudioManager>.instance.PlaySe(closeSeId);
 		}
 
@@ -101,9 +113,11 @@ public class WindowBase : MonoBehaviour {
 	}
 
 	/// <summary>開く処理</summary>
-	private IEnumerator OpenInternal() {
+	private IEnumerator OpenInternal()
+	{
 		// 開くアニメーション
-		if (m_Animator != null) {
+		if (m_Animator != null)
+		{
 			m_Animator.SetTrigger(ANIM_TRIGGER_OPEN);
 			// アニメーション開始直後はトランジションが行われていないため1フレーム待つ
 			yield return null;
@@ -114,26 +128,31 @@ public class WindowBase : MonoBehaviour {
 		canvasGroup.interactable = true;
 
 		// 開いた後処理
-		if (onOpened != null) {
+		if (onOpened != null)
+		{
 			onOpened();
 		}
 	}
 
 	/// <summary>閉じる処理</summary>
-	private IEnumerator CloseInternal() {
+	private IEnumerator CloseInternal()
+	{
 		// 閉じるアニメーション
-		if (m_Animator != null) {
+		if (m_Animator != null)
+		{
 			m_Animator.SetTrigger(ANIM_TRIGGER_CLOSE);
 			yield return null;
 			yield return new WaitForAnimation(m_Animator, 0);
 		}
 
 		// 閉じた後処理
-		if (onClosed != null) {
+		if (onClosed != null)
+		{
 			onClosed();
 		}
 
-		switch (closeType) {
+		switch (closeType)
+		{
 		case CloseType.Destroy:
 			Destroy(gameObject);
 			break;

@@ -1,5 +1,5 @@
 // Stands in for Unity's UnityEngine.JsonUtility, on Newtonsoft.Json with Unity's rules: public and [SerializeField]
-// fields of [Serializable] types, lists and arrays, no properties, no dictionaries; missing fields keep their defaults.
+// fields of [Serializable] types, lists and arrays, no properties, no dictionaries; missing (or null) fields keep their defaults.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -16,7 +16,7 @@ namespace UnityEngine
 			ContractResolver = new UnityFieldResolver(),
 			ObjectCreationHandling = ObjectCreationHandling.Replace,
 			DateParseHandling = DateParseHandling.None,
-			MissingMemberHandling = MissingMemberHandling.Ignore,
+			NullValueHandling = NullValueHandling.Ignore,
 		};
 
 		/// <summary>The object's serialized fields as JSON.</summary>
