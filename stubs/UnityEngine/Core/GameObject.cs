@@ -269,6 +269,17 @@ namespace UnityEngine
 		{
 			List<T> list = new List<T>();
 			Collect(this, typeof(T), includeInactive, list, false);
+			// A placeholder holds what the scene's list of children would have: two blank ones.
+			if (list.Count == 0 && isPlaceholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+			{
+				for (int i = 0; i < 2; i++)
+				{
+					GameObject child = new GameObject(typeof(T).Name);
+					child.isPlaceholder = true;
+					child.m_Transform.SetParent(m_Transform, false);
+					list.Add((T)(object)child.GetComponent(typeof(T)));
+				}
+			}
 			return list.ToArray();
 		}
 

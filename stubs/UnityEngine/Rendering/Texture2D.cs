@@ -1,4 +1,4 @@
-// Stands in for Unity's UnityEngine.Texture2D: real pixels (Color32), ReadPixels from the active RenderTexture, PNG encoding.
+// Stands in for Unity's UnityEngine.Texture2D: real pixels (Color32) and PNG encoding; ReadPixels reads opaque black (nothing is drawn).
 using System;
 using System.IO;
 using System.IO.Compression;
