@@ -14,6 +14,7 @@ namespace UnityEngine
 	internal static partial class Placeholder
 	{
 		private const int MaxDepth = 4;
+		private const int SceneArrayLength = 8;
 		private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		static partial void FillImpl(Component c)
@@ -86,6 +87,11 @@ namespace UnityEngine
 			{
 				Type e = type.GetElementType();
 				Array a = (Array)value ?? Array.CreateInstance(e, 0);
+				// An array the scene would have filled (the scripts index it by type, rank or enum) gets SceneArrayLength entries.
+				if (a.Length == 0 && !hidden && depth < 2 && (typeof(Object).IsAssignableFrom(e) || IsPlainSerializable(e)))
+				{
+					a = Array.CreateInstance(e, SceneArrayLength);
+				}
 				for (int i = 0; i < a.Length; i++)
 				{
 					a.SetValue(FillValue(e, a.GetValue(i), name, owner, hidden, path, depth), i);

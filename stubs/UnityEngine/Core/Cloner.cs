@@ -22,6 +22,12 @@ namespace UnityEngine
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
+			// A placeholder that the scripts instantiate stood for a prefab: it leaves the scene and becomes an asset.
+			if (source.isPlaceholder && !source.InAsset)
+			{
+				source.transform.SetParent(null);
+				source.isAsset = true;
+			}
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<Component> parts = new List<Component>();
 			GameObject root = CloneTree(source, map, parts);
