@@ -54,28 +54,68 @@ public class StartTests
 		title.OnTap();
 	}
 
-	[Fact]
-	public void NewPlayerRegistersOnTheTitleAndReachesTheOpsScene()
+	/// <summary>Boots a new install and registers through the title's windows, as a player would.</summary>
+	static void RegisterNewPlayer()
 	{
 		GameRun.NewDataFolder();
 		GameRun.Boot();
 		TapTitle();
 
-		UiTermsOfUse terms = Opened<UiTermsOfUse>();
-		Field<Toggle>(terms, "m_CheckBox").isOn = true;
+		Field<Toggle>(Opened<UiTermsOfUse>(), "m_CheckBox").isOn = true;
 		Press<UiTermsOfUse>("m_OkBtn");
-
-		UiRegistrationInputName inputName = Opened<UiRegistrationInputName>();
-		Field<InputField>(inputName, "m_NameInputField").EndEdit("Tester");
+		Field<InputField>(Opened<UiRegistrationInputName>(), "m_NameInputField").EndEdit("Tester");
 		Press<UiRegistrationInputName>("m_NextBtn");
 		Press<UiRegistrationInputNameConfirm>("m_OkBtn");
-
-		UiRegistrationSelectMatu selectMatu = Opened<UiRegistrationSelectMatu>();
-		Field<Toggle>(((System.Array)Field<object>(selectMatu, "m_ChackIcon")).GetValue(2), "CheckBtn").isOn = true;
+		System.Array icons = Field<System.Array>(Opened<UiRegistrationSelectMatu>(), "m_ChackIcon");
+		Field<Toggle>(icons.GetValue(2), "CheckBtn").isOn = true;
 		Press<UiRegistrationSelectMatu>("m_NextBtn");
 		Press<UiRegistrationSelectOsiMatuConfirm>("m_OkBtn");
+	}
+
+	[Fact]
+	public void NewPlayerRegistersOnTheTitleAndReachesTheOpsScene()
+	{
+		RegisterNewPlayer();
 
 		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
 		Assert.NotEqual(CommonDefaines.INVALID_PLAYER_ID, GameDataManager.instance.playerId);
+		Assert.Equal("Tester", GameDataManager.instance.playerName);
+		// The third icon is Cho; MatsuType counts from 1.
+		Assert.Equal(MatsuType.Cho, GameDataManager.instance.favoriteMatsuType);
+		// The player id is stored: a fresh load finds it.
+		int id = GameDataManager.instance.playerId;
+		GameDataManager.instance.SetPlayerId(CommonDefaines.INVALID_PLAYER_ID);
+		Assert.Equal(id, GameDataManager.instance.GetPlayerId());
+	}
+
+	[Fact]
+	public void ReturningPlayerGoesFromBootToOpsWithoutRegistering()
+	{
+		RegisterNewPlayer();
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		int id = GameDataManager.instance.playerId;
+
+		GameRun.Boot();
+		TapTitle();
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		Assert.Empty(System.Array.FindAll(Object.FindObjectsOfType<UiTermsOfUse>(), w => w.name.EndsWith("(Clone)")));
+		Assert.Equal(id, GameDataManager.instance.playerId);
+	}
+
+	[Fact]
+	public void TitleWithoutTheServerShowsTheNetworkErrorDialog()
+	{
+		m_Server.Stop();
+		try
+		{
+			GameRun.NewDataFolder();
+			GameRun.Boot();
+			SystemDialogError dialog = Opened<SystemDialogError>();
+			Assert.StartsWith("通信エラーが発生しました", Field<Text>(dialog, "m_Text").text);
+		}
+		finally
+		{
+			m_Server.Start();
+		}
 	}
 }
