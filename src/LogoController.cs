@@ -75,7 +75,7 @@ public class LogoController : MonoBehaviour
         break;
 
       case State.Idle:
-        // Reaching Save or a later type ends the sequence; SetFinishAction must have been called
+        // Passing the last logo type ends the sequence; SetFinishAction must have been called
         // by then.
         if ( m_Logo.nowType >= UISplash.LogoType.num )
         {

@@ -128,7 +128,7 @@ public class MasterDataManager : calvonor.Singleton<MasterDataManager>
     private List<MasterDataInfo> m_MasterDataInfoList = new List<MasterDataInfo>();
     /// <summary>
     /// Holds the server infos for tables still being downloaded. An update is complete when this
-    /// list is empty.
+    /// list is empty and every table has been loaded or downloaded.
     /// </summary>
     private List<MasterDataInfo> m_RequestingMasterDataInfoList;
 
@@ -1694,7 +1694,9 @@ public class MasterDataManager : calvonor.Singleton<MasterDataManager>
             m_RequestingMasterDataInfoList.Remove(newInfo);
         }
 
-        if (m_RequestingMasterDataInfoList.Count > 0)
+        // A download can be answered while CoLoadMasterInfo is still loading later tables from the
+        // cache, so the update also waits until every table has been counted.
+        if (m_RequestingMasterDataInfoList.Count > 0 || this.dataUpdateProgress < this.dataTypeNum)
         {
             return;
         }

@@ -66,7 +66,6 @@ public class ServerTests
 		{
 			Console.SetOut(console);
 		}
-		System.IO.File.WriteAllText("/tmp/srvtest.log", log.ToString());
 		Assert.True(ok, "UpdateData failed: " + MasterDataManager.instance.error);
 		Assert.True(MasterDataManager.instance.isInitialized);
 		Assert.Equal(MasterDataManager.instance.dataTypeNum, MasterDataManager.instance.dataUpdateProgress);
@@ -124,6 +123,8 @@ public class ServerTests
 	public void MasterDataIsDownloadedOnceAndTakenFromTheCacheNextTime()
 	{
 		SignIn();
+		// StorageManager keeps the cache folder it first got: start from none, as the title's cache clear does.
+		MasterDataManager.instance.ClearMasterData();
 		List<string> first = UpdateMasterData();
 		Assert.Equal(MasterDataManager.MASTER_TABLE_NAME_LIST.OrderBy(x => x), first);
 		string matsus = MatsuIds();
@@ -141,9 +142,13 @@ public class ServerTests
 	public void OnlyAStaleOrMissingTableIsDownloadedAgain()
 	{
 		SignIn();
+		MasterDataManager.instance.ClearMasterData();
 		UpdateMasterData();
 
-		// The stored update time of mst_matsu no longer matches the server's; mst_item's cache file is gone.
+		// The stored update time of mst_matsu no longer matches the server's; the first table's cache file is gone.
+		// Frames paced as on a device (a cached table takes a frame): the first download is answered
+		// while later tables are still being loaded, and the update must not end before them.
+		Host.unpaced = false;
 		FieldInfo keyField = typeof(MasterDataManager).GetField("MASTER_DATA_CRYPT_KEY", BindingFlags.NonPublic | BindingFlags.Static);
 		FieldInfo infoField = typeof(MasterDataManager).GetField("MASTER_DATA_INFO_FILE_NAME", BindingFlags.NonPublic | BindingFlags.Static);
 		string key = (string)keyField.GetValue(null);
@@ -152,13 +157,14 @@ public class ServerTests
 		Assert.True(StorageUtility.LoadObject(StorageManager.StorageType.TEMPORARY_CACHE, infoFile, key, out infos));
 		infos.Find(x => x.master_name == "mst_matsu").update_time = "2000-01-01 00:00:00";
 		Assert.True(StorageUtility.SaveObject(StorageManager.StorageType.TEMPORARY_CACHE, infoFile, key, infos));
-		Assert.True(StorageUtility.DeleteFile(StorageManager.StorageType.TEMPORARY_CACHE, "MasterData_mst_item"));
+		Assert.True(StorageUtility.DeleteFile(StorageManager.StorageType.TEMPORARY_CACHE, "MasterData_mst_config"));
 
-		Assert.Equal(new List<string> { "mst_item", "mst_matsu" }, UpdateMasterData());
+		Assert.Equal(new List<string> { "mst_config", "mst_matsu" }, UpdateMasterData());
 		// The downloaded tables' times replace the stale ones: nothing is asked for again.
 		Assert.Empty(UpdateMasterData());
 		Assert.True(StorageUtility.LoadObject(StorageManager.StorageType.TEMPORARY_CACHE, infoFile, key, out infos));
 		Assert.Single(infos, x => x.master_name == "mst_matsu");
 		Assert.NotEmpty(MasterDataManager.instance.GetMatsuDataList());
+		Host.unpaced = true;
 	}
 }
