@@ -1368,6 +1368,7 @@ public class GameDataManager : calvonor.Singleton<GameDataManager>
 	 */
 	public bool ClearOptionSettingData()
 	{
+		m_OptionSettingData=null;
 		return StorageUtility.DeleteFile(StorageManager.StorageType.PERSISTENT_DATA, CommonDefaines.OPTION_SETTING_DATA_FILE_NAME);
 	}
 

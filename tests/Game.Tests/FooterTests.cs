@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Footer navigation (job 20): FooterManager, made by CommonObject, shown on the main scenes and hidden on
+/// the title; its buttons load the scenes they name through a fade; the button of the scene shown does nothing.
+/// </summary>
+[Collection("Server")]
+public class FooterTests
+{
+	public FooterTests(GameServerFixture server)
+	{
+	}
+
+	static void Press(string button, SceneId scene)
+	{
+		OptionTests.Shown();
+		GameRun.Field<Button>(FooterManager.instance, button).onClick.Invoke();
+		Assert.True(GameRun.UntilScene(scene), "footer " + button + " did not load " + scene);
+	}
+
+	[Fact]
+	public void FooterButtonsLoadTheScenesTheyName()
+	{
+		GameRun.RegisterNewPlayer();
+		GameObject root = GameRun.Field<GameObject>(FooterManager.instance, "m_Root");
+		Assert.False(root.activeSelf);
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		OptionTests.Shown();
+		Assert.Equal(FooterManager.Type.Ops, FooterManager.instance.currType);
+		Assert.True(root.activeSelf);
+
+		Press("m_ProfileButton", SceneId.Profile);
+		Assert.Equal(FooterManager.Type.Profile, FooterManager.instance.currType);
+		// The scene shown: no fade, no load.
+		OptionTests.Shown();
+		GameRun.Field<Button>(FooterManager.instance, "m_ProfileButton").onClick.Invoke();
+		GameRun.Until(() => false, 1f);
+		Assert.Equal(0f, FadeManager.instance.GetColor().a);
+		Assert.Equal((int)SceneId.Profile, Host.currentScene);
+
+		Press("m_CharaListButton", SceneId.CharaList);
+		Press("m_HelloWalkButton", SceneId.HelloWalk);
+		Press("m_OpsButton", SceneId.Ops);
+		OptionTests.Shown();
+	}
+}
