@@ -26,6 +26,14 @@ public class DataSetupController : MonoBehaviour
 	{
 		if (result)
 		{
+			// 課金アイテムをストアに登録して初期化 (the shop lists only products of a started store)
+			foreach (ProductData product in Singleton<MasterDataManager>.instance.GetProductDataList())
+			{
+				Singleton<PurchaseManager>.instance.AddProduct(product.common_id, UnityEngine.Purchasing.ProductType.Consumable, "AppleAppStore", product.common_id);
+				Singleton<PurchaseManager>.instance.AddProduct(product.common_id, UnityEngine.Purchasing.ProductType.Consumable, "GooglePlay", product.common_id);
+			}
+			Singleton<PurchaseManager>.instance.Initialize();
+
 			// The indicator stays shown; OpsMain hides it before its fade in.
 			SingletonMono<soltazo.SceneManager>.instance.LoadScene(SceneId.Ops);
 			return;

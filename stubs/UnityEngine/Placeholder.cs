@@ -59,6 +59,12 @@ namespace UnityEngine
 					continue;
 				}
 				object value = f.GetValue(target);
+				// A scene names the asset that a component's private "...Name" string loads (PictureLoader): an empty one gets its object's name.
+				if (f.FieldType == typeof(string) && !f.IsPublic && owner != null && f.Name.EndsWith("Name", StringComparison.Ordinal) && string.IsNullOrEmpty((string)value))
+				{
+					f.SetValue(target, owner.name);
+					continue;
+				}
 				bool hidden = f.IsDefined(typeof(HideInInspector), true);
 				object filled = FillValue(f.FieldType, value, f.Name, owner, hidden, path, depth);
 				if (!ReferenceEquals(filled, value) || (f.FieldType.IsValueType && IsPlainSerializable(f.FieldType)))
@@ -102,6 +108,14 @@ namespace UnityEngine
 			{
 				Type e = type.GetGenericArguments()[0];
 				IList list = (IList)value ?? (IList)Activator.CreateInstance(type);
+				// A list the scene would have filled gets SceneArrayLength entries, as an array does.
+				if (list.Count == 0 && !hidden && depth < 2 && (typeof(Object).IsAssignableFrom(e) || IsPlainSerializable(e)))
+				{
+					for (int i = 0; i < SceneArrayLength; i++)
+					{
+						list.Add(e.IsValueType ? Activator.CreateInstance(e) : null);
+					}
+				}
 				for (int i = 0; i < list.Count; i++)
 				{
 					list[i] = FillValue(e, list[i], name, owner, hidden, path, depth);

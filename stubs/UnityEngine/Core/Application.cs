@@ -44,11 +44,8 @@ namespace UnityEngine
 		/// <summary>Frames per second the Host paces to (none when &lt;= 0).</summary>
 		public static int targetFrameRate { get; set; } = -1;
 
-		/// <summary>LinuxPlayer.</summary>
-		public static RuntimePlatform platform
-		{
-			get { return RuntimePlatform.LinuxPlayer; }
-		}
+		/// <summary>LinuxPlayer, unless set (a test may play a platform that a plug-in supports).</summary>
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
 		/// <summary>False.</summary>
 		public static bool isMobilePlatform
