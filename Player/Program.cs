@@ -26,7 +26,7 @@ public static class Program
 		Host.RegisterScene((int)SceneId.Gacha, typeof(GachaController));
 		Host.RegisterScene((int)SceneId.Shop, typeof(ShopController));
 		Host.RegisterScene((int)SceneId.Option, typeof(OptionController));
-		Host.RegisterScene((int)SceneId.MatsuBoxAnim, typeof(MatsuboxAnimController));
+		Host.RegisterScene((int)SceneId.MatsuBoxAnim, typeof(BattleResultUIManager), typeof(MatsuboxAnimController));
 	}
 
 	public static void Main(string[] args)

@@ -292,9 +292,9 @@ public class MatsuBoxListManager : MonoBehaviour
             GameDataManager.instance.SetOwnDtxData(res.own_dtx);
             GameDataManager.instance.SetOwnMatsuData(res.own_matsu);
             GameDataManager.instance.SetOwnItemDataList(res.own_items);
-            // A count of -1 marks the DTXR type; any other value is a plain DTX.
+            // A count of -1 marks the original DTX, which is never used up; a counted one is mass-produced.
             var dtxType = m_NodeList[m_OpenLockMBoxIndex].Node.DtxData.count == -1
-                             ? DtxType.MassProduction : DtxType.Original;
+                             ? DtxType.Original : DtxType.MassProduction;
 
             GameDataManager.instance.openLockGetOwnMatusId = res.own_matsu.id;
             GameDataManager.instance.openLockGetOwnItems = res.own_items;

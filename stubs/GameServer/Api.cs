@@ -372,9 +372,9 @@ namespace GameServer
 				{
 					continue;
 				}
-				tickets += item.num;
-				pl.items.Remove(item);
-				items.Add(new JsonObject { ["id"] = item.id, ["item_id"] = item.itemId, ["num"] = 0 });
+				// One jiisiki an id listed (the game lists an id once for each one it recycles).
+				tickets++;
+				items.Add(AddItem(pl, item.itemId, -1, null));
 			}
 			pl.gachaTicket += tickets;
 			JsonObject res = Ok();
@@ -799,7 +799,8 @@ namespace GameServer
 			res["item"] = AddItem(pl, present.itemId, present.num, dtxs);
 			res["own_dtx"] = dtxs.Count > 0 ? dtxs[0].DeepClone() : new JsonObject { ["id"] = 0, ["own_mbox_id"] = -1, ["count"] = 0, ["distance"] = 0 };
 			res["not_opened_id"] = 0;
-			res["own_present"] = Player.ToJson(present);
+			// own_present: a present made from collected event items; none here.
+			res["own_present"] = Player.ToJson(new Player.Present());
 			return res;
 		}
 
@@ -813,19 +814,17 @@ namespace GameServer
 			}
 			JsonArray items = new JsonArray();
 			JsonArray dtxs = new JsonArray();
-			JsonArray presents = new JsonArray();
 			foreach (int id in ids)
 			{
 				Player.Present present = pl.presents.Find(p => p.id == id);
 				pl.presents.Remove(present);
 				items.Add(AddItem(pl, present.itemId, present.num, dtxs));
-				presents.Add(Player.ToJson(present));
 			}
 			JsonObject res = Ok();
 			res["items"] = items;
 			res["own_dtxs"] = dtxs;
 			res["not_opened_ids"] = new JsonArray();
-			res["own_presents"] = presents;
+			res["own_presents"] = new JsonArray();
 			return res;
 		}
 
@@ -982,8 +981,10 @@ namespace GameServer
 					num = pl.gachaTicket;
 					break;
 				case ITEM_TYPE_EXTENSION:
+					// add_num counts what is extended (extension_num each), as the present box reads it.
 					JsonObject ext = m_Master.Get("mst_extension_item", (int)m_Master.Get("mst_item", itemId)["item_type_id"]);
-					num = AddExtension(pl, (int)ext["type"], (int)ext["extension_num"] * add, dtxs);
+					add *= (int)ext["extension_num"];
+					num = AddExtension(pl, (int)ext["type"], add, dtxs);
 					break;
 				default:
 					Player.OwnItem item = pl.FindItem(itemId);

@@ -210,12 +210,13 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Destroys every object (DontDestroyOnLoad ones too) and clears the scenes and the engine's state: for tests.</summary>
+		/// <summary>Destroys every object but assets (DontDestroyOnLoad ones too) and clears the scenes and the engine's state: for tests.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in s_Objects.ToArray())
 			{
-				if (!go.m_Destroyed && go.transform.m_Parent == null)
+				// Assets stay: the game's own singletons (ResourceManager) keep them across the reset.
+				if (!go.m_Destroyed && go.transform.m_Parent == null && !go.isAsset)
 				{
 					Lifecycle.Destroy(go);
 				}
