@@ -34,6 +34,9 @@ public class DataSetupController : MonoBehaviour
 			}
 			Singleton<PurchaseManager>.instance.Initialize();
 
+			// 取得したGPS情報で速度計測を再開 (the title stopped it until the data was set up)
+			SingletonMono<MoveSpeedManager>.instance.activeGpsinfoUpdate = true;
+
 			// The indicator stays shown; OpsMain hides it before its fade in.
 			SingletonMono<soltazo.SceneManager>.instance.LoadScene(SceneId.Ops);
 			return;

@@ -220,7 +220,7 @@ namespace UnityEngine
 			{
 				c.m_Destroyed = true;
 				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null)
+				if ((object)mb != null)
 				{
 					CoroutineScheduler.StopAll(mb);
 				}

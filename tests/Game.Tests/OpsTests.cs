@@ -1,0 +1,167 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Ops map walk (job 6): OpsMain, OpsManager, MapObjectManager/Requester/Generater with the server
+/// stand-in's targets around the GPS position; a box taken on the map (ops/get_mbox) through a tap that
+/// TouchManager reports; the event banner and window, the menu and its notice icon, the GPS alert.
+/// </summary>
+[Collection("Server")]
+public class OpsTests
+{
+	public OpsTests(GameServerFixture server)
+	{
+	}
+
+	/// <summary>A new player who has seen the map's tutorials comes back to the Ops scene and waits for the targets.</summary>
+	internal static void OpenMap()
+	{
+		GameRun.RegisterNewPlayer();
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		foreach (TutorialType type in new[] { TutorialType.Ops, TutorialType.Ops_BattleEnd, TutorialType.MatsuBox, TutorialType.DTX })
+		{
+			TutorialData data = new TutorialData();
+			data.tutorial_id = (int)type;
+			GameDataManager.instance.SetTutorialData(data);
+		}
+		soltazo.SceneManager.instance.LoadScene(SceneId.Ops, true);
+		Assert.True(GameRun.Until(() => MapObjectManager.instance != null && MapObjectManager.instance.GetCount(MapObject.Type.Spot) == 1
+			&& MapObjectManager.instance.matsuBoxList.TrueForAll(b => b.isGenerate) && MapObjectManager.instance.GetCount(MapObject.Type.MatsuBox) == 2));
+		// The last request the scene starts: player/get_notification (the new player's presents light the notice).
+		Assert.True(GameRun.Until(() => OpsUIManager.instance.isDispNoticeIcon));
+	}
+
+	/// <summary>Taps the map object as a finger would: the camera turned to it, pressed and released over it.</summary>
+	static void Tap(MapObject target)
+	{
+		// The prefab's collider, which the tap's ray hits.
+		target.gameObject.AddComponent<BoxCollider>().size = new Vector3(3f, 3f, 3f);
+		Camera camera = Camera.main;
+		camera.transform.position = new Vector3(0f, 40f, 0f);
+		camera.transform.rotation = Quaternion.LookRotation(target.transform.position - camera.transform.position);
+		Input.mousePosition = camera.WorldToScreenPoint(target.transform.position);
+		Input.SetMouseButton(0, true);
+		GameRun.Until(() => false, 0.1f);
+		Input.SetMouseButton(0, false);
+	}
+
+	[Fact]
+	public void TargetsOfTheServerAppearAroundThePlayerOnTheMap()
+	{
+		OpenMap();
+		OpsManager ops = OpsManager.instance;
+		MapObjectManager map = MapObjectManager.instance;
+
+		// The requests went out from the GPS position, not from (0, 0).
+		Assert.Equal(Input.location.lastData.latitude, (float)ops.playerLatitude);
+		Assert.Equal(3, map.GetCount(MapObject.Type.Matsu));
+		Assert.True(GameRun.Until(() => map.matsuList.TrueForAll(m => m.isGenerate)));
+		foreach (MatsuObject matsu in map.matsuList)
+		{
+			Assert.InRange(Vector3.Distance(matsu.transform.position, ops.playerPosition), 0f, 500f);
+		}
+		// Boxes within the capture range are shown; the spot stands where the server put it (0.0008 deg north: 110 m of Web Mercator there).
+		foreach (MatsuBoxObject box in map.matsuBoxList)
+		{
+			Assert.InRange(Vector3.Distance(box.transform.position, ops.playerPosition), 0f, (float)MasterDataManager.instance.cfgCaptureRangeOps);
+		}
+		Assert.InRange(map.spotList[0].transform.position.z - ops.playerPosition.z, 100f, 120f);
+	}
+
+	[Fact]
+	public void TappedBoxInRangeGivesItsItemsAndLeavesTheMap()
+	{
+		OpenMap();
+		MatsuBoxObject box = MapObjectManager.instance.matsuBoxList[0];
+		int coins = GameDataManager.instance.coin;
+
+		Tap(box);
+		ItemGetWindow window = GameRun.Opened<ItemGetWindow>();
+		Assert.Equal("アイテムを入手しました！", GameRun.Field<Text>(window, "m_MessageText").text);
+		Assert.False(TouchManager.instance.isEnabledTouch);
+		Assert.Equal(coins + 10, GameDataManager.instance.coin);
+
+		window.OnPushClose();
+		Assert.True(GameRun.Until(() => box == null));
+		Assert.Equal(1, MapObjectManager.instance.GetCount(MapObject.Type.MatsuBox));
+		Assert.True(GameRun.Until(() => TouchManager.instance.isEnabledTouch));
+	}
+
+	[Fact]
+	public void BoxIsNotTakenWithAFullBagNorFromOutsideTheCaptureRange()
+	{
+		OpenMap();
+		List<MatsuBoxObject> boxes = MapObjectManager.instance.matsuBoxList;
+
+		// Outside the capture range a tap does nothing.
+		boxes[1].transform.position = new Vector3((float)MasterDataManager.instance.cfgCaptureRangeOps + 50f, 0f, 0f);
+		Tap(boxes[1]);
+		GameRun.Until(() => false, 0.5f);
+		Assert.Empty(System.Array.FindAll(Object.FindObjectsOfType<ItemGetWindow>(), w => w.name.EndsWith("(Clone)")));
+		Assert.True(TouchManager.instance.isEnabledTouch);
+
+		// A full bag: the box is not asked for, the dialog says why, and OK drops the box.
+		int coins = GameDataManager.instance.coin;
+		GameDataManager.instance.maxOwnItemNum = GameDataManager.instance.GetHaveItemNum();
+		Tap(boxes[0]);
+		SystemDialogOk dialog = GameRun.Opened<SystemDialogOk>();
+		Assert.StartsWith("アイテム所持上限を超えているため", GameRun.Field<Text>(dialog, "m_Text").text);
+		dialog.OnOk();
+		Assert.True(GameRun.Until(() => boxes[0] == null && TouchManager.instance.isEnabledTouch));
+		Assert.Equal(coins, GameDataManager.instance.coin);
+	}
+
+	[Fact]
+	public void EventBannerOpensTheEventWindowAndTheMenuShowsNotices()
+	{
+		OpenMap();
+		UIPlaceUiOps ui = Object.FindObjectOfType<UIPlaceUiOps>();
+
+		// event/get_event_list: the first event's banner; tapping it opens its window and holds the map still.
+		Assert.True(GameRun.Until(() => GameRun.Field<Button>(ui.uiEventBanner, "m_BannerButton").gameObject.activeSelf));
+		// The window prefab's rows: one a matsu type.
+		List<UIOpsEventWindow.EventItemInfo> rows = GameRun.Field<List<UIOpsEventWindow.EventItemInfo>>(GameRun.Field<UIOpsEventWindow>(OpsUIManager.instance, "m_EventWindowBase"), "m_EventItemInfoList");
+		rows.RemoveRange(6, rows.Count - 6);
+		for (int i = 0; i < rows.Count; i++)
+		{
+			rows[i].matsuType = (MatsuType)(i + 1);
+		}
+		ui.uiEventBanner.OnClickBanner();
+		UIOpsEventWindow events = GameRun.Opened<UIOpsEventWindow>();
+		Assert.Equal(1, events.eventId);
+		// mst_event_item: event 1 needs 3 items of the first matsu type, none owned yet.
+		Assert.Equal("0/3", GameRun.Field<List<UIOpsEventWindow.EventItemInfo>>(events, "m_EventItemInfoList")[0].numText.text);
+		Assert.Equal("0/0", GameRun.Field<List<UIOpsEventWindow.EventItemInfo>>(events, "m_EventItemInfoList")[1].numText.text);
+		Assert.False(TouchManager.instance.isEnabledTouch);
+		events.OnOk();
+		Assert.True(GameRun.Until(() => TouchManager.instance.isEnabledTouch));
+
+		// player/get_notification: the new player's presents light the menu button, then the menu's profile button.
+		Assert.True(GameRun.Until(() => GameDataManager.instance.isNoticePresent && ui.menuNoticeIcon.activeSelf));
+		ui.menuButton.onClick.Invoke();
+		GameRun.Opened<UIOpsMenuWindow>();
+		Assert.False(ui.menuNoticeIcon.activeSelf);
+	}
+
+	[Fact]
+	public void LostGpsStopsTheMapAndRaisesTheAlertUntilItComesBack()
+	{
+		OpenMap();
+		GpsNoSignalAlert alert = GameRun.Field<GpsNoSignalAlert>(OpsUIManager.instance, "m_GpsNoSignalAlert");
+		Assert.False(alert.gameObject.activeSelf);
+
+		Input.location.Stop();
+		Assert.False(OpsManager.instance.isEnabledRequestApi);
+		Assert.False(TouchManager.instance.isEnabledTouch);
+		// Only after cfgGpsWeakAlertTime seconds without a location.
+		GameRun.Until(() => false, (float)MasterDataManager.instance.cfgGpsWeakAlertTime - 1f);
+		Assert.False(alert.gameObject.activeSelf);
+		Assert.True(GameRun.Until(() => alert.gameObject.activeSelf, 3f));
+
+		Input.location.Start();
+		Assert.True(GameRun.Until(() => !alert.gameObject.activeSelf));
+		Assert.True(TouchManager.instance.isEnabledTouch);
+	}
+}
