@@ -544,6 +544,6 @@ public class Tutorial : MonoBehaviour
 		}
 
 		if(m_MessageData != null)
-			ResourceUtility.UnloadItemIcon(m_SetType);
+			ResourceUtility.UnloadTutorialMessageData(m_SetType);
 	}
 }
