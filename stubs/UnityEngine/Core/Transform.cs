@@ -124,7 +124,15 @@ namespace UnityEngine
 				}
 				if (next == null)
 				{
-					return null;
+					// A placeholder holds the children its scene or prefab had: a blank one of that name.
+					if (!t.m_GameObject.isPlaceholder)
+					{
+						return null;
+					}
+					GameObject blank = new GameObject(part);
+					blank.isPlaceholder = true;
+					blank.transform.SetParent(t, false);
+					next = blank.transform;
 				}
 				t = next;
 			}
