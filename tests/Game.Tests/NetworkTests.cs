@@ -70,7 +70,11 @@ public class NetworkTests
 	{
 		using (Endpoint endpoint = new Endpoint(200, "{\"err_no\":0,\"err_msg\":\"\",\"app_version\":\"9.8.7\"}"))
 		{
+			// The request is alone in the queue, as at a program's start.
+			UnityEngine.Host.Reset();
 			NetworkManager manager = calvonor.Singleton<NetworkManager>.instance;
+			manager.DisposeAll();
+			manager.Update();
 			manager.SetBaseUrl(endpoint.baseUrl);
 			ReqBootGetVersion req = new ReqBootGetVersion();
 			req.os_cd = 2;
