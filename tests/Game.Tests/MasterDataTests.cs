@@ -23,9 +23,10 @@ public class MasterDataTests
 	/// </summary>
 	public sealed class MasterServer : IDisposable
 	{
-		readonly HttpListener m_Listener = new HttpListener();
 		readonly Dictionary<string, string> m_Bodies = new Dictionary<string, string>();
-		public readonly string baseUrl;
+		readonly NetworkTests.Endpoint m_Endpoint;
+
+		public string baseUrl { get { return m_Endpoint.baseUrl; } }
 
 		public MasterServer(Dictionary<string, string> tables)
 		{
@@ -47,28 +48,18 @@ public class MasterDataTests
 				string body = "{\"err_no\":0,\"err_msg\":\"\",\"data\":" + m_Bodies[api] + "}";
 				m_Bodies[api] = NetworkCrypto.EncryptRJ256(NetworkCrypto.Hash_SHA256(body)) + "\n" + body;
 			}
-			int port = NetworkTests.FreePort();
-			baseUrl = "localhost:" + port + "/";
-			m_Listener.Prefixes.Add("http://localhost:" + port + "/");
-			m_Listener.Start();
-			Task.Run(() =>
+			m_Endpoint = new NetworkTests.Endpoint(context =>
 			{
-				while (m_Listener.IsListening)
-				{
-					HttpListenerContext context;
-					try { context = m_Listener.GetContext(); } catch { return; }
-					string[] answer = m_Bodies[context.Request.Url.AbsolutePath.Substring(1)].Split('\n', 2);
-					byte[] bytes = Encoding.UTF8.GetBytes(answer[1]);
-					context.Response.AppendHeader("Set-Cookie", "k=" + Uri.EscapeDataString(answer[0]) + "; path=/");
-					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-					context.Response.Close();
-				}
+				string[] answer = m_Bodies[context.Request.Url.AbsolutePath.Substring(1)].Split('\n', 2);
+				byte[] bytes = Encoding.UTF8.GetBytes(answer[1]);
+				context.Response.AppendHeader("Set-Cookie", "k=" + Uri.EscapeDataString(answer[0]) + "; path=/");
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			});
 		}
 
 		public void Dispose()
 		{
-			m_Listener.Stop();
+			m_Endpoint.Dispose();
 		}
 	}
 

@@ -13,14 +13,24 @@ using Xunit;
 /// </summary>
 public class NetworkTests
 {
-	/// <summary>A loopback endpoint that answers every request with the given status and body.</summary>
-	sealed class Endpoint : IDisposable
+	/// <summary>A loopback endpoint of the test's own that answers every request as it is told.</summary>
+	public sealed class Endpoint : IDisposable
 	{
 		readonly HttpListener m_Listener = new HttpListener();
 		public readonly List<string> requests = new List<string>();
 		public readonly string baseUrl;
 
-		public Endpoint(int status, string body)
+		/// <summary>Answers every request with the given status and body.</summary>
+		public Endpoint(int status, string body) : this(context =>
+		{
+			byte[] bytes = Encoding.UTF8.GetBytes(body);
+			context.Response.StatusCode = status;
+			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+		})
+		{
+		}
+
+		public Endpoint(Action<HttpListenerContext> answer)
 		{
 			int port = FreePort();
 			baseUrl = "localhost:" + port + "/";
@@ -33,9 +43,7 @@ public class NetworkTests
 					HttpListenerContext context;
 					try { context = m_Listener.GetContext(); } catch { return; }
 					lock (requests) { requests.Add(context.Request.Url.PathAndQuery); }
-					byte[] bytes = Encoding.UTF8.GetBytes(body);
-					context.Response.StatusCode = status;
-					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+					answer(context);
 					context.Response.Close();
 				}
 			});
@@ -70,23 +78,25 @@ public class NetworkTests
 	{
 		using (Endpoint endpoint = new Endpoint(200, "{\"err_no\":0,\"err_msg\":\"\",\"app_version\":\"9.8.7\"}"))
 		{
-			// The request is alone in the queue, as at a program's start.
+			// The request is alone in the queue, as at a program's start, and its API has no attribute
+			// (CommonObject, once booted by another test, names boot/get_version as SSL).
 			UnityEngine.Host.Reset();
 			NetworkManager manager = calvonor.Singleton<NetworkManager>.instance;
 			manager.DisposeAll();
 			manager.Update();
+			manager.SetCheckResponseDelegate(null);
 			manager.SetBaseUrl(endpoint.baseUrl);
 			ReqBootGetVersion req = new ReqBootGetVersion();
 			req.os_cd = 2;
 			NetworkClient.Result result = NetworkClient.Result.None;
 			ResBootGetVersion res = null;
-			manager.Request<ResBootGetVersion>("boot/get_version", req, (r, error, answer) => { result = r; res = answer; });
+			manager.Request<ResBootGetVersion>("test/get_version", req, (r, error, answer) => { result = r; res = answer; });
 			Wait(() => { manager.Update(); return res != null; });
 
 			Assert.Equal(NetworkClient.Result.Success, result);
 			Assert.Equal("9.8.7", res.app_version);
 			string sent = Uri.UnescapeDataString(endpoint.requests[0]);
-			Assert.StartsWith("/boot/get_version?v=", sent);
+			Assert.StartsWith("/test/get_version?v=", sent);
 			Assert.Contains("\"os_cd\":2", sent);
 		}
 	}
