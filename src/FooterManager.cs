@@ -77,6 +77,12 @@ public class FooterManager : SingletonMono<FooterManager>
 			return;
 		}
 
+		// Leaving Ops keeps its camera and request times, as every other way out of Ops does.
+		if (soltazo.SceneManager.instance.currentSceneId == SceneId.Ops)
+		{
+			SingletonMono<OpsManager>.instance.SetSceneChangeSetting();
+		}
+
 		SingletonMono<AudioManager>.instance.PlaySe(SeId.SYS_DECIDE);
 
 		// フェードアウト後にシーンを読み込む

@@ -146,7 +146,7 @@ public class GachaNode : MonoBehaviour {
         // 0 means nothing was loaded, so nothing is unloaded.
         if (m_LoadBannerID != 0)
         {
-            ResourceUtility.UnloadItemIcon(m_LoadBannerID);
+            ResourceUtility.UnloadGachaBannerPrefab(m_LoadBannerID);
         }
     }
 }

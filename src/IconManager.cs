@@ -156,13 +156,13 @@ public class IconManager : MonoBehaviour
 
 	/// <summary>
 	/// フィルタ実行
-	/// No character data names a status type yet, so every icon passes the filter.
+	/// The filter's toggles stand for the characters' types in order: type 1 is the first toggle.
 	/// </summary>
 	public void Filter()
 	{
 		foreach (CharaIcon icon in m_IconList)
 		{
-			icon.gameObject.SetActive(true);
+			icon.gameObject.SetActive(m_FilterList[icon.matsuData.matsuData.type - 1]);
 		}
 	}
 }

@@ -866,12 +866,7 @@ public class MasterDataManager : calvonor.Singleton<MasterDataManager>
     /// </summary>
     public void UpdateData(Action<bool> onFinish)
     {
-        // A call made during an update is ignored, and the onFinish it passed is never invoked.
-        if (m_IsUpdating)
-        {
-            return;
-        }
-
+        // A new call starts over: an update whose requests a network error disposed never finishes.
         // isInitialized reads false for the whole update. It becomes true again only if
         // FinishUpdate succeeds.
         m_IsInitialized = false;

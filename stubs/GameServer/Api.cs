@@ -20,6 +20,8 @@ namespace GameServer
 		private const int ERR_HIKITSUGI_NOT_FOUND = 983;
 		private const int ERR_USER_NOT_FOUND = 984;
 		private const int ERR_USER_NOT_FOUND_UUID = 986;
+		// Not one of NetworkCode's: the client shows it and returns to the title.
+		private const int ERR_USER_MOVED = 987;
 		private const int ERR_BAD_REQUEST = 999;
 
 		private const int ITEM_TYPE_COIN = 1;
@@ -47,6 +49,7 @@ namespace GameServer
 		private readonly HashSet<string> m_NoPlayer = new HashSet<string>();
 		private readonly HashSet<string> m_ProtectS2C = new HashSet<string>();
 		private readonly Dictionary<int, Player> m_Players = new Dictionary<int, Player>();
+		private readonly HashSet<string> m_MovedUuids = new HashSet<string>();
 		private int m_NextPlayerId = 1001;
 
 		/// <summary>Builds the route table over the master data; appVersion null answers the client's own version.</summary>
@@ -225,6 +228,10 @@ namespace GameServer
 					return res;
 				}
 			}
+			if (m_MovedUuids.Contains(uuid))
+			{
+				return Error(ERR_USER_MOVED, "このデータは別の端末に引き継がれました");
+			}
 			return Error(ERR_USER_NOT_FOUND_UUID, "対象UUIDのユーザーが見つかりません");
 		}
 
@@ -258,8 +265,8 @@ namespace GameServer
 			res["favorite_pt"] = pl.favoritePt;
 			res["coin"] = pl.coin;
 			res["gacha_ticket_num"] = pl.gachaTicket;
-			res["change_name_cool_time"] = 0;
-			res["change_favorite_matsu_cool_time"] = 0;
+			res["change_name_cool_time"] = Math.Max(0, pl.nameCoolEnd - Now());
+			res["change_favorite_matsu_cool_time"] = Math.Max(0, pl.favoriteCoolEnd - Now());
 			res["max_own_item_num"] = pl.maxOwnItemNum;
 			res["own_items"] = items;
 			res["own_matsus"] = ToArray(pl.matsus, Player.ToJson);
@@ -280,9 +287,14 @@ namespace GameServer
 			{
 				return Error(ERR_BAD_REQUEST, "名前がありません");
 			}
+			// The first name (registration) is no change: no cool time.
+			if (call.player.name.Length > 0)
+			{
+				call.player.nameCoolEnd = Now() + CoolTime("change_name");
+			}
 			call.player.name = name;
 			JsonObject res = Ok();
-			res["change_name_cool_time"] = 0;
+			res["change_name_cool_time"] = Math.Max(0, call.player.nameCoolEnd - Now());
 			return res;
 		}
 
@@ -293,9 +305,13 @@ namespace GameServer
 			{
 				return Error(ERR_BAD_REQUEST, "マツのタイプが正しくありません");
 			}
+			if (call.player.favoriteMatsuType != 0)
+			{
+				call.player.favoriteCoolEnd = Now() + CoolTime("change_favorite_matsu");
+			}
 			call.player.favoriteMatsuType = type;
 			JsonObject res = Ok();
-			res["change_favorite_matsu_cool_time"] = 0;
+			res["change_favorite_matsu_cool_time"] = Math.Max(0, call.player.favoriteCoolEnd - Now());
 			return res;
 		}
 
@@ -564,9 +580,11 @@ namespace GameServer
 			{
 				return Error(ERR_BAD_REQUEST, "じいしきがありません");
 			}
-			int jiisikiId = (int)m_Master.Get("mst_item", item.itemId)["item_type_id"];
-			Player.Target t = PlaceTarget(pl, call.Double("lat"), call.Double("lng"), 0, 0);
-			t.masterId = (int)m_Master.Get("mst_jiisiki", jiisikiId)["matsu_id"];
+			JsonObject jiisiki = m_Master.Get("mst_jiisiki", (int)m_Master.Get("mst_item", item.itemId)["item_type_id"]);
+			// A remote jiisiki (type 1) calls its matsu to its own place, a local one to the player.
+			bool remote = (int)jiisiki["type"] == 1;
+			Player.Target t = PlaceTarget(pl, remote ? (double)jiisiki["lat"] : call.Double("lat"), remote ? (double)jiisiki["lng"] : call.Double("lng"), 0, 0);
+			t.masterId = (int)jiisiki["matsu_id"];
 			t.type = 3;
 			pl.targetMatsus.Add(t);
 
@@ -670,8 +688,12 @@ namespace GameServer
 			d.status = 2;
 			d.dist = 0;
 			d.curPos = 0;
-			d.startLat = d.targetLat = call.Double("lat");
-			d.startLng = d.targetLng = call.Double("lng");
+			d.coolEnd = Now() + CoolTime("dispatch_matsu");
+			// Placed with no destination (target 0,0) until start_dispatch_matsu sets one.
+			d.startLat = call.Double("lat");
+			d.startLng = call.Double("lng");
+			d.targetLat = 0;
+			d.targetLng = 0;
 			JsonObject res = Ok();
 			res["dispatch_matsu"] = Player.ToJson(d);
 			return res;
@@ -755,6 +777,7 @@ namespace GameServer
 				return Error(ERR_HIKITSUGI_NOT_FOUND, "引き継ぎコードが見つかりません");
 			}
 			// The old device's uuid stops working; the code is used up.
+			m_MovedUuids.Add(pl.uuid);
 			pl.uuid = uuid;
 			pl.issuedUuid = null;
 			pl.password = string.Empty;
@@ -847,7 +870,7 @@ namespace GameServer
 			{
 				return Error(ERR_BAD_REQUEST, "ガチャが見つかりません");
 			}
-			// GachaType: 1 coin single, 2 coin ten, 3 ticket single, 4 ticket ten.
+			// GachaType: 1 coin single, 2 coin ten, 3 ticket single, 4 ticket ten; ten draws give 11 (GachaManager's LOT).
 			bool ten = type == 2 || type == 4;
 			int coin = type == 1 ? (int)gacha["price_one"] : type == 2 ? (int)gacha["price_ten"] : 0;
 			int tickets = type == 3 ? (int)gacha["ticket_one"] : type == 4 ? (int)gacha["ticket_ten"] : 0;
@@ -861,9 +884,10 @@ namespace GameServer
 			}
 			pl.coin -= coin;
 			pl.gachaTicket -= tickets;
-			List<JsonObject> jiisiki = m_Master.FindAll("mst_item", "item_type", ITEM_TYPE_JIISIKI);
+			// A gacha that names an item draws only that one; the others draw any jiisiki.
+			List<JsonObject> jiisiki = gacha["item_id"] != null ? new List<JsonObject> { m_Master.Get("mst_item", (int)gacha["item_id"]) } : m_Master.FindAll("mst_item", "item_type", ITEM_TYPE_JIISIKI);
 			JsonArray items = new JsonArray();
-			for (int i = 0; i < (ten ? 10 : 1); i++)
+			for (int i = 0; i < (ten ? 11 : 1); i++)
 			{
 				items.Add(AddItem(pl, (int)jiisiki[m_Random.Next(jiisiki.Count)]["id"], 1, null));
 			}
@@ -1034,6 +1058,12 @@ namespace GameServer
 					}
 					return pl.dtxs.Count;
 			}
+		}
+
+		/// <summary>Seconds of a cool time (ServerData/cool_time.json).</summary>
+		private int CoolTime(string name)
+		{
+			return (int)m_Master.Rows("cool_time")[0][name];
 		}
 
 		private int ItemType(int itemId)

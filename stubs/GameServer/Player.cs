@@ -64,6 +64,7 @@ namespace GameServer
 			public double startLng;
 			public double targetLat;
 			public double targetLng;
+			public long coolEnd;
 		}
 
 		/// <summary>A present not yet opened (OwnPresentData).</summary>
@@ -91,6 +92,8 @@ namespace GameServer
 		public string name = string.Empty;
 		public int favoriteMatsuType;
 		public int favoritePt;
+		public long nameCoolEnd;
+		public long favoriteCoolEnd;
 		public int coin;
 		public int coinPay;
 		public int gachaTicket;
@@ -150,13 +153,13 @@ namespace GameServer
 			return new JsonObject { ["id"] = d.id, ["own_mbox_id"] = d.ownMboxId, ["count"] = d.count, ["distance"] = d.distance };
 		}
 
-		/// <summary>DispatchMatsuData JSON; cool_time is always 0.</summary>
+		/// <summary>DispatchMatsuData JSON; cool_time is the seconds left until coolEnd (server clock).</summary>
 		public static JsonObject ToJson(Dispatch d)
 		{
 			return new JsonObject
 			{
 				["id"] = d.id, ["seq"] = d.seq, ["status"] = d.status, ["own_matsu_id"] = d.ownMatsuId,
-				["dist"] = d.dist, ["cur_pos"] = d.curPos, ["cool_time"] = 0,
+				["dist"] = d.dist, ["cur_pos"] = d.curPos, ["cool_time"] = System.Math.Max(0, d.coolEnd - System.DateTimeOffset.UtcNow.ToUnixTimeSeconds()),
 				["start_lat"] = d.startLat, ["start_lng"] = d.startLng, ["target_lat"] = d.targetLat, ["target_lng"] = d.targetLng,
 			};
 		}
