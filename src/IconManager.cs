@@ -91,13 +91,14 @@ public class IconManager : MonoBehaviour
 		}
 
 		Sort(m_SortType, false);
-		Filter();
 
 		// 全アイコンの画像読み込み待ち
 		while (m_IconList.Exists((x) => { return !x.isCharaLoad; }))
 		{
 			yield return null;
 		}
+		// Filtered once every image has loaded: a hidden icon does not load.
+		Filter();
 
 		// The list comes back where it was left when returning from the detail screen.
 		SetScrollPosY(Singleton<GameDataManager>.instance.prevCharaListScrollPosY);

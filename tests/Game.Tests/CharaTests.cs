@@ -175,4 +175,23 @@ public class CharaTests
 		Assert.Equal(HakenManager.eStat.Wait, hw.HakenMgr.GetInfo(0).status);
 		Assert.Equal(50001, hw.HakenMgr.GetInfo(0).matsuId);
 	}
+
+	[Fact]
+	public void UntickedTypeInTheSortMenuHidesItsIconsUntilTickedAgain()
+	{
+		OnOps();
+		GameRun.Field<Button>(FooterManager.instance, "m_CharaListButton").onClick.Invoke();
+		List<CharaIcon> icons = ListShown();
+		CharaListController list = Object.FindObjectOfType<CharaListController>();
+		foreach (bool on in new[] { false, true })
+		{
+			list.PushMenuBtn();
+			SortMenu menu = GameRun.Opened<SortMenu>();
+			GameRun.Field<Toggle[]>(menu, "m_FilterToggles")[2].isOn = on;
+			GameRun.Field<Button>(menu, "m_CloseButton").onClick.Invoke();
+			// Type 3 is Cho; the others stay.
+			Assert.Equal(on, Icon(icons, 30001).gameObject.activeSelf);
+			Assert.True(Icon(icons, 40001).gameObject.activeSelf);
+		}
+	}
 }

@@ -149,4 +149,29 @@ public class DataSetupTests
 			}
 		}
 	}
+
+	[Fact]
+	public void AfterAFailedKCheckTheNextTapOnTheTitleReachesTheMap()
+	{
+		GameRun.RegisterNewPlayer();
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		GameRun.Boot();
+		// Meanwhile the account is started elsewhere and gets a new key: master_info's k check fails.
+		System.Action<int> elsewhere = index =>
+		{
+			ReqUserGetPlayerId req = new ReqUserGetPlayerId();
+			req.uuid = GameDataManager.instance.GetUUID();
+			if (index == (int)SceneId.DataSetup)
+			{
+				NetworkManager.instance.Request<ResUserGetPlayerId>("user/get_player_id", req, (result, error, res) => { }, true);
+			}
+		};
+		Host.sceneLoaded += elsewhere;
+		GameRun.TapTitle();
+		SystemDialogError dialog = GameRun.Opened<SystemDialogError>();
+		Host.sceneLoaded -= elsewhere;
+		dialog.OnOk();
+		GameRun.TapTitle();
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+	}
 }

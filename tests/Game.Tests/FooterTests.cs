@@ -45,4 +45,18 @@ public class FooterTests
 		Press("m_OpsButton", SceneId.Ops);
 		OptionTests.Shown();
 	}
+
+	[Fact]
+	public void OpsLeftByTheFooterTakesNoMoreTouchesAndKeepsItsRequestTimes()
+	{
+		OpsTests.OpenMap();
+		OptionTests.Shown();
+		GameRun.Until(() => false, 1.5f);
+		Assert.True(TouchManager.instance.isEnabledTouch);
+		GameRun.Field<Button>(FooterManager.instance, "m_CharaListButton").onClick.Invoke();
+		// A tap during the fade out starts nothing; the time since the last request is kept for the way back.
+		Assert.False(TouchManager.instance.isEnabledTouch);
+		Assert.InRange(GameDataManager.instance.opsRequestTimeData.currReqTimeMatsu, 1f, 30f);
+		Assert.True(GameRun.UntilScene(SceneId.CharaList));
+	}
 }

@@ -35,13 +35,13 @@ public class GachaTests
 		Assert.True(GameRun.Until(() => FadeManager.instance.GetColor().a == 0f && GameRun.Field<Coroutine>(FadeManager.instance, "m_Coroutine") == null));
 	}
 
-	static GachaManager Manager()
+	internal static GachaManager Manager()
 	{
 		return GameRun.Field<GachaManager>(Object.FindObjectOfType<GachaController>(), "m_GachaMng");
 	}
 
 	// Presses a draw button and answers the confirmation.
-	static UiGachaAlartWindow Draw(GachaNode node, string button, bool ok)
+	internal static UiGachaAlartWindow Draw(GachaNode node, string button, bool ok)
 	{
 		GameRun.Field<Button>(node, button).onClick.Invoke();
 		UiGachaAlartWindow confirm = GameRun.Opened<UiGachaAlartWindow>();
@@ -136,5 +136,50 @@ public class GachaTests
 		GameRun.Field<Button>(shop, "m_BackBtn").onClick.Invoke();
 		Assert.True(GameRun.UntilScene(SceneId.Gacha));
 		Assert.Equal(300, GameDataManager.instance.coin);
+	}
+
+	[Fact]
+	public void APackDrawGivesElevenAndTheBannerIsReleasedOnLeaving()
+	{
+		GameRun.RegisterNewPlayer();
+		// 300 coins and two paid purchases of 500 in the shop.
+		ItemTests.Menu(UIOpsMenuWindow.ButtonId.Shop);
+		Assert.True(GameRun.UntilScene(SceneId.Shop));
+		ShopListManager shop = GameRun.Field<ShopListManager>(Object.FindObjectOfType<ShopController>(), "m_ShopListMng");
+		List<ShopListNode> products = GameRun.Field<List<ShopListNode>>(shop, "m_ShopListNodeList");
+		Assert.True(GameRun.Until(() => products.Count == 6));
+		UntilFadedIn();
+		for (int i = 0; i < 2; i++)
+		{
+			UnityEngine.Purchasing.StoreStandIn.ApproveNextPurchaseForTest("receipt-" + System.Guid.NewGuid());
+			GameRun.Field<Button>(products[1], "m_IconTapArea").onClick.Invoke();
+			GameRun.Press<ShopBuyWindow>("m_OKBtn");
+			GameRun.Press<ShopConfirmWindow>("m_CloseBtn");
+		}
+		Assert.True(GameRun.Until(() => GameDataManager.instance.coin == 1300));
+		GameRun.Field<Button>(shop, "m_BackBtn").onClick.Invoke();
+
+		ItemTests.Menu(UIOpsMenuWindow.ButtonId.Gacha);
+		Assert.True(GameRun.UntilScene(SceneId.Gacha));
+		List<GachaNode> nodes = GameRun.Field<List<GachaNode>>(Manager(), "m_GachaNodeList");
+		Assert.True(GameRun.Until(() => nodes.Count > 0 && Banners() > 0));
+		UntilFadedIn();
+		int jiisiki = GameDataManager.instance.GetHaveJiisikiNum();
+		Assert.Equal("ガチャを11回引きますか？\n松コインを900枚消費します", GameRun.Field<Text>(Draw(nodes[0], "m_CoinTenBtn", true), "m_TextConsumedItem").text);
+		GameRun.Opened<ItemGetWindow>().OnPushClose();
+		Assert.Equal(jiisiki + 11, GameDataManager.instance.GetHaveJiisikiNum());
+		Assert.True(GameRun.Until(() => FooterManager.instance.currType == FooterManager.Type.Ops));
+		UntilFadedIn();
+
+		GameRun.Field<Button>(Manager(), "m_BackBtn").onClick.Invoke();
+		Assert.True(GameRun.UntilScene(SceneId.Ops));
+		Assert.Equal(0, Banners());
+	}
+
+	// Gacha banners the resource manager holds.
+	static int Banners()
+	{
+		Dictionary<string, ResourceManager.ResourceData> table = GameRun.Field<Dictionary<string, ResourceManager.ResourceData>>(ResourceManager.instance, "m_ResourceDataTable");
+		return new List<string>(table.Keys).FindAll(k => k.Contains("GACHA_BANNER")).Count;
 	}
 }

@@ -270,4 +270,23 @@ public class HelloWalkTests
 		dialog.OnOk();
 		Assert.True(GameRun.UntilScene(SceneId.Title));
 	}
+
+	[Fact]
+	public void PlacedMatsuWithoutADestinationShowsTheMoveSelectTutorialAndItsChangeCountsDown()
+	{
+		HelloWalkManager hw = OpenHelloWalk();
+		Slot(hw, 0).OnClickNoDispatch();
+		CharaTests.ListShown()[0].OnClickIcon();
+		GameRun.Field<Button>(CharaTests.DetailShown(), "m_DispatcBtn").onClick.Invoke();
+		hw = Arrive();
+		Assert.True(GameRun.Until(() => System.Array.Exists(Object.FindObjectsOfType<Tutorial>(), t => GameRun.Field<int>(t, "m_SetType") == (int)TutorialType.HalloWork_MovingSelect)));
+
+		// Just placed: the detail's change button waits for the server's cool time.
+		Tap(Slot(hw, 0));
+		DetailWinControl detail = GameRun.Opened<DetailWinControl>();
+		Button change = GameRun.Field<Button>(detail, "BtnChange");
+		Assert.False(change.interactable);
+		Assert.Matches("^0[0-5]$", GameRun.Field<Text>(detail, "textSec").text);
+		Assert.True(GameRun.Until(() => change.interactable, 10f));
+	}
 }

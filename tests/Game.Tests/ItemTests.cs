@@ -143,7 +143,7 @@ public class ItemTests : System.IDisposable
 		Assert.True(GameRun.Until(() => list.Count == 1));
 		MatsuBoxListNode box = GameRun.Field<MatsuBoxListNode>(list[0], "Node");
 		Assert.Null(box.DtxData);
-		Assert.Equal("2.0", Text(box, "m_Distance"));
+		Assert.Equal("0.1", Text(box, "m_Distance"));
 		FadedIn();
 
 		Tap(box, "m_MBoxTapArea");
@@ -155,9 +155,9 @@ public class ItemTests : System.IDisposable
 		Assert.False(GameRun.Field<Button>(box, "m_MBoxTapArea").interactable);
 		Assert.False(GameRun.Field<GameObject>(box, "m_OpenLockPossible").activeSelf);
 
-		// The player walks 2.5 km (the Ops map reports it) and comes back to the box list.
+		// The player walks 120 m (the Ops map reports it) and comes back to the box list.
 		ReqGpsinfoUpdate walk = new ReqGpsinfoUpdate();
-		walk.own_dtx_dist = 2500;
+		walk.own_dtx_dist = 120;
 		walk.dispatch_matsu_dists = new List<DispatchMatsuDistData>();
 		Request<ResGpsinfoUpdate>("gpsinfo/update", walk);
 		FadedIn();
@@ -168,7 +168,7 @@ public class ItemTests : System.IDisposable
 		Assert.True(GameRun.Until(() => list.Count == 1));
 		box = GameRun.Field<MatsuBoxListNode>(list[0], "Node");
 		Assert.True(GameRun.Field<GameObject>(box, "m_OpenLockPossible").activeSelf);
-		Assert.Equal("2.0", Text(box, "m_RemainDistance"));
+		Assert.Equal("0.1", Text(box, "m_RemainDistance"));
 		FadedIn();
 
 		int ownMboxId = box.MBoxData.id;
@@ -293,5 +293,33 @@ public class ItemTests : System.IDisposable
 		Assert.True(GameRun.Until(() => recycle == null));
 		Assert.True(GameRun.Field<GameObject>(manager, "m_NoItemText").activeSelf);
 		Assert.False(GameRun.Field<Button>(manager, "m_RecycleBtn").interactable);
+	}
+
+	[Fact]
+	public void ARemoteJiisikiFromTheGachaCallsItsMatsuToItsOwnPlaceInHelloWalk()
+	{
+		GameRun.RegisterNewPlayer();
+		Menu(UIOpsMenuWindow.ButtonId.Gacha);
+		Assert.True(GameRun.UntilScene(SceneId.Gacha));
+		List<GachaNode> gachas = GameRun.Field<List<GachaNode>>(GachaTests.Manager(), "m_GachaNodeList");
+		Assert.True(GameRun.Until(() => gachas.Count == 2));
+		FadedIn();
+		GachaTests.Draw(gachas[1], "m_TicketSingleBtn", true);
+		GameRun.Opened<ItemGetWindow>().OnPushClose();
+		// The reveal ends by showing the footer again.
+		Assert.True(GameRun.Until(() => FooterManager.instance.currType == FooterManager.Type.Ops));
+		Tap(GachaTests.Manager(), "m_BackBtn");
+
+		List<JiisikiListNode> nodes = JiisikiList(2, true);
+		Tap(nodes.Find(n => n.jiisikiData.item_id == 207), "m_IconBtn");
+		GameRun.Press<JiisikiUseWindow>("m_OKBtn");
+		Assert.True(GameRun.UntilScene(SceneId.HelloWalk));
+		// Hello Walk takes the flag and shows the map at the jiisiki's place, where the matsu appears.
+		Assert.True(GameRun.Until(() => !GameDataManager.instance.isUseJiisiki));
+		double lng;
+		double lat;
+		OnlineMaps.instance.GetPosition(out lng, out lat);
+		Assert.Equal(new[] { 35.68, 139.76 }, new[] { System.Math.Round(lat, 3), System.Math.Round(lng, 3) });
+		Assert.Equal(10001, GameDataManager.instance.useJiisikiTargetMatsuData.matsu_id);
 	}
 }

@@ -105,4 +105,35 @@ public class MigrationTests
 		GameRun.TapTitle();
 		GameRun.Opened<UiTermsOfUse>();
 	}
+
+	[Fact]
+	public void TheOldPhoneAfterATakeoverShowsAnErrorAndReturnsToTheTitle()
+	{
+		GameRun.RegisterNewPlayer();
+		UiOptionManager ui = OptionTests.ToOption();
+		int id = GameDataManager.instance.playerId;
+		string oldUuid = GameDataManager.instance.GetUUID();
+		GameRun.Field<Button>(ui, "m_MigrationBtn").onClick.Invoke();
+		GameRun.Press<UiMigrationPublish>("m_OKBtn");
+		GameRun.Press<UiMigrationPublishConfirm>("m_OKBtn");
+		string code = GameRun.Field<Text>(GameRun.Opened<UiMigrationCode>(), "m_MigrationCode").text;
+		GameRun.NewDataFolder();
+		OpenMigrationOnANewTitle();
+		GameRun.Press<UiMigrationStart>("m_OkBtn");
+		Enter(id.ToString());
+		Enter(code);
+		GameRun.Press<UiMigrationCollation>("m_OkBtn");
+		GameRun.Opened<SystemDialogError>().OnOk();
+
+		// The old phone, which still holds its uuid.
+		GameRun.NewDataFolder();
+		GameDataManager.instance.SetUUID(oldUuid);
+		GameRun.Boot();
+		GameRun.TapTitle();
+		SystemDialogError error = GameRun.Opened<SystemDialogError>();
+		Assert.Contains("エラーコード", GameRun.Field<Text>(error, "m_Text").text);
+		error.OnOk();
+		Assert.True(GameRun.UntilScene(SceneId.Title));
+		Assert.True(GameRun.Until(() => GameRun.Field<Graphic>(Object.FindObjectOfType<UiTitle>(), "m_TapArea").raycastTarget));
+	}
 }

@@ -151,4 +151,21 @@ public class OptionTests
 		Assert.True(GameRun.UntilScene(SceneId.Title));
 		Assert.False(GameDataManager.instance.isDispLogo);
 	}
+
+	[Fact]
+	public void AChangedNameLocksItsButtonWithACountdownThatEnds()
+	{
+		GameRun.RegisterNewPlayer();
+		UiOptionManager ui = ToOption();
+		Button button = GameRun.Field<Button>(ui, "m_ChangeNameBtn");
+		button.onClick.Invoke();
+		GameRun.Field<InputField>(GameRun.Opened<UiRegistrationInputName>(), "m_NameInputField").EndEdit("Again");
+		GameRun.Press<UiRegistrationInputName>("m_NextBtn");
+		GameRun.Press<UiRegistrationInputNameConfirm>("m_OkBtn");
+		Assert.True(GameRun.Until(() => !button.interactable));
+		Text countdown = GameRun.Field<Text>(ui, "m_ChangeNameCountDownText");
+		Assert.Matches("^00:00:0[1-5]$", countdown.text);
+		Assert.True(GameRun.Until(() => button.interactable, 10f));
+		Assert.False(countdown.gameObject.activeSelf);
+	}
 }
