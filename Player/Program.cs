@@ -14,7 +14,7 @@ public static class Program
 		Host.RegisterScene((int)SceneId.Title, typeof(TitleController));
 		Host.RegisterScene((int)SceneId.UserRegister, typeof(UserRegisterController));
 		Host.RegisterScene((int)SceneId.DataSetup, typeof(DataSetupController));
-		Host.RegisterScene((int)SceneId.Ops, typeof(OpsManager), typeof(OpsUIManager), typeof(MapObjectManager), typeof(TouchManager), typeof(OpsMain));
+		Host.RegisterScene((int)SceneId.Ops, typeof(OpsManager), typeof(OpsUIManager), typeof(MapObjectManager), typeof(TouchManager), typeof(OpsMain), typeof(MapTextureController));
 		Host.RegisterScene((int)SceneId.Battle, typeof(BattleCardManager), typeof(BattleUIManager), typeof(BattleManager));
 		Host.RegisterScene((int)SceneId.HelloWalk, typeof(OnlineMapsTileSetControl), typeof(HelloWalkManager));
 		Host.RegisterScene((int)SceneId.CharaList, typeof(CharaListController));
@@ -27,6 +27,25 @@ public static class Program
 		Host.RegisterScene((int)SceneId.Shop, typeof(ShopController));
 		Host.RegisterScene((int)SceneId.Option, typeof(OptionController));
 		Host.RegisterScene((int)SceneId.MatsuBoxAnim, typeof(BattleResultUIManager), typeof(MatsuboxAnimController));
+		foreach (string prefab in new[] { "m_MatsuPrefab", "m_MatsuBoxPrefab", "m_SpotPrefab" })
+		{
+			Host.HoldPlaceholder(typeof(MapObjectGenerater), prefab, true, typeof(BoxCollider));
+		}
+		Host.sceneLoaded += HoldScene;
+	}
+
+	/// <summary>
+	/// Holds, once a scene's roots are made, what its scene file held beside them.
+	/// </summary>
+	static void HoldScene(int index)
+	{
+		switch ((SceneId)index)
+		{
+		case SceneId.Ops:
+			Camera.main.gameObject.AddComponent<TwoXOrbitGesture>().target = OpsManager.instance.moveAvatar.transform;
+			OpsUIManager.instance.GetCaptureRange().AddComponent<UICaptureRange>();
+			break;
+		}
 	}
 
 	public static void Main(string[] args)

@@ -8,7 +8,8 @@ namespace UnityEngine
 {
 	/// Fills null serialized fields as a scene would have held them: a Component field gets a child
 	/// GameObject (named after the field) carrying that component, a GameObject field a blank child;
-	/// fields named "*prefab*" get a prefab-like asset object instead; Sprite, Texture, Material,
+	/// fields named "*prefab*" or held as prefabs get a prefab-like asset object instead, carrying what Held
+	/// names; Sprite, Texture, Material,
 	/// AudioClip... get blank instances; arrays and lists empty ones; strings ""; [Serializable] classes
 	/// new instances. Placeholders are filled in turn, never repeating a type on its own path, MaxDepth deep.
 	internal static partial class Placeholder
@@ -16,6 +17,9 @@ namespace UnityEngine
 		private const int MaxDepth = 4;
 		private const int SceneArrayLength = 8;
 		private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		/// What the start holds for a field (declaring type, name): whether it is a prefab, and the components its object carries.
+		internal static readonly Dictionary<(Type, string), (bool prefab, Type[] carries)> Held = new Dictionary<(Type, string), (bool, Type[])>();
 
 		static partial void FillImpl(Component c)
 		{
@@ -25,7 +29,7 @@ namespace UnityEngine
 		/// A blank object of the type, as a missing asset loads: a GameObject or Component on a new asset object, else a blank instance (null when none can be made).
 		internal static Object Blank(Type type, string name)
 		{
-			return Make(type, name, null, true, new HashSet<Type>(), 0);
+			return Make(type, name, null, true, new HashSet<Type>(), 0, null);
 		}
 
 		private static void FillComponent(Component c, HashSet<Type> path, int depth)
@@ -66,7 +70,9 @@ namespace UnityEngine
 					continue;
 				}
 				bool hidden = f.IsDefined(typeof(HideInInspector), true);
-				object filled = FillValue(f.FieldType, value, f.Name, owner, hidden, path, depth);
+				(bool prefab, Type[] carries) held;
+				Held.TryGetValue((declaring, f.Name), out held);
+				object filled = FillValue(f.FieldType, value, f.Name, owner, hidden, path, depth, held.prefab, held.carries ?? Type.EmptyTypes);
 				if (!ReferenceEquals(filled, value) || (f.FieldType.IsValueType && IsPlainSerializable(f.FieldType)))
 				{
 					f.SetValue(target, filled);
@@ -75,7 +81,7 @@ namespace UnityEngine
 		}
 
 		// The value a field of the type should hold: the current one, completed, or a new placeholder.
-		private static object FillValue(Type type, object value, string name, GameObject owner, bool hidden, HashSet<Type> path, int depth)
+		private static object FillValue(Type type, object value, string name, GameObject owner, bool hidden, HashSet<Type> path, int depth, bool prefab = false, Type[] carries = null)
 		{
 			if (typeof(Object).IsAssignableFrom(type))
 			{
@@ -83,7 +89,7 @@ namespace UnityEngine
 				{
 					return value;
 				}
-				return Make(type, name, owner, name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0, path, depth + 1) ?? value;
+				return Make(type, name, owner, prefab || name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0, path, depth + 1, carries) ?? value;
 			}
 			if (type == typeof(string))
 			{
@@ -164,21 +170,24 @@ namespace UnityEngine
 		}
 
 		// A placeholder of an engine object type; null when the type is on its own path, too deep, or cannot be made.
-		private static Object Make(Type type, string name, GameObject owner, bool asset, HashSet<Type> path, int depth)
+		private static Object Make(Type type, string name, GameObject owner, bool asset, HashSet<Type> path, int depth, Type[] carries)
 		{
 			if (depth > MaxDepth || path.Contains(type))
 			{
 				return null;
 			}
+			carries = carries ?? Type.EmptyTypes;
 			if (type == typeof(GameObject))
 			{
 				GameObject blankObject = NewObject(name, owner, asset);
+				Carry(blankObject, carries, null, path, depth);
 				Activate(blankObject);
 				return blankObject;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				Type concrete = Concrete(type);
+				// A held component of the field's type (a subclass in the scene) stands in for the field's own type.
+				Type concrete = Array.Find(carries, type.IsAssignableFrom) ?? Concrete(type);
 				if (concrete == null || IsEngineBase(concrete))
 				{
 					return null;
@@ -189,6 +198,7 @@ namespace UnityEngine
 				{
 					FillComponent(c, path, depth);
 				}
+				Carry(go, carries, concrete, path, depth);
 				Activate(go);
 				return c;
 			}
@@ -218,6 +228,18 @@ namespace UnityEngine
 			}
 			blank.name = name;
 			return blank;
+		}
+
+		// The other components that the start holds on the placeholder's object, filled in turn.
+		private static void Carry(GameObject go, Type[] carries, Type made, HashSet<Type> path, int depth)
+		{
+			foreach (Type t in carries)
+			{
+				if (t != made)
+				{
+					FillComponent(go.AddComponent(t), path, depth);
+				}
+			}
 		}
 
 		private static void Activate(GameObject go)

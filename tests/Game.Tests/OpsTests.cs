@@ -33,18 +33,76 @@ public class OpsTests
 		Assert.True(GameRun.Until(() => OpsUIManager.instance.isDispNoticeIcon));
 	}
 
-	/// <summary>Taps the map object as a finger would: the camera turned to it, pressed and released over it.</summary>
-	static void Tap(MapObject target)
+	/// <summary>Taps the tutorial's window, each page once its text is in, until it closes.</summary>
+	internal static void TapThrough(Tutorial tutorial)
 	{
-		// The prefab's collider, which the tap's ray hits.
-		target.gameObject.AddComponent<BoxCollider>().size = new Vector3(3f, 3f, 3f);
+		while (tutorial != null)
+		{
+			Assert.True(GameRun.Until(() => tutorial == null || tutorial.isGoNextMessage));
+			if (tutorial != null)
+			{
+				tutorial.OnClickWindow();
+				GameRun.Until(() => false, 0.1f);
+			}
+		}
+	}
+
+	/// <summary>A new player on the map after its first tutorial; the first tutorial matsu shown.</summary>
+	internal static MatsuObject FirstMatsu()
+	{
+		GameRun.RegisterNewPlayer();
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		TapThrough(GameRun.Opened<Tutorial>());
+		MatsuObject matsu = null;
+		Assert.True(GameRun.Until(() => (matsu = MapObjectManager.instance.matsuList.Find(m => GameRun.Field<GameObject>(m, "m_DispObject").activeSelf)) != null));
+		return matsu;
+	}
+
+	/// <summary>Presses at the first angle (degrees) around the avatar on the screen, moves round through the others and releases.</summary>
+	internal static void Drag(float radius, params float[] angles)
+	{
+		Vector3 centre = Camera.main.WorldToScreenPoint(OpsManager.instance.moveAvatar.transform.position);
+		Input.mousePosition = centre + Quaternion.Euler(0f, 0f, angles[0]) * new Vector3(radius, 0f, 0f);
+		Input.SetMouseButton(0, true);
+		Host.Step();
+		for (int k = 1; k < angles.Length; k++)
+		{
+			for (int i = 1; i <= 10; i++)
+			{
+				Input.mousePosition = centre + Quaternion.Euler(0f, 0f, Mathf.Lerp(angles[k - 1], angles[k], i / 10f)) * new Vector3(radius, 0f, 0f);
+				Host.Step();
+			}
+		}
+		Input.SetMouseButton(0, false);
+		GameRun.Until(() => false, 0.1f);
+	}
+
+	/// <summary>Drags the camera round to face the map object, then taps it.</summary>
+	internal static void Tap(MapObject target)
+	{
 		Camera camera = Camera.main;
-		camera.transform.position = new Vector3(0f, 40f, 0f);
-		camera.transform.rotation = Quaternion.LookRotation(target.transform.position - camera.transform.position);
+		Vector3 to = target.transform.position - OpsManager.instance.moveAvatar.transform.position;
+		Drag(200f, 0f, Mathf.DeltaAngle(camera.transform.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg));
 		Input.mousePosition = camera.WorldToScreenPoint(target.transform.position);
 		Input.SetMouseButton(0, true);
 		GameRun.Until(() => false, 0.1f);
 		Input.SetMouseButton(0, false);
+	}
+
+	[Fact]
+	public void NewPlayerSeesTheTutorialMatsusAndTapsOneToBattle()
+	{
+		MatsuObject matsu = FirstMatsu();
+		// The scene's capture range is drawn half clear, and the map's layers have the time of day's materials.
+		Assert.Equal(0.5f, OpsUIManager.instance.GetCaptureRange().GetComponent<Renderer>().material.color.a);
+		Assert.NotNull(Object.FindObjectOfType<GoMap.GOMap>().layers[4].renderingOptions[4].material);
+		float yaw = Camera.main.transform.eulerAngles.y;
+		int id = matsu.objectId;
+
+		Tap(matsu);
+		Assert.NotEqual(yaw, Camera.main.transform.eulerAngles.y);
+		Assert.True(GameRun.UntilScene(SceneId.Battle));
+		Assert.Equal(id, GameDataManager.instance.selectMatsuTargetId);
 	}
 
 	[Fact]

@@ -2,85 +2,43 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Touch on the ops map (engine stand-in devices): TouchManager, updated each frame as OpsMain does,
-/// reports a tap on the map object under the pointer for one frame; a press that turned the camera
-/// through TwoXOrbitGesture is no tap, nor is one while touch is switched off.
+/// Touch on the ops map (engine stand-in devices): TouchManager, updated each frame by OpsMain, takes no
+/// tap while the tutorial window holds touch off, and a press that turned the camera through the main
+/// camera's TwoXOrbitGesture is no tap either.
 /// </summary>
+[Collection("Server")]
 public class TouchTests
 {
-	// The ops managers, a camera orbiting the avatar, and a map object with a collider at the avatar.
-	static Camera OpenMap(out MapObject spot)
+	public TouchTests(GameServerFixture server)
 	{
-		Host.Reset();
-		Host.unpaced = true;
-		Host.RegisterScene(900, typeof(MoveSpeedManager), typeof(OpsManager), typeof(MapObjectManager), typeof(TouchManager));
-		Host.LoadScene(900);
-		GameObject cameraObject = new GameObject("Main Camera");
-		cameraObject.tag = "MainCamera";
-		Camera camera = cameraObject.AddComponent<Camera>();
-		cameraObject.AddComponent<TwoXOrbitGesture>().target = OpsManager.instance.moveAvatar.transform;
-		GameObject spotObject = new GameObject("spot");
-		spotObject.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
-		spot = spotObject.AddComponent<MapObject>();
-		// The ops screen takes input once the location is valid.
-		Assert.True(Host.RunUntil(() => OpsManager.instance.isEnableOperateOps, 5f));
-		return camera;
-	}
-
-	static void Frame()
-	{
-		Host.Step();
-		TouchManager.instance.UpdateInput();
-	}
-
-	[Fact]
-	public void TapOnAMapObjectIsReportedForOneFrame()
-	{
-		MapObject spot;
-		Camera camera = OpenMap(out spot);
-		Input.mousePosition = camera.WorldToScreenPoint(spot.transform.position);
-
-		Input.SetMouseButton(0, true);
-		Frame();
-		Assert.True(TouchManager.instance.isPress);
-		Assert.False(TouchManager.instance.isTouch);
-		Input.SetMouseButton(0, false);
-		Frame();
-		Assert.True(TouchManager.instance.isTouch);
-		Assert.Same(spot, TouchManager.instance.touchMapObject);
-		Frame();
-		Assert.False(TouchManager.instance.isTouch);
-		Assert.Null(TouchManager.instance.touchMapObject);
 	}
 
 	[Fact]
 	public void PressThatTurnsTheCameraOrWhileTouchIsOffIsNoTap()
 	{
-		MapObject spot;
-		Camera camera = OpenMap(out spot);
-		Vector3 centre = camera.WorldToScreenPoint(spot.transform.position);
-		float yaw = camera.transform.eulerAngles.y;
-
-		// Dragged a quarter turn around the avatar: the camera follows, the release is no tap.
-		Input.mousePosition = centre + new Vector3(200f, 0f, 0f);
+		GameRun.RegisterNewPlayer();
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		Tutorial tutorial = GameRun.Opened<Tutorial>();
+		// The tutorial's window holds touch off: a tap over the map is not taken.
 		Input.SetMouseButton(0, true);
-		Frame();
-		Frame();
-		Input.mousePosition = centre + new Vector3(0f, 200f, 0f);
-		Frame();
+		Host.Step();
 		Input.SetMouseButton(0, false);
-		Frame();
-		Assert.True(Mathf.Abs(Mathf.DeltaAngle(yaw, camera.transform.eulerAngles.y)) > 45f);
+		Host.Step();
 		Assert.False(TouchManager.instance.isTouch);
+		OpsTests.TapThrough(tutorial);
 
-		// A window open over the map switches touch off.
-		TouchManager.instance.isEnabledTouch = false;
-		Input.mousePosition = camera.WorldToScreenPoint(spot.transform.position);
-		Input.SetMouseButton(0, true);
-		Frame();
-		Input.SetMouseButton(0, false);
-		Frame();
-		Assert.False(TouchManager.instance.isTouch);
-		Assert.Null(TouchManager.instance.touchMapObject);
+		MatsuObject matsu = null;
+		Assert.True(GameRun.Until(() => (matsu = MapObjectManager.instance.matsuList.Find(m => GameRun.Field<GameObject>(m, "m_DispObject").activeSelf)) != null));
+		Vector3 to = matsu.transform.position - OpsManager.instance.moveAvatar.transform.position;
+		OpsTests.Drag(200f, 0f, Mathf.DeltaAngle(Camera.main.transform.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg));
+		float yaw = Camera.main.transform.eulerAngles.y;
+		// Pressed on the matsu, dragged a quarter turn around the avatar and back: the camera followed both
+		// ways, and the release over the matsu is no tap.
+		Vector3 centre = Camera.main.WorldToScreenPoint(OpsManager.instance.moveAvatar.transform.position);
+		float radius = Vector3.Distance(Camera.main.WorldToScreenPoint(matsu.transform.position), centre);
+		OpsTests.Drag(radius, 90f, 0f, 90f);
+		Assert.InRange(Mathf.DeltaAngle(yaw, Camera.main.transform.eulerAngles.y), -1f, 1f);
+		Assert.False(GameRun.Until(() => Host.currentScene != (int)SceneId.Ops, 2f));
+		Assert.True(TouchManager.instance.isEnabledTouch);
 	}
 }

@@ -36,6 +36,12 @@ namespace UnityEngine
 			s_Scenes[buildIndex] = rootComponents;
 		}
 
+		/// <summary>Holds what a scene or prefab file held in the serialized field (declared by type) that a placeholder fills: whether it is a prefab (an asset, not in a scene, until instantiated) and the components its object carries.</summary>
+		public static void HoldPlaceholder(Type type, string field, bool prefab, params Type[] carries)
+		{
+			Placeholder.Held[(type, field)] = (prefab, carries);
+		}
+
 		/// <summary>Loads the scene now.</summary>
 		public static void LoadScene(int buildIndex)
 		{
