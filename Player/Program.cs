@@ -31,6 +31,7 @@ public static class Program
 		{
 			Host.HoldPlaceholder(typeof(MapObjectGenerater), prefab, true, typeof(BoxCollider));
 		}
+		Host.HoldPlaceholder(typeof(HelloWalkManager), "markerPrefab", true, typeof(Marker));
 		Host.sceneLoaded += HoldScene;
 	}
 

@@ -27,8 +27,6 @@ public class HelloWalkTests
 	{
 		Assert.True(GameRun.UntilScene(SceneId.HelloWalk));
 		HelloWalkManager hw = HelloWalkManager.instance;
-		// The scene's marker prefab carries the Marker that makes each map marker's 2D marker.
-		GameRun.Field<GameObject>(hw, "markerPrefab").AddComponent<Marker>();
 		Assert.True(GameRun.Until(() => hw.HakenMgr.Valid && !hw.isRequestingGetDispatchMatsus));
 		Shown();
 		return hw;
@@ -120,6 +118,13 @@ public class HelloWalkTests
 		Assert.True(info.dist > 0);
 		Assert.Equal((((int)info.dist + 999) / 1000).ToString(), GameRun.Field<TMPro.TextMeshProUGUI>(Slot(hw, 0), "objText").text);
 		Assert.NotNull(GameRun.Field<Transform>(hw, "dispatchMarkerRoot").Find("Dispatch-0"));
+		Assert.Single(GameRun.Field<Transform>(hw, "goalMarkerRoot").GetComponentsInChildren<FlagControl>());
+		// The marker prefab's Marker gave each map marker its 2D marker: the targets and the walk's range too,
+		// kept through a zoom.
+		GameRun.Field<UiHelloWalk>(hw, "helloWalkUi").OnSliderValueChanged(11f);
+		GameRun.Until(() => false, 0.2f);
+		Assert.NotEmpty(GameRun.Field<Transform>(hw, "targetMarkerRoot").GetComponentsInChildren<TargetMarker>());
+		Assert.Single(GameRun.Field<Transform>(hw, "rangeMarkerRoot").GetComponentsInChildren<RangeMarker>());
 		Assert.Single(GameRun.Field<Transform>(hw, "goalMarkerRoot").GetComponentsInChildren<FlagControl>());
 	}
 
