@@ -32,6 +32,7 @@ public static class Program
 			Host.HoldPlaceholder(typeof(MapObjectGenerater), prefab, true, typeof(BoxCollider));
 		}
 		Host.HoldPlaceholder(typeof(HelloWalkManager), "markerPrefab", true, typeof(Marker));
+		Host.HoldPlaceholder(typeof(DispatchBtn), "uiActiveSkill", false, typeof(UIActiveSkillHw));
 		Host.sceneLoaded += HoldScene;
 	}
 
