@@ -1,6 +1,7 @@
 // The start: does the host's part that Unity's player does for the game, and no more. It registers
 // each scene's root components (what the scene files would hold), loads scene 0 and runs the frame loop.
 using System;
+using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -47,7 +48,20 @@ public static class Program
 			Camera.main.gameObject.AddComponent<TwoXOrbitGesture>().target = OpsManager.instance.moveAvatar.transform;
 			OpsUIManager.instance.GetCaptureRange().AddComponent<UICaptureRange>();
 			break;
+		case SceneId.PresentBox:
+			// The row prefab's PresentBoxNode names the row itself as its node.
+			GameObject row = (GameObject)Field(typeof(PresentBoxManager), "m_PresentNode").GetValue(UnityEngine.Object.FindObjectOfType<PresentBoxManager>());
+			Field(typeof(PresentBoxNode), "m_PresentNode").SetValue(row.GetComponent<PresentBoxNode>(), row);
+			break;
 		}
+	}
+
+	/// <summary>
+	/// A serialized field, as a scene file names it.
+	/// </summary>
+	static FieldInfo Field(Type type, string name)
+	{
+		return type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 	}
 
 	public static void Main(string[] args)

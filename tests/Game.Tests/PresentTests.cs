@@ -32,8 +32,7 @@ public class PresentTests : System.IDisposable
 	/// <summary>The rows shown, by the item each one holds.</summary>
 	static List<PresentBoxNode> Nodes()
 	{
-		return new List<PresentBoxNode>(System.Array.FindAll(Object.FindObjectsOfType<PresentBoxNode>(),
-			n => n.name.EndsWith("(Clone)") && n.PresentData != null && GameRun.Field<GameObject>(n, "m_PresentNode") != null && GameRun.Field<GameObject>(n, "m_PresentNode").activeSelf));
+		return new List<PresentBoxNode>(System.Array.FindAll(Object.FindObjectsOfType<PresentBoxNode>(), n => n.name.EndsWith("(Clone)")));
 	}
 
 	static string Count(PresentBoxManager box)
