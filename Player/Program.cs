@@ -32,6 +32,11 @@ public static class Program
 		{
 			Host.HoldPlaceholder(typeof(MapObjectGenerater), prefab, true, typeof(BoxCollider));
 		}
+		foreach (string prefab in new[] { "m_GachaAnimNormal", "m_GachaAnimSecret", "m_GachaAnimSter" })
+		{
+			Host.HoldPlaceholder(typeof(GachaAnimManager), prefab, true);
+		}
+		Host.HoldPlaceholder(typeof(JiisikiListManager), "m_JiisikiRecycleWindow", true);
 		Host.HoldPlaceholder(typeof(HelloWalkManager), "markerPrefab", true, typeof(Marker));
 		Host.HoldPlaceholder(typeof(DispatchBtn), "uiActiveSkill", false, typeof(UIActiveSkillHw));
 		Host.sceneLoaded += HoldScene;

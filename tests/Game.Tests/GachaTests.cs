@@ -63,6 +63,8 @@ public class GachaTests
 	public void TicketDrawRevealsTheJiisikiAndGoesBackToOps()
 	{
 		GachaNode node = EnterGacha();
+		// The reveals are prefabs: nothing of theirs loads before a draw.
+		Assert.Equal(0, Pictures());
 		int jiisiki = GameDataManager.instance.GetHaveJiisikiNum();
 		Assert.Equal("x1", GameRun.Field<Text>(node, "m_TicketSingleNum").text);
 		Assert.Equal("x900", GameRun.Field<Text>(node, "m_CoinTenNum").text);
@@ -94,6 +96,14 @@ public class GachaTests
 
 		GameRun.Field<Button>(Manager(), "m_BackBtn").onClick.Invoke();
 		Assert.True(GameRun.UntilScene(SceneId.Ops));
+		// The reveals' pictures went with the scene.
+		Assert.Equal(0, Pictures());
+	}
+
+	/// <summary>The pictures that ResourceManager holds loaded.</summary>
+	static int Pictures()
+	{
+		return new List<string>(GameRun.Field<Dictionary<string, ResourceManager.ResourceData>>(ResourceManager.instance, "m_ResourceDataTable").Keys).FindAll(k => k.StartsWith("picture-")).Count;
 	}
 
 	[Fact]
