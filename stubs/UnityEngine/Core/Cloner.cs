@@ -108,7 +108,7 @@ namespace UnityEngine
 			return t == typeof(MonoBehaviour) || t == typeof(Behaviour) || t == typeof(Component) || t == typeof(Object) || t == typeof(object);
 		}
 
-		/// Copies every instance field below the engine's base classes, except [NonSerialized] ones.
+		/// Copies the instance fields below the engine's base classes that Unity serializes (Serialized).
 		static void CopyFields(object target, object source, Dictionary<object, object> map)
 		{
 			for (Type t = source.GetType(); t != null && !IsEngineBase(t); t = t.BaseType)
@@ -116,12 +116,18 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					object value;
-					if (!f.IsNotSerialized && TryCopy(f.GetValue(source), map, out value))
+					if (Serialized(f) && TryCopy(f.GetValue(source), map, out value))
 					{
 						f.SetValue(target, value);
 					}
 				}
 			}
+		}
+
+		/// Public and [SerializeField] fields, not [NonSerialized] ones; the engine's own classes keep all their state (what Unity holds natively).
+		static bool Serialized(FieldInfo f)
+		{
+			return !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true) || f.DeclaringType.Assembly == typeof(Cloner).Assembly);
 		}
 
 		/// The value for the copy: engine objects remapped into the clone, lists/arrays/[Serializable] objects
@@ -183,7 +189,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					object item;
-					if (!f.IsNotSerialized && TryCopy(f.GetValue(value), map, out item))
+					if (Serialized(f) && TryCopy(f.GetValue(value), map, out item))
 					{
 						f.SetValue(copy, item);
 					}
