@@ -194,11 +194,16 @@ namespace UnityEngine
 				}
 				GameObject go = NewObject(name, owner, asset);
 				Component c = go.AddComponent(concrete);
+				Carry(go, carries, concrete, path, depth);
 				if (!(c is Transform))
 				{
 					FillComponent(c, path, depth);
 				}
-				Carry(go, carries, concrete, path, depth);
+				// A toggle sits in the ToggleGroup that its owner carries.
+				if (c is UI.Toggle && owner != null)
+				{
+					((UI.Toggle)c).group = (UI.ToggleGroup)owner.m_Components.Find(o => o is UI.ToggleGroup);
+				}
 				Activate(go);
 				return c;
 			}

@@ -104,8 +104,8 @@ public class OptionTests
 		GameRun.Field<Button>(ui, "m_ChangeOsiMatsuBtn").onClick.Invoke();
 		System.Array icons = GameRun.Field<System.Array>(GameRun.Opened<UiRegistrationSelectMatu>(), "m_ChackIcon");
 		// The scene's toggle group turns the current one (Cho) off.
-		GameRun.Field<Toggle>(icons.GetValue(2), "CheckBtn").isOn = false;
 		GameRun.Field<Toggle>(icons.GetValue(4), "CheckBtn").isOn = true;
+		Assert.False(GameRun.Field<Toggle>(icons.GetValue(2), "CheckBtn").isOn);
 		GameRun.Press<UiRegistrationSelectMatu>("m_NextBtn");
 		UiRegistrationSelectOsiMatuConfirm matsu = GameRun.Opened<UiRegistrationSelectOsiMatuConfirm>();
 		GameRun.Field<Button>(matsu, "m_OkBtn").onClick.Invoke();

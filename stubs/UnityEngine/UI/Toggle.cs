@@ -1,4 +1,4 @@
-// Stands in for Unity's UnityEngine.UI.Toggle: isOn raises onValueChanged.
+// Stands in for Unity's UnityEngine.UI.Toggle: isOn raises onValueChanged; turned on, it turns the others of its group off.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -16,6 +16,9 @@ namespace UnityEngine.UI
 		[SerializeField]
 		private bool m_IsOn;
 
+		/// <summary>The group that it is one of (none: it stands alone).</summary>
+		public ToggleGroup group { get; set; }
+
 		/// <summary>Listeners called when isOn changes.</summary>
 		public ToggleEvent onValueChanged = new ToggleEvent();
 
@@ -30,6 +33,10 @@ namespace UnityEngine.UI
 					return;
 				}
 				m_IsOn = value;
+				if (value && group != null)
+				{
+					group.NotifyToggleOn(this);
+				}
 				onValueChanged.Invoke(value);
 			}
 		}
