@@ -52,6 +52,13 @@ public static class Program
 	{
 		switch ((SceneId)index)
 		{
+		case SceneId.Boot:
+			// The audio prefab's BGM sources loop.
+			foreach (AudioSource bgm in ((GameObject)Field(typeof(AudioManager), "m_BgmRoot").GetValue(AudioManager.instance)).GetComponentsInChildren<AudioSource>())
+			{
+				bgm.loop = true;
+			}
+			break;
 		case SceneId.Ops:
 			Camera.main.gameObject.AddComponent<TwoXOrbitGesture>().target = OpsManager.instance.moveAvatar.transform;
 			OpsUIManager.instance.GetCaptureRange().AddComponent<UICaptureRange>();

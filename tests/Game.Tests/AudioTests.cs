@@ -29,17 +29,16 @@ public class AudioTests
 	public void BgmMovesToTheOtherChannelWithAFadeAndTheSameTrackGoesOn()
 	{
 		GameRun.RegisterNewPlayer();
-		// The prefab's BGM sources loop.
-		Source("m_BgmSourceList", 0).loop = true;
-		Source("m_BgmSourceList", 1).loop = true;
 		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		OpsTests.TapThrough(GameRun.Opened<Tutorial>());
 		Assert.True(GameRun.Until(() => Source("m_BgmSourceList", 1).isPlaying));
 		Assert.Equal(BgmId.OPS, Clip(Source("m_BgmSourceList", 1)));
+		// The scene's BGM sources loop: the track goes on.
+		GameRun.Until(() => false, 3f);
+		Assert.True(Source("m_BgmSourceList", 1).isPlaying);
 
 		OptionTests.Shown();
-		GameRun.Field<UIPlaceUiOps>(OpsUIManager.instance, "m_UiPlaceUiOps").menuButton.onClick.Invoke();
-		UIOpsMenuWindow menu = GameRun.Opened<UIOpsMenuWindow>();
-		((Button)GameRun.Field<System.Array>(menu, "m_Buttons").GetValue((int)UIOpsMenuWindow.ButtonId.Profile)).onClick.Invoke();
+		GameRun.Field<Button>(FooterManager.instance, "m_ProfileButton").onClick.Invoke();
 		Assert.True(GameRun.UntilScene(SceneId.Profile));
 		// The profile's track fades in on channel 0 while the map's fades out on channel 1 and stops.
 		AudioSource next = Source("m_BgmSourceList", 0);
