@@ -18,6 +18,7 @@ public class HelloWalkTests
 		NetworkManager.instance.DisposeAll();
 		GameRun.RegisterNewPlayer();
 		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		OpsTests.TapThrough(GameRun.Opened<Tutorial>());
 		Shown();
 		GameRun.Field<Button>(FooterManager.instance, "m_HelloWalkButton").onClick.Invoke();
 		return Arrive();

@@ -206,7 +206,7 @@ public class OpsTests
 	[Fact]
 	public void LostGpsStopsTheMapAndRaisesTheAlertUntilItComesBack()
 	{
-		OpenMap();
+		FirstMatsu();
 		GpsNoSignalAlert alert = GameRun.Field<GpsNoSignalAlert>(OpsUIManager.instance, "m_GpsNoSignalAlert");
 		Assert.False(alert.gameObject.activeSelf);
 

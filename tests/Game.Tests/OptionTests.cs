@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Options (job 17): the Option scene reached from the Ops menu through the profile; volumes, vibration
+/// Options (job 17): the Option scene reached from the footer's profile; volumes, vibration
 /// and camera reverse saved on Back and applied at the next boot; name and favourite changed through the
 /// option dialogs (cool times lock the buttons); links through WebviewManager; back to the title.
 /// </summary>
@@ -22,16 +22,21 @@ public class OptionTests
 		Assert.True(GameRun.Until(() => FadeManager.instance.GetColor().a == 0f), "the screen did not fade in");
 	}
 
-	/// <summary>From the Ops map: menu, profile, option, as a player goes there.</summary>
-	internal static UiOptionManager ToOption()
+	/// <summary>From the Ops map, past its first tutorial, to the footer's profile, as a player goes there.</summary>
+	internal static void ToProfile()
 	{
 		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		OpsTests.TapThrough(GameRun.Opened<Tutorial>());
 		Shown();
-		GameRun.Field<UIPlaceUiOps>(OpsUIManager.instance, "m_UiPlaceUiOps").menuButton.onClick.Invoke();
-		UIOpsMenuWindow menu = GameRun.Opened<UIOpsMenuWindow>();
-		((Button)GameRun.Field<System.Array>(menu, "m_Buttons").GetValue((int)UIOpsMenuWindow.ButtonId.Profile)).onClick.Invoke();
+		GameRun.Field<Button>(FooterManager.instance, "m_ProfileButton").onClick.Invoke();
 		Assert.True(GameRun.UntilScene(SceneId.Profile));
 		Shown();
+	}
+
+	/// <summary>From the Ops map: profile, option.</summary>
+	internal static UiOptionManager ToOption()
+	{
+		ToProfile();
 		Object.FindObjectOfType<UiProfile>().OnClickOption();
 		Assert.True(GameRun.UntilScene(SceneId.Option));
 		Shown();

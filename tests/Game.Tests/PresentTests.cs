@@ -15,12 +15,10 @@ public class PresentTests : System.IDisposable
 		ItemTests.Settle();
 	}
 
-	/// <summary>From the Ops menu to the profile and its present button.</summary>
+	/// <summary>From the Ops map to the profile and its present button.</summary>
 	static PresentBoxManager OpenBox(int count)
 	{
-		ItemTests.Menu(UIOpsMenuWindow.ButtonId.Profile);
-		Assert.True(GameRun.UntilScene(SceneId.Profile));
-		ItemTests.FadedIn();
+		OptionTests.ToProfile();
 		Object.FindObjectOfType<UiProfile>().OnClickPresent();
 		Assert.True(GameRun.UntilScene(SceneId.PresentBox));
 		PresentBoxManager box = Object.FindObjectOfType<PresentBoxManager>();
