@@ -60,6 +60,7 @@ public static class Program
 			}
 			break;
 		case SceneId.Ops:
+			// The main camera orbits the avatar; the capture range animates its ring.
 			Camera.main.gameObject.AddComponent<TwoXOrbitGesture>().target = OpsManager.instance.moveAvatar.transform;
 			OpsUIManager.instance.GetCaptureRange().AddComponent<UICaptureRange>();
 			break;
