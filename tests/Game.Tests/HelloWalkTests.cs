@@ -30,6 +30,9 @@ public class HelloWalkTests
 		HelloWalkManager hw = HelloWalkManager.instance;
 		Assert.True(GameRun.Until(() => hw.HakenMgr.Valid && !hw.isRequestingGetDispatchMatsus));
 		Shown();
+		// The walk's tutorial of the moment covers the map: a player taps through it first.
+		Tutorial tutorial = System.Array.Find(Object.FindObjectsOfType<Tutorial>(), t => t.name.EndsWith("(Clone)"));
+		OpsTests.TapThrough(tutorial);
 		return hw;
 	}
 
