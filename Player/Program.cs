@@ -1,6 +1,7 @@
 // The start: does the host's part that Unity's player does for the game, and no more. It registers
 // each scene's root components (what the scene files would hold), loads scene 0 and runs the frame loop.
 using System;
+using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -14,7 +15,7 @@ public static class Program
 		Host.RegisterScene((int)SceneId.Title, typeof(TitleController));
 		Host.RegisterScene((int)SceneId.UserRegister, typeof(UserRegisterController));
 		Host.RegisterScene((int)SceneId.DataSetup, typeof(DataSetupController));
-		Host.RegisterScene((int)SceneId.Ops, typeof(OpsManager), typeof(OpsUIManager), typeof(MapObjectManager), typeof(TouchManager), typeof(OpsMain));
+		Host.RegisterScene((int)SceneId.Ops, typeof(OpsManager), typeof(OpsUIManager), typeof(MapObjectManager), typeof(TouchManager), typeof(OpsMain), typeof(MapTextureController));
 		Host.RegisterScene((int)SceneId.Battle, typeof(BattleCardManager), typeof(BattleUIManager), typeof(BattleManager));
 		Host.RegisterScene((int)SceneId.HelloWalk, typeof(OnlineMapsTileSetControl), typeof(HelloWalkManager));
 		Host.RegisterScene((int)SceneId.CharaList, typeof(CharaListController));
@@ -27,6 +28,56 @@ public static class Program
 		Host.RegisterScene((int)SceneId.Shop, typeof(ShopController));
 		Host.RegisterScene((int)SceneId.Option, typeof(OptionController));
 		Host.RegisterScene((int)SceneId.MatsuBoxAnim, typeof(BattleResultUIManager), typeof(MatsuboxAnimController));
+		foreach (string prefab in new[] { "m_MatsuPrefab", "m_MatsuBoxPrefab", "m_SpotPrefab" })
+		{
+			Host.HoldPlaceholder(typeof(MapObjectGenerater), prefab, true, typeof(BoxCollider));
+		}
+		foreach (string prefab in new[] { "m_GachaAnimNormal", "m_GachaAnimSecret", "m_GachaAnimSter" })
+		{
+			Host.HoldPlaceholder(typeof(GachaAnimManager), prefab, true);
+		}
+		Host.HoldPlaceholder(typeof(JiisikiListManager), "m_JiisikiRecycleWindow", true);
+		// The favourite window's toggles sit in its ToggleGroup.
+		Host.HoldPlaceholder(typeof(TitleDialogManager), "m_RegistrationSelectMatu", true, typeof(UnityEngine.UI.ToggleGroup));
+		Host.HoldPlaceholder(typeof(OptionDialogManager), "m_RegistrationSelectMatu", true, typeof(UnityEngine.UI.ToggleGroup));
+		Host.HoldPlaceholder(typeof(HelloWalkManager), "markerPrefab", true, typeof(Marker));
+		Host.HoldPlaceholder(typeof(DispatchBtn), "uiActiveSkill", false, typeof(UIActiveSkillHw));
+		Host.sceneLoaded += HoldScene;
+	}
+
+	/// <summary>
+	/// Holds, once a scene's roots are made, what its scene file held beside them.
+	/// </summary>
+	static void HoldScene(int index)
+	{
+		switch ((SceneId)index)
+		{
+		case SceneId.Boot:
+			// The audio prefab's BGM sources loop.
+			foreach (AudioSource bgm in ((GameObject)Field(typeof(AudioManager), "m_BgmRoot").GetValue(AudioManager.instance)).GetComponentsInChildren<AudioSource>())
+			{
+				bgm.loop = true;
+			}
+			break;
+		case SceneId.Ops:
+			// The main camera orbits the avatar; the capture range animates its ring.
+			Camera.main.gameObject.AddComponent<TwoXOrbitGesture>().target = OpsManager.instance.moveAvatar.transform;
+			OpsUIManager.instance.GetCaptureRange().AddComponent<UICaptureRange>();
+			break;
+		case SceneId.PresentBox:
+			// The row prefab's PresentBoxNode names the row itself as its node.
+			GameObject row = (GameObject)Field(typeof(PresentBoxManager), "m_PresentNode").GetValue(UnityEngine.Object.FindObjectOfType<PresentBoxManager>());
+			Field(typeof(PresentBoxNode), "m_PresentNode").SetValue(row.GetComponent<PresentBoxNode>(), row);
+			break;
+		}
+	}
+
+	/// <summary>
+	/// A serialized field, as a scene file names it.
+	/// </summary>
+	static FieldInfo Field(Type type, string name)
+	{
+		return type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 	}
 
 	public static void Main(string[] args)
