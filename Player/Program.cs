@@ -1,15 +1,17 @@
-// The start: does the host's part that Unity's player does for the game, and no more. It registers
-// each scene's root components (what the scene files would hold), loads scene 0 and runs the frame loop.
+// The start: does the host's part that Unity's player does for the game, and no more. It plays an Android
+// phone, registers each scene's root components (what the scene files would hold), loads scene 0 and runs
+// the frame loop.
 using System;
 using UnityEngine;
 
 public static class Program
 {
 	/// <summary>
-	/// Registers every SceneId with its root components, one line a scene.
+	/// Plays the phone the game is made for (Android), and registers every SceneId with its root components, one line a scene.
 	/// </summary>
 	public static void RegisterScenes()
 	{
+		Application.platform = RuntimePlatform.Android;
 		Host.RegisterScene((int)SceneId.Boot, typeof(CommonObject), typeof(BootController));
 		Host.RegisterScene((int)SceneId.Title, typeof(TitleController));
 		Host.RegisterScene((int)SceneId.UserRegister, typeof(UserRegisterController));

@@ -1,5 +1,6 @@
 /// <summary>
-/// 共通定義: constants the scripts share. Keys, file names and outside URLs are placeholders.
+/// 共通定義: constants the scripts share. Keys and file names are placeholders; the outside links are pages
+/// on API_BASE_URL's host.
 /// </summary>
 public static class CommonDefaines
 {
@@ -103,25 +104,25 @@ public static class CommonDefaines
 
 	// 外部URL
 	/// <summary>ヘルプ</summary>
-	public const string HELP_URL = "YOUR_HELP_URL";
+	public const string HELP_URL = "http://" + API_BASE_URL + "help";
 	/// <summary>お問い合わせ</summary>
-	public const string CONTACT_URL = "YOUR_CONTACT_URL";
+	public const string CONTACT_URL = "http://" + API_BASE_URL + "contact";
 	/// <summary>利用規約</summary>
-	public const string TERMS_OF_SERVICE_URL = "YOUR_TERMS_OF_SERVICE_URL";
+	public const string TERMS_OF_SERVICE_URL = "http://" + API_BASE_URL + "terms";
 	/// <summary>特定商取引法に基づく表記</summary>
-	public const string TRADING_URL = "YOUR_TRADING_URL";
+	public const string TRADING_URL = "http://" + API_BASE_URL + "trading";
 	/// <summary>資金決済法に基づく表記</summary>
-	public const string FUND_SETTLEMENT_URL = "YOUR_FUND_SETTLEMENT_URL";
+	public const string FUND_SETTLEMENT_URL = "http://" + API_BASE_URL + "fund_settlement";
 	/// <summary>ライセンス</summary>
-	public const string LICENSE_URL = "YOUR_LICENSE_URL";
+	public const string LICENSE_URL = "http://" + API_BASE_URL + "license";
 	/// <summary>プライバシーポリシー</summary>
-	public const string PRIVACY_URL = "YOUR_PRIVACY_URL";
+	public const string PRIVACY_URL = "http://" + API_BASE_URL + "privacy";
 	/// <summary>お知らせ</summary>
-	public const string NOTICE_URL = "YOUR_NOTICE_URL";
+	public const string NOTICE_URL = "http://" + API_BASE_URL + "notice";
 	/// <summary>イベント</summary>
-	public const string EVENT_URL = "YOUR_EVENT_URL";
+	public const string EVENT_URL = "http://" + API_BASE_URL + "event";
 	/// <summary>引き継ぎについて</summary>
-	public const string MIGRATION_ABOUT_URL = "YOUR_MIGRATION_ABOUT_URL";
+	public const string MIGRATION_ABOUT_URL = "http://" + API_BASE_URL + "migration_about";
 	/// <summary>ガチャ詳細, {0} = gacha id</summary>
-	public const string GACHA_URL_FORMAT = "YOUR_GACHA_URL?id={0}";
+	public const string GACHA_URL_FORMAT = "http://" + API_BASE_URL + "gacha/{0}";
 }

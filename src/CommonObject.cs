@@ -633,5 +633,13 @@ public class CommonObject : SingletonMono<CommonObject>
     // アプリケーション停止をフック
     void OnApplicationPause( bool pauseStatus )
     {
+        if( pauseStatus )
+        {
+            MoveSpeedManager.instance.BgGpsOnPause();
+        }
+        else
+        {
+            MoveSpeedManager.instance.BgGpsOnResume();
+        }
     }
 }

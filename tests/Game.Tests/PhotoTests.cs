@@ -1,4 +1,5 @@
 using System.IO;
+using com.osomatsusanpo.photoplugin;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -60,7 +61,7 @@ public class PhotoTests
 
 		screen.cameraButton.onClick.Invoke();
 		PhotoShootDialogSave save = GameRun.Opened<PhotoShootDialogSave>();
-		Assert.Equal(Path.Combine(Application.temporaryCachePath, "temp.png"), PhotoShootDialogSave.IMAGE_PATH);
+		Assert.Equal(Path.Combine(PhotoProc.GetCacheDir(), "temp.png"), PhotoShootDialogSave.IMAGE_PATH);
 		byte[] png = File.ReadAllBytes(PhotoShootDialogSave.IMAGE_PATH);
 		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, png[0..8]);
 		Assert.Equal(UnityEngine.Screen.width, BigEndian(png, 16));
@@ -159,6 +160,28 @@ public class PhotoTests
 		Assert.Equal(scale * 2f, matsu.transform.localScale);
 		Host.Step();
 		Assert.Equal(scale * 2f, copy.transform.localScale);
+	}
+
+	[Fact]
+	public void OnThePhoneShareSendsTheShotAndSaveWritesAPngThatTheGalleryScans()
+	{
+		Detail();
+		Screen(Open()).cameraButton.onClick.Invoke();
+		PhotoShootDialogSave save = GameRun.Opened<PhotoShootDialogSave>();
+		save.OnShare();
+		Assert.Equal("街を歩いて6つ子を捕獲！？　お散歩系位置情報ゲーム「おそ松さんぽ」！", SocialConnector.SocialConnector.sharedText);
+		Assert.Equal(PhotoShootDialogSave.IMAGE_PATH, SocialConnector.SocialConnector.sharedImagePath);
+
+		save.OnOk();
+		SystemDialogOk done = GameRun.Opened<SystemDialogOk>();
+		Assert.Equal("写真を保存しました", GameRun.Field<Text>(done, "m_Text").text);
+		string file = PhotoProc.scannedFile;
+		Assert.Equal(Path.Combine(PhotoProc.GetExtPath(), "Osomatsusanpo"), Path.GetDirectoryName(file));
+		Assert.Matches(@"^soltazo_[\d-]+\.png$", Path.GetFileName(file));
+		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, File.ReadAllBytes(file)[0..8]);
+		// Its OK closes the save dialog too.
+		done.OnOk();
+		Assert.True(GameRun.Until(() => save == null));
 	}
 
 	static int BigEndian(byte[] b, int at)

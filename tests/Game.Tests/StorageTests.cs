@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using com.osomatsusanpo.photoplugin;
 using Xunit;
 
 /// <summary>
@@ -22,9 +23,10 @@ public class StorageTests
 	}
 
 	[Fact]
-	public void OptionSettingsAreSavedEncryptedAndReadBackOnTheNextStart()
+	public void OptionSettingsAreSavedEncryptedInThePhotoPlugInsFolderAndReadBackOnTheNextStart()
 	{
 		GameRun.NewDataFolder();
+		GameRun.Boot();
 		OptionSettingData saved = new OptionSettingData();
 		saved.BgmVolume = 0.25f;
 		saved.SeVolume = 0.75f;
@@ -38,8 +40,8 @@ public class StorageTests
 		Assert.Equal(0.75f, loaded.SeVolume);
 		Assert.False(loaded.Vibration);
 		Assert.True(loaded.CameraReverse);
-		// What is on disk is not the plain data.
-		Assert.DoesNotContain("BgmVolume", File.ReadAllText(PersistentFile(CommonDefaines.OPTION_SETTING_DATA_FILE_NAME)));
+		// On the phone the file is in the app's files folder that the photo plug-in gives; it is not the plain data.
+		Assert.DoesNotContain("BgmVolume", File.ReadAllText(Path.Combine(PhotoProc.GetFilesDir(), CommonDefaines.OPTION_SETTING_DATA_FILE_NAME)));
 	}
 
 	[Fact]

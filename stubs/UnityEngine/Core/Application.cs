@@ -44,13 +44,13 @@ namespace UnityEngine
 		/// <summary>Frames per second the Host paces to (none when &lt;= 0).</summary>
 		public static int targetFrameRate { get; set; } = -1;
 
-		/// <summary>LinuxPlayer, unless set (a test may play a platform that a plug-in supports).</summary>
+		/// <summary>LinuxPlayer, unless set (the start, Player/Program.cs, plays Android).</summary>
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
-		/// <summary>False.</summary>
+		/// <summary>True when the platform is a phone (Android or iPhone).</summary>
 		public static bool isMobilePlatform
 		{
-			get { return false; }
+			get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
 		}
 
 		/// <summary>False.</summary>

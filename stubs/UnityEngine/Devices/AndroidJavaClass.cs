@@ -1,23 +1,35 @@
-// Stands in for Unity's UnityEngine.AndroidJavaClass: no Java here; calls do nothing and return defaults.
+// Stands in for Unity's UnityEngine.AndroidJavaClass: no Java here; a static call goes to the C# class of the
+// same full name (a native plug-in's stand-in, stubs/Plugins/Android), and any other class does nothing.
+using System;
+using System.Reflection;
+
 namespace UnityEngine
 {
-	/// <summary>A Java class (absent).</summary>
+	/// <summary>A Java class: its plug-in stand-in, or absent.</summary>
 	public class AndroidJavaClass
 	{
+		private Type m_Type;
+
 		/// <summary>Names a Java class.</summary>
 		public AndroidJavaClass(string className)
 		{
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				m_Type = m_Type ?? assembly.GetType(className);
+			}
 		}
 
-		/// <summary>Calls a static method: nothing happens.</summary>
+		/// <summary>Calls a static method of the stand-in; nothing happens when there is none.</summary>
 		public void CallStatic(string methodName, params object[] args)
 		{
+			CallStatic<object>(methodName, args);
 		}
 
-		/// <summary>Calls a static method: returns the default value.</summary>
+		/// <summary>Calls a static method of the stand-in; returns the default value when there is none.</summary>
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
-			return default(T);
+			MethodInfo method = m_Type == null ? null : m_Type.GetMethod(methodName, BindingFlags.Public | BindingFlags.Static);
+			return method == null ? default(T) : (T)method.Invoke(null, args);
 		}
 	}
 }

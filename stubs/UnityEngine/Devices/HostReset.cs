@@ -8,6 +8,8 @@ namespace UnityEngine
 		static partial void ResetHook()
 		{
 			Input.Reset();
+			// The desktop platform, until a start (Player/Program.cs) plays the phone.
+			Application.platform = RuntimePlatform.LinuxPlayer;
 			Screen.width = 1920;
 			Screen.height = 1080;
 			Handheld.vibrateCount = 0;

@@ -1,4 +1,5 @@
-// Stands in for Unity's UnityEngine.LocationService: reports the position from env UNITY_GPS_LAT/UNITY_GPS_LNG or SetPosition.
+// Stands in for Unity's UnityEngine.LocationService: reports the position from env UNITY_GPS_LAT/UNITY_GPS_LNG or SetPosition,
+// and tells a listening plug-in service of each new fix.
 using System;
 using System.Globalization;
 
@@ -37,12 +38,25 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Raised with each reading that SetPosition gives (a plug-in's service listening for fixes).</summary>
+		public event Action<LocationInfo> fixReported;
+
 		/// <summary>Moves the device (for tests and the start).</summary>
 		public void SetPosition(float latitude, float longitude)
 		{
+			SetPosition(latitude, longitude, Now());
+		}
+
+		/// <summary>Moves the device, the reading taken at the given time (seconds since 1970): a walk replayed.</summary>
+		public void SetPosition(float latitude, float longitude, double timestamp)
+		{
 			m_Latitude = latitude;
 			m_Longitude = longitude;
-			m_Timestamp = Now();
+			m_Timestamp = timestamp;
+			if (fixReported != null)
+			{
+				fixReported(lastData);
+			}
 		}
 
 		/// <summary>Starts the service.</summary>
