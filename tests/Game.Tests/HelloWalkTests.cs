@@ -270,4 +270,20 @@ public class HelloWalkTests
 		dialog.OnOk();
 		Assert.True(GameRun.UntilScene(SceneId.Title));
 	}
+
+	[Fact]
+	public void OnThePhoneACharacterSentFromTheDetailStartsAtTheGpsPosition()
+	{
+		HelloWalkManager hw = OpenHelloWalk();
+		// The player has walked away from where the map looks.
+		Input.location.SetPosition(35.75f, 139.85f);
+		Slot(hw, 0).OnClickNoDispatch();
+		CharaTests.ListShown()[0].OnClickIcon();
+		GameRun.Field<Button>(CharaTests.DetailShown(), "m_DispatcBtn").onClick.Invoke();
+
+		HakenManager.HakenInfo info = Arrive().HakenMgr.GetInfo(0);
+		Assert.Equal(HakenManager.eStat.Wait, info.status);
+		Assert.Equal(35.75, info.startLat, 4);
+		Assert.Equal(139.85, info.startLng, 4);
+	}
 }
