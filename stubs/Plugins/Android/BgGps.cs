@@ -19,7 +19,7 @@ namespace com.osomatsusanpo.bggpsplugin
 		private static LocationService s_Location;
 
 		/// <summary>
-		/// Starts recording fixes into the log in the folder (the interval and distance filters are the OS's: every fix is kept).
+		/// Starts recording fixes into the log in the folder; every fix is kept (the interval and distance are not applied).
 		/// </summary>
 		public static void StartService(string path, long intervalMs, float distance)
 		{
