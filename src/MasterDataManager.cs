@@ -137,7 +137,7 @@ public class MasterDataManager : calvonor.Singleton<MasterDataManager>
 
 
     /// <summary>
-    /// Stops a second UpdateData from starting while one is running. FinishUpdate returns early
+    /// True while an update runs. FinishUpdate returns early
     /// once this is false, so responses that arrive after a failure cannot report completion a
     /// second time.
     /// </summary>
