@@ -287,8 +287,9 @@ public class HelloWalkTests
 		Slot(hw, 0).OnClickNoDispatch();
 		CharaTests.ListShown()[0].OnClickIcon();
 		GameRun.Field<Button>(CharaTests.DetailShown(), "m_DispatcBtn").onClick.Invoke();
-		hw = Arrive();
+		Assert.True(GameRun.UntilScene(SceneId.HelloWalk));
 		Assert.True(GameRun.Until(() => System.Array.Exists(Object.FindObjectsOfType<Tutorial>(), t => GameRun.Field<int>(t, "m_SetType") == (int)TutorialType.HalloWork_MovingSelect)));
+		hw = Arrive();
 
 		// Just placed: the detail's change button waits for the server's cool time.
 		Tap(Slot(hw, 0));

@@ -58,22 +58,21 @@ public class OpsTests
 		return matsu;
 	}
 
-	/// <summary>Presses at the first angle (degrees) around the avatar on the screen, moves round through the others and releases.</summary>
+	/// <summary>Puts a finger at the first angle (degrees) around the avatar on the screen, moves round through the others and releases.</summary>
 	internal static void Drag(float radius, params float[] angles)
 	{
 		Vector3 centre = Camera.main.WorldToScreenPoint(OpsManager.instance.moveAvatar.transform.position);
-		Input.mousePosition = centre + Quaternion.Euler(0f, 0f, angles[0]) * new Vector3(radius, 0f, 0f);
-		Input.SetMouseButton(0, true);
+		GameRun.Finger(centre + Quaternion.Euler(0f, 0f, angles[0]) * new Vector3(radius, 0f, 0f));
 		Host.Step();
 		for (int k = 1; k < angles.Length; k++)
 		{
 			for (int i = 1; i <= 10; i++)
 			{
-				Input.mousePosition = centre + Quaternion.Euler(0f, 0f, Mathf.Lerp(angles[k - 1], angles[k], i / 10f)) * new Vector3(radius, 0f, 0f);
+				GameRun.Finger(centre + Quaternion.Euler(0f, 0f, Mathf.Lerp(angles[k - 1], angles[k], i / 10f)) * new Vector3(radius, 0f, 0f));
 				Host.Step();
 			}
 		}
-		Input.SetMouseButton(0, false);
+		GameRun.Finger(null);
 		GameRun.Until(() => false, 0.1f);
 	}
 
@@ -83,10 +82,9 @@ public class OpsTests
 		Camera camera = Camera.main;
 		Vector3 to = target.transform.position - OpsManager.instance.moveAvatar.transform.position;
 		Drag(200f, 0f, Mathf.DeltaAngle(camera.transform.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg));
-		Input.mousePosition = camera.WorldToScreenPoint(target.transform.position);
-		Input.SetMouseButton(0, true);
+		GameRun.Finger(camera.WorldToScreenPoint(target.transform.position));
 		GameRun.Until(() => false, 0.1f);
-		Input.SetMouseButton(0, false);
+		GameRun.Finger(null);
 	}
 
 	[Fact]

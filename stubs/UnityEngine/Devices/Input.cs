@@ -11,8 +11,22 @@ namespace UnityEngine
 		private static readonly int[] s_UpFrame = { -10, -10, -10 };
 		private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
-		/// <summary>The fingers on the screen (settable here).</summary>
-		public static Touch[] touches { get; set; } = new Touch[0];
+		private static Touch[] s_Touches = new Touch[0];
+
+		/// <summary>The fingers on the screen (settable here). As in Unity, the mouse follows the first finger: button 0 is held while a finger is down.</summary>
+		public static Touch[] touches
+		{
+			get { return s_Touches; }
+			set
+			{
+				s_Touches = value;
+				if (value.Length > 0)
+				{
+					mousePosition = value[0].position;
+				}
+				SetMouseButton(0, value.Length > 0);
+			}
+		}
 
 		/// <summary>Number of fingers.</summary>
 		public static int touchCount
@@ -38,7 +52,7 @@ namespace UnityEngine
 		// Back to no touch, no button, no axis, a fresh compass and location service.
 		internal static void Reset()
 		{
-			touches = new Touch[0];
+			s_Touches = new Touch[0];
 			mousePosition = Vector3.zero;
 			for (int i = 0; i < s_Held.Length; i++)
 			{
