@@ -10,7 +10,7 @@ namespace GameServer
 	/// <summary>
 	/// The route table and the handlers, one a route.
 	/// </summary>
-	public class Api
+	public partial class Api
 	{
 		private const int ERR_NOT_ENOUGH_COIN = 923;
 		private const int ERR_NOT_ENOUGH_GACHA_TICKET = 924;
@@ -103,6 +103,10 @@ namespace GameServer
 			m_Routes["monetize/get_product_list"] = MonetizeGetProductList;
 			m_Routes["monetize/buy_product"] = MonetizeBuyProduct;
 			m_Routes["jbattle/buy_rescue_items"] = JbattleBuyRescueItems;
+			m_Routes["jbattle/start"] = JbattleStart;
+			m_Routes["jbattle/finish"] = JbattleFinish;
+			m_Routes["jbattle/check_continue"] = JbattleCheckContinue;
+			m_Routes["jbattle/do_continue"] = JbattleDoContinue;
 		}
 
 		/// <summary>

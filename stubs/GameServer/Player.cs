@@ -85,6 +85,14 @@ namespace GameServer
 			public double lng;
 		}
 
+		/// <summary>The battle under way, from jbattle/start to jbattle/finish.</summary>
+		public class Battle
+		{
+			public int id;
+			public int matsuId;
+			public int targetId;
+		}
+
 		public int id;
 		public string uuid;
 		public string key;
@@ -111,6 +119,7 @@ namespace GameServer
 		public List<Target> targetMatsus = new List<Target>();
 		public List<Target> targetMboxs = new List<Target>();
 		public List<Target> hwTargets = new List<Target>();
+		public Battle battle;
 
 		private int m_NextId = 1;
 
