@@ -2,6 +2,7 @@
 // each scene's root components (what the scene files would hold), loads scene 0 and runs the frame loop.
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -15,7 +16,7 @@ public static class Program
 		Host.RegisterScene((int)SceneId.UserRegister, typeof(UserRegisterController));
 		Host.RegisterScene((int)SceneId.DataSetup, typeof(DataSetupController));
 		Host.RegisterScene((int)SceneId.Ops, typeof(OpsManager), typeof(OpsUIManager), typeof(MapObjectManager), typeof(TouchManager), typeof(OpsMain), typeof(MapTextureController));
-		Host.RegisterScene((int)SceneId.Battle, typeof(BattleCardManager), typeof(BattleUIManager), typeof(BattleManager));
+		Host.RegisterScene((int)SceneId.Battle, typeof(BattleCardManager), typeof(BattleUIManager), typeof(BattleManager), typeof(BattleMain));
 		Host.RegisterScene((int)SceneId.HelloWalk, typeof(OnlineMapsTileSetControl), typeof(HelloWalkManager));
 		Host.RegisterScene((int)SceneId.CharaList, typeof(CharaListController));
 		Host.RegisterScene((int)SceneId.CharaDetail, typeof(CharaDetailController));
@@ -46,7 +47,29 @@ public static class Program
 			Camera.main.gameObject.AddComponent<TwoXOrbitGesture>().target = OpsManager.instance.moveAvatar.transform;
 			OpsUIManager.instance.GetCaptureRange().AddComponent<UICaptureRange>();
 			break;
+		case SceneId.Battle:
+			HoldBattle();
+			break;
 		}
+	}
+
+	/// <summary>
+	/// The Battle scene: the user's side, the six cards (Soltazo, then User: left, right, battle slot; the
+	/// spare entries battle slots), and the battle area that a card is dropped on, under the UI's canvas.
+	/// </summary>
+	static void HoldBattle()
+	{
+		JsonUtility.FromJsonOverwrite("{\"m_PlayerType\":3}", BattleManager.instance.playerUser);
+		UIPlaceUiBattle place = BattleUIManager.instance.uiPlaceUiBattle;
+		for (int i = 0; i < place.cards.Length; i++)
+		{
+			JsonUtility.FromJsonOverwrite("{\"m_PlayerType\":" + (i < 3 ? 0 : 3) + ",\"m_CardPos\":" + (i < 6 ? i % 3 : 2) + "}", place.cards[i]);
+		}
+		place.gameObject.AddComponent<Canvas>();
+		place.gameObject.AddComponent<GraphicRaycaster>();
+		GameObject area = new GameObject("BattleArea");
+		area.AddComponent<Image>();
+		area.transform.SetParent(place.animatorBattleArea.transform, false);
 	}
 
 	public static void Main(string[] args)
