@@ -55,7 +55,8 @@ public static class Program
 
 	/// <summary>
 	/// The Battle scene: the user's side, the six cards (Soltazo, then User: left, right, battle slot; the
-	/// spare entries battle slots), and the battle area that a card is dropped on, under the UI's canvas.
+	/// spare entries battle slots), the battle area that a card is dropped on, under the UI's canvas, and
+	/// the change button in a group of its own (shown while the deck has cards).
 	/// </summary>
 	static void HoldBattle()
 	{
@@ -70,6 +71,9 @@ public static class Program
 		GameObject area = new GameObject("BattleArea");
 		area.AddComponent<Image>();
 		area.transform.SetParent(place.animatorBattleArea.transform, false);
+		GameObject changeUI = new GameObject("ChangeUI");
+		changeUI.transform.SetParent(place.transform, false);
+		place.changeButton.transform.SetParent(changeUI.transform, false);
 	}
 
 	public static void Main(string[] args)

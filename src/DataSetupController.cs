@@ -4,10 +4,13 @@ using calvonor;
 /// <summary>
 /// データセットアップシーンの制御
 /// Brings the master data up to date behind the connecting indicator, then goes on to the ops
-/// screen, which hides the indicator, fades in and starts its tutorial when it has not been seen.
+/// screen, which hides the indicator, fades in and starts its tutorial when it has not been seen;
+/// a battle left by a restart is offered first, and resumed in the battle scene.
 /// </summary>
 public class DataSetupController : MonoBehaviour
 {
+	[SerializeField, Tooltip("戦闘復帰OK/NGウインドウ")]
+	private BattleReturnConfirmWindow m_BattleReturnConfirmWindow;
 
 	void Start()
 	{
@@ -36,6 +39,33 @@ public class DataSetupController : MonoBehaviour
 
 			// 取得したGPS情報で速度計測を再開 (the title stopped it until the data was set up)
 			SingletonMono<MoveSpeedManager>.instance.activeGpsinfoUpdate = true;
+
+			// 戦闘復帰: the server may have cleared the battle (is_clear_battle)
+			GameDataManager data = Singleton<GameDataManager>.instance;
+			if (data.isClearBattleReturn)
+			{
+				data.ClearBattleReturnData();
+			}
+			if (data.IsBattleReturn())
+			{
+				SingletonMono<NetworkIndicator>.instance.Undisp(() =>
+				{
+					BattleReturnConfirmWindow window = Instantiate(m_BattleReturnConfirmWindow);
+					window.onOk = () =>
+					{
+						window.onClosed = () => SingletonMono<soltazo.SceneManager>.instance.LoadScene(SceneId.Battle);
+						window.Close();
+					};
+					window.onCancel = () =>
+					{
+						data.ClearBattleReturnData();
+						window.onClosed = () => SingletonMono<soltazo.SceneManager>.instance.LoadScene(SceneId.Ops);
+						window.Close();
+					};
+					window.Open();
+				});
+				return;
+			}
 
 			// The indicator stays shown; OpsMain hides it before its fade in.
 			SingletonMono<soltazo.SceneManager>.instance.LoadScene(SceneId.Ops);

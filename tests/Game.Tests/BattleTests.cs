@@ -38,14 +38,24 @@ public class BattleTests
 		OpsTests.TapThrough(GameRun.Opened<Tutorial>());
 	}
 
-	/// <summary>
-	/// Waits for the player's turn (the hand cards take touches) and drags the first hand card of the
-	/// preferred types onto the battle area, as a touch would; with none of them, presses Change while it
-	/// works. The type played, or None for a change.
-	/// </summary>
-	static BattleCardManager.CardType Play(params BattleCardManager.CardType[] prefer)
+	static T Window<T>() where T : Component
 	{
-		Assert.True(GameRun.Until(() => Hand(BattleCardManager.CardPos.Left).GetComponent<EventTrigger>().enabled && !BattleCardManager.instance.IsActionCard(), 30f));
+		return System.Array.Find(Object.FindObjectsOfType<T>(), w => w.name.EndsWith("(Clone)"));
+	}
+
+	/// <summary>The player's turn: the hand cards take touches.</summary>
+	static bool MyTurn()
+	{
+		return Host.currentScene == (int)SceneId.Battle && BattleCardManager.instance != null
+			&& Hand(BattleCardManager.CardPos.Left).GetComponent<EventTrigger>().enabled && !BattleCardManager.instance.IsActionCard();
+	}
+
+	/// <summary>
+	/// Drags the first hand card of the preferred types onto the battle area, as a touch would; with none
+	/// of them, presses Change while it shows and works, else plays the first card.
+	/// </summary>
+	static void Play(params BattleCardManager.CardType[] prefer)
+	{
 		BattleCard[] hand = { Hand(BattleCardManager.CardPos.Left), Hand(BattleCardManager.CardPos.Right) };
 		BattleCard card = prefer.Select(t => hand.FirstOrDefault(c => c.isUse && c.cardType == t)).FirstOrDefault(c => c != null);
 		Button change = BattleUIManager.instance.uiPlaceUiBattle.changeButton;
@@ -53,7 +63,7 @@ public class BattleTests
 		{
 			change.onClick.Invoke();
 			GameRun.Until(() => BattleCardManager.instance.IsActionCard(), 2f);
-			return BattleCardManager.CardType.None;
+			return;
 		}
 		card = card ?? hand.First(c => c.isUse);
 		EventTrigger trigger = card.GetComponent<EventTrigger>();
@@ -63,7 +73,47 @@ public class BattleTests
 		pointer.position = System.Array.Find(Object.FindObjectsOfType<Image>(), i => i.name == "BattleArea").rectTransform.position;
 		trigger.OnPointerUp(pointer);
 		Assert.Same(card, BattleManager.instance.playerUser.selectCard);
-		return card.cardType;
+		Assert.True(GameRun.Until(() => !trigger.enabled, 5f));
+	}
+
+	/// <summary>
+	/// Plays turn after turn (Play) until the condition holds or the battle is left; the continue (coins)
+	/// and rescue windows are answered OK.
+	/// </summary>
+	static void PlayUntil(System.Func<bool> done, params BattleCardManager.CardType[] prefer)
+	{
+		System.Func<bool> over = () => done() || Host.currentScene != (int)SceneId.Battle;
+		while (true)
+		{
+			Assert.True(GameRun.Until(() => over() || MyTurn() || Window<UiBattleContinueWindowC>() != null || Window<UIBattleUsedUpCardWindow>() != null, 30f));
+			if (over())
+			{
+				return;
+			}
+			if (Window<UiBattleContinueWindowC>() != null)
+			{
+				GameRun.Press<UiBattleContinueWindowC>("m_OKBtn");
+				Assert.True(GameRun.Until(() => Window<UiBattleContinueWindowC>() == null, 10f));
+			}
+			else if (Window<UIBattleUsedUpCardWindow>() != null)
+			{
+				GameRun.Press<UIBattleUsedUpCardWindow>("m_OKBtn");
+				Assert.True(GameRun.Until(() => Window<UIBattleUsedUpCardWindow>() == null, 10f));
+			}
+			else
+			{
+				Play(prefer);
+			}
+		}
+	}
+
+	/// <summary>Presses the battle's escape button once it takes presses; back on the map.</summary>
+	static void Escape()
+	{
+		Button escape = BattleUIManager.instance.uiPlaceUiBattle.escapeButton;
+		Assert.True(GameRun.Until(() => escape.interactable, 20f));
+		escape.onClick.Invoke();
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 20f));
 	}
 
 	/// <summary>Waits for the result scene's matsu and goes back to the map.</summary>
@@ -85,14 +135,20 @@ public class BattleTests
 	/// </summary>
 	static OwnMatsuData TutorialBattle()
 	{
-		OpsTests.FirstMatsu();
+		GameRun.RegisterNewPlayer();
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		// The player reads the first pages while the GPS position comes in.
+		Assert.True(GameRun.Until(() => OpsManager.instance.isValidLocation));
+		TapThrough();
 		BattleManager battle = TapMatsu();
 		Assert.True(battle.isTutorial);
 		TapThrough();
 		BattleInfo info = battle.battleInfo;
 		for (int turn = 1; turn <= 4; turn++)
 		{
-			Assert.Equal(BattleCardManager.CardType.Paper, Play());
+			Assert.True(GameRun.Until(MyTurn, 20f));
+			Play();
+			Assert.Equal(BattleCardManager.CardType.Paper, battle.playerUser.selectCard.cardType);
 			Assert.True(GameRun.Until(() => info.winNum + info.loseNum + info.drawNum == turn, 20f));
 			if (turn == 1)
 			{
@@ -118,5 +174,115 @@ public class BattleTests
 		// The captured matsu is in the character list.
 		GameRun.Field<Button>(FooterManager.instance, "m_CharaListButton").onClick.Invoke();
 		Assert.Contains(CharaTests.ListShown(), i => i.matsuData.id == own.id);
+	}
+
+	[Fact]
+	public void MatsuTappedOnTheMapIsPlayedTurnAfterTurnUntilItIsCaptured()
+	{
+		TutorialBattle();
+		BattleManager battle = TapMatsu();
+		Assert.False(battle.isTutorial);
+		BattleInfo info = battle.battleInfo;
+
+		// Paper beats the AI's rock; without paper in hand a change, else rock (a draw).
+		PlayUntil(() => false, BattleCardManager.CardType.Paper, BattleCardManager.CardType.Rock);
+		OwnMatsuData own = Result();
+		Assert.True(info.winNum >= 1);
+		Assert.Equal(info.matsuData.id, own.matsu_id);
+		Assert.False(GameDataManager.instance.IsBattleReturn());
+	}
+
+	[Fact]
+	public void PlayerEscapesAfterADrawAndTheServerTakesTheUsedCards()
+	{
+		TutorialBattle();
+		BattleInfo info = TapMatsu().battleInfo;
+		PlayUntil(() => info.drawNum == 1, BattleCardManager.CardType.Rock);
+		Assert.True(GameRun.Until(MyTurn, 20f));
+		Assert.Equal(2, info.turnNum);
+		Assert.True(GameDataManager.instance.IsBattleReturn());
+		int used = info.useCardNums.Sum();
+		Assert.InRange(used, 1, 11);
+
+		Escape();
+		GameDataManager data = GameDataManager.instance;
+		Assert.Equal(15 - used, data.cardNumG + data.cardNumC + data.cardNumP);
+		Assert.False(data.IsBattleReturn());
+	}
+
+	[Fact]
+	public void EscapedMatsuComesBackForTheContinuesCoinsAndTheBattleGoesOn()
+	{
+		TutorialBattle();
+		BattleManager battle = TapMatsu();
+		GameDataManager data = GameDataManager.instance;
+		// Scissors lose to the AI's rock: after a loss the matsu may escape.
+		PlayUntil(() => Window<UiBattleContinueWindowC>() != null, BattleCardManager.CardType.Scissors, BattleCardManager.CardType.Rock);
+		UiBattleContinueWindowC window = GameRun.Opened<UiBattleContinueWindowC>();
+		int coins = data.coin;
+		Assert.Equal("100", GameRun.Field<Text>(window, "m_Price").text);
+		Assert.Equal(coins.ToString(), GameRun.Field<TMPro.TextMeshProUGUI>(window, "m_HaveCoinNum").text);
+		int turn = battle.battleInfo.turnNum;
+
+		GameRun.Field<Button>(window, "m_OKBtn").onClick.Invoke();
+		Assert.True(GameRun.Until(MyTurn, 20f));
+		Assert.Equal(coins - 100, data.coin);
+		Assert.Equal(turn + 1, battle.battleInfo.turnNum);
+		Assert.Equal(battle.battleInfo.maxLifePt, battle.battleInfo.resLifePt);
+		Escape();
+	}
+
+	[Fact]
+	public void CardsUsedUpOpenTheRescueWhichRefillsTheDeck()
+	{
+		// Rock draws; without rock a change while changes are left, else the first card. A paper played
+		// last may capture the matsu first: then a new player tries again.
+		for (int attempt = 0; Window<UIBattleUsedUpCardWindow>() == null; attempt++)
+		{
+			Assert.True(attempt < 3);
+			TutorialBattle();
+			TapMatsu();
+			PlayUntil(() => Window<UIBattleUsedUpCardWindow>() != null, BattleCardManager.CardType.Rock);
+		}
+		GameDataManager data = GameDataManager.instance;
+		BattlePlayer user = BattleManager.instance.playerUser;
+		int coins = data.coin;
+		GameRun.Press<UIBattleUsedUpCardWindow>("m_OKBtn");
+		Assert.True(GameRun.Until(MyTurn, 20f));
+		Assert.Equal(coins - 100, data.coin);
+		Assert.Equal(2, user.handCount);
+		Assert.Equal(7, user.restCardCount);
+		Escape();
+	}
+
+	[Fact]
+	public void BattleLeftByARestartIsOfferedAfterDataSetupAndResumesAtItsTurn()
+	{
+		TutorialBattle();
+		BattleInfo info = TapMatsu().battleInfo;
+		PlayUntil(() => info.drawNum == 1, BattleCardManager.CardType.Rock);
+		Assert.True(GameRun.Until(MyTurn, 20f));
+		int battleId = info.battleId;
+
+		// Refused: dropped, on to the map.
+		GameRun.Boot();
+		GameRun.TapTitle();
+		BattleReturnConfirmWindow confirm = GameRun.Opened<BattleReturnConfirmWindow>();
+		confirm.OnCancel();
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 30f));
+		Assert.False(GameDataManager.instance.IsBattleReturn());
+
+		info = TapMatsu().battleInfo;
+		PlayUntil(() => info.drawNum == 1, BattleCardManager.CardType.Rock);
+		Assert.True(GameRun.Until(MyTurn, 20f));
+		battleId = info.battleId;
+		GameRun.Boot();
+		GameRun.TapTitle();
+		GameRun.Opened<BattleReturnConfirmWindow>().OnOk();
+		Assert.True(GameRun.UntilScene(SceneId.Battle, 30f));
+		info = BattleManager.instance.battleInfo;
+		Assert.True(GameRun.Until(MyTurn, 30f));
+		Assert.Equal(new[] { battleId, 2, 1 }, new[] { info.battleId, info.turnNum, info.drawNum });
+		Escape();
 	}
 }
