@@ -28,10 +28,7 @@ public class BattleMain : MonoBehaviour
 		Finish,		// jbattle/finish and the next scene
 	}
 
-	/// <summary>
-	/// State machine as in BattleResultMain: callbacks set m_NextState, Update enters it on the next
-	/// frame with m_IsStateEdge true for that one frame.
-	/// </summary>
+	// As in BattleResultMain: callbacks set m_NextState; Update enters it with m_IsStateEdge true for one frame.
 	State m_CurrState;
 	State m_NextState;
 	bool m_IsStateEdge;
@@ -65,18 +62,7 @@ public class BattleMain : MonoBehaviour
 		ui.SetButtonAction(BattleUIManager.ButtonId.BetChoki, () => OnButtonClickBet(BattleCardManager.CardType.Scissors));
 		ui.SetButtonAction(BattleUIManager.ButtonId.BetPa, () => OnButtonClickBet(BattleCardManager.CardType.Paper));
 		ui.SetButtonAllInteractable(false);
-		ui.SetToggleAction(BattleUIManager.ToggleId.AR, on =>
-		{
-			if (on)
-			{
-				ui.StartAR();
-			}
-			else
-			{
-				ui.StopAR();
-			}
-			ui.SetBackGround(on ? BattleUIManager.BackGroundType.AR : BattleUIManager.BackGroundType.Normal);
-		});
+		ui.SetToggleAction(BattleUIManager.ToggleId.AR, OnToggleAR);
 		SingletonMono<FooterManager>.instance.SetType(FooterManager.Type.Undisp);
 		m_NextState = State.Start;
 	}
@@ -90,134 +76,52 @@ public class BattleMain : MonoBehaviour
 			m_NextState = State.None;
 			m_IsStateEdge = true;
 		}
-		BattlePlayer user = battle.playerUser;
+		if (m_IsStateEdge)
+		{
+			switch (m_CurrState)
+			{
+				case State.Start: StartBattle(); break;
+				case State.Load: Load(); break;
+				case State.Entrance: StartCoroutine(CoEntrance()); break;
+				case State.TurnStart: StartTurn(); break;
+				case State.Deal: Deal(); break;
+				case State.Select: Select(); break;
+				case State.Judge: StartCoroutine(CoJudge()); break;
+				case State.Capture: Capture(); break;
+				case State.Escape: MatsuEscape(); break;
+				case State.TurnEnd: EndTurn(); break;
+				case State.Rescue: ui.OpenUsedUpCardWindow(() => m_IsRescueCancel = true, () => m_NextState = m_IsRescueCancel ? State.Finish : State.Deal); break;
+				case State.Continue: RequestContinue(); break;
+				case State.Finish: RequestFinish(); break;
+			}
+			return;
+		}
 		switch (m_CurrState)
 		{
-			case State.Start:
-				if (m_IsStateEdge)
-				{
-					StartBattle();
-				}
-				break;
 			case State.Load:
-				if (m_IsStateEdge)
-				{
-					SetupDecks();
-					ui.LoadSoltazo(battle.battleInfo.matsuData.id, () => m_IsLoaded = true);
-					ui.LoadMatsuStartingEffect();
-				}
 				if (m_IsLoaded && ui.IsLoadedMatsuStartingEffect())
 				{
 					ui.SetupMatsuStartingEffect();
 					m_NextState = State.Entrance;
 				}
 				break;
-			case State.Entrance:
-				if (m_IsStateEdge)
-				{
-					StartCoroutine(CoEntrance());
-				}
-				break;
-			case State.TurnStart:
-				if (m_IsStateEdge)
-				{
-					battle.OnStartTurn();
-					SingletonMono<BattleCardManager>.instance.OnStartTurn();
-					// The skills' add-values are reset at each turn's start.
-					battle.CheckMatsuSkill();
-					m_NextState = State.Deal;
-				}
-				break;
 			case State.Deal:
-				if (m_IsStateEdge)
+				if (!SingletonMono<BattleCardManager>.instance.IsActionCard())
 				{
-					battle.GiveOutCard(battle.playerSoltazo, false);
-					battle.GiveOutCard(user, true);
-				}
-				else if (!SingletonMono<BattleCardManager>.instance.IsActionCard())
-				{
-					m_NextState = user.handCount == 0 ? State.Rescue : State.Select;
+					m_NextState = battle.playerUser.handCount == 0 ? State.Rescue : State.Select;
 				}
 				break;
 			case State.Select:
-				if (m_IsStateEdge)
-				{
-					AudioManager.instance.PlaySe(SeId.BATTLE_CD_JAN_KEN);
-					ui.PlayTelop(m_IsDraw ? BattleUIManager.TelopId.Aikode : BattleUIManager.TelopId.Janken, () =>
-					{
-						battle.SetOperationCards(BattlePlayer.PlayerType.User, true);
-						// The tutorial plays cards only.
-						ui.SetButtonOtherThanBetInteractable(!battle.isTutorial);
-						ui.SetButtonInteractable(BattleUIManager.ButtonId.Change, !battle.isTutorial && user.restChange > 0);
-						ui.SetButtonBetInteractable(BattleCardManager.CardType.Rock, false);
-						ui.SetButtonBetInteractable(BattleCardManager.CardType.Scissors, false);
-						ui.SetButtonBetInteractable(BattleCardManager.CardType.Paper, false);
-						battle.CheckUIBet();
-					});
-				}
 				// BattleCard selects itself when it is dropped on the battle area.
-				else if (user.selectCard != null)
+				if (battle.playerUser.selectCard != null)
 				{
 					m_NextState = State.Judge;
-				}
-				break;
-			case State.Judge:
-				if (m_IsStateEdge)
-				{
-					StartCoroutine(CoJudge());
-				}
-				break;
-			case State.Capture:
-				if (m_IsStateEdge)
-				{
-					Capture();
-				}
-				break;
-			case State.Escape:
-				if (m_IsStateEdge)
-				{
-					MatsuEscape();
-				}
-				break;
-			case State.TurnEnd:
-				if (m_IsStateEdge)
-				{
-					user.selectCard.AlreadyUsed();
-					m_AiCard.AlreadyUsed();
-					battle.OnEndTurn();
-					SingletonMono<BattleCardManager>.instance.OnEndTurn();
-					if (battle.playerSoltazo.isEnableEscape)
-					{
-						ui.SetActiveOdenSign(false);
-					}
-					SaveReturnData();
-					m_NextState = State.TurnStart;
-				}
-				break;
-			case State.Rescue:
-				if (m_IsStateEdge)
-				{
-					ui.OpenUsedUpCardWindow(() => m_IsRescueCancel = true, () => m_NextState = m_IsRescueCancel ? State.Finish : State.Deal);
-				}
-				break;
-			case State.Continue:
-				if (m_IsStateEdge)
-				{
-					RequestContinue();
-				}
-				break;
-			case State.Finish:
-				if (m_IsStateEdge)
-				{
-					RequestFinish();
 				}
 				break;
 		}
 	}
 
-	/// <summary>
-	/// jbattle/start for the tapped target, or the battle saved on the device.
-	/// </summary>
+	/// <summary>jbattle/start for the tapped target, or the battle saved on the device.</summary>
 	void StartBattle()
 	{
 		BattleInfo info = battle.battleInfo;
@@ -227,9 +131,7 @@ public class BattleMain : MonoBehaviour
 			m_NextState = State.Load;
 			return;
 		}
-		ReqJbattleStart req = new ReqJbattleStart();
-		req.target_matsu_id = Singleton<GameDataManager>.instance.selectMatsuTargetId;
-		req.type = Singleton<GameDataManager>.instance.selectMatsuTargetType;
+		ReqJbattleStart req = new ReqJbattleStart { target_matsu_id = Singleton<GameDataManager>.instance.selectMatsuTargetId, type = Singleton<GameDataManager>.instance.selectMatsuTargetType };
 		NetworkIndicator.instance.Disp();
 		Singleton<NetworkManager>.instance.Request<ResJbattleStart>("jbattle/start", req, (ret, error, res) =>
 		{
@@ -247,9 +149,9 @@ public class BattleMain : MonoBehaviour
 
 	/// <summary>
 	/// The user's deck from the owned cards less those this battle used (the tutorial decks in the
-	/// tutorial, from the turn it starts at); the items used so far.
+	/// tutorial, from the turn it goes on at), the items used so far; the matsu and its effect loaded.
 	/// </summary>
-	void SetupDecks()
+	void Load()
 	{
 		GameDataManager data = Singleton<GameDataManager>.instance;
 		BattleInfo info = battle.battleInfo;
@@ -264,6 +166,51 @@ public class BattleMain : MonoBehaviour
 		}
 		ui.SetCardNum(battle.playerUser);
 		ui.SetUsingItems(info.useItemIds);
+		ui.LoadSoltazo(info.matsuData.id, () => m_IsLoaded = true);
+		ui.LoadMatsuStartingEffect();
+	}
+
+	void StartTurn()
+	{
+		battle.OnStartTurn();
+		SingletonMono<BattleCardManager>.instance.OnStartTurn();
+		// The skills' add-values are reset at each turn's start.
+		battle.CheckMatsuSkill();
+		m_NextState = State.Deal;
+	}
+
+	void Deal()
+	{
+		battle.GiveOutCard(battle.playerSoltazo, false);
+		battle.GiveOutCard(battle.playerUser, true);
+	}
+
+	/// <summary>The janken telop, then the hand cards and the buttons take touches (the tutorial's cards only).</summary>
+	void Select()
+	{
+		AudioManager.instance.PlaySe(SeId.BATTLE_CD_JAN_KEN);
+		ui.PlayTelop(m_IsDraw ? BattleUIManager.TelopId.Aikode : BattleUIManager.TelopId.Janken, () =>
+		{
+			battle.SetOperationCards(BattlePlayer.PlayerType.User, true);
+			ui.SetButtonOtherThanBetInteractable(!battle.isTutorial);
+			ui.SetButtonInteractable(BattleUIManager.ButtonId.Change, !battle.isTutorial && battle.playerUser.restChange > 0);
+			battle.CheckUIBet();
+		});
+	}
+
+	/// <summary>The played cards are dealt again, bet cards leave the deck, the battle is saved.</summary>
+	void EndTurn()
+	{
+		battle.playerUser.selectCard.AlreadyUsed();
+		m_AiCard.AlreadyUsed();
+		battle.OnEndTurn();
+		SingletonMono<BattleCardManager>.instance.OnEndTurn();
+		if (battle.playerSoltazo.isEnableEscape)
+		{
+			ui.SetActiveOdenSign(false);
+		}
+		SaveReturnData();
+		m_NextState = State.TurnStart;
 	}
 
 	IEnumerator CoEntrance()
@@ -304,10 +251,7 @@ public class BattleMain : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// The AI's card against the player's, judged into BattleInfo; a draw counts as a win after a
-	/// Totoko card.
-	/// </summary>
+	/// <summary>The AI's card against the player's, judged into BattleInfo; after a Totoko card a draw is a win.</summary>
 	IEnumerator CoJudge()
 	{
 		BattlePlayer user = battle.playerUser;
@@ -342,10 +286,7 @@ public class BattleMain : MonoBehaviour
 		ui.PlayTelop(telop, () => m_NextState = judgment == BattleManager.Judgment.Win ? State.Capture : m_IsDraw ? State.TurnEnd : State.Escape);
 	}
 
-	/// <summary>
-	/// 捕獲: the cage shakes by the capture rate; a miss takes one life point off the gauge, and the
-	/// last one breaks it.
-	/// </summary>
+	/// <summary>捕獲: the cage shakes by the capture rate; a miss takes a life point off the gauge, the last breaks it.</summary>
 	void Capture()
 	{
 		BattlePlayerAI ai = battle.playerSoltazo;
@@ -388,9 +329,7 @@ public class BattleMain : MonoBehaviour
 		}));
 	}
 
-	/// <summary>
-	/// After a loss the matsu escapes by its escape rate, unless an Oden holds it.
-	/// </summary>
+	/// <summary>After a loss the matsu escapes by its escape rate, unless an Oden holds it.</summary>
 	void MatsuEscape()
 	{
 		BattlePlayerAI ai = battle.playerSoltazo;
@@ -454,32 +393,26 @@ public class BattleMain : MonoBehaviour
 	void RequestFinish()
 	{
 		BattleInfo info = battle.battleInfo;
-		ReqJbattleFinish req = new ReqJbattleFinish();
-		req.battle_id = info.battleId;
-		req.used_own_item_ids = info.useItemIds;
-		req.used_card_nums = info.useCardNums;
-		req.win_num = info.winNum;
-		req.lose_num = info.loseNum;
-		req.draw_num = info.drawNum;
-		req.result = m_IsCaptured ? 1 : 0;
+		ReqJbattleFinish req = new ReqJbattleFinish { battle_id = info.battleId, used_own_item_ids = info.useItemIds, used_card_nums = info.useCardNums,
+			win_num = info.winNum, lose_num = info.loseNum, draw_num = info.drawNum, result = m_IsCaptured ? 1 : 0 };
 		NetworkIndicator.instance.Disp();
 		Singleton<NetworkManager>.instance.Request<ResJbattleFinish>("jbattle/finish", req, (ret, error, res) =>
 		{
 			NetworkIndicator.instance.Undisp(null);
 			GameDataManager data = Singleton<GameDataManager>.instance;
-			// An unknown battle (a stale resume, 933) is left as not captured.
+			// A resumed battle the server no longer knows (933) ends as not captured; no scene stored (a resume) is Ops.
 			bool isDone = ret == NetworkClient.Result.Success && res.err_no == 0;
-			SceneId next = data.nextSceneIdBattle == SceneId.Boot ? SceneId.Ops : data.nextSceneIdBattle;
+			bool isCaptured = m_IsCaptured && isDone;
+			SceneId next = isCaptured ? SceneId.BattleResult : data.nextSceneIdBattle == SceneId.Boot ? SceneId.Ops : data.nextSceneIdBattle;
 			if (isDone)
 			{
 				data.SetOwnItemDataList(res.own_items);
 				data.favoritePt = res.favorite_pt;
 				data.favoritPtAdd = res.favorite_pt_add;
 			}
-			if (isDone && m_IsCaptured)
+			if (isCaptured)
 			{
 				data.captureOwnMatsuId = data.SetOwnMatsuData(res.own_matsu).id;
-				next = SceneId.BattleResult;
 			}
 			else
 			{
@@ -490,14 +423,11 @@ public class BattleMain : MonoBehaviour
 				GotoScene(next);
 				return;
 			}
-			ReqPlayerClearTutorial tutorialReq = new ReqPlayerClearTutorial();
-			tutorialReq.tutorial_id = TutorialId.Ops_First;
+			// The first-play tutorial (its Ops pages record nothing) is seen once its battle is over.
+			ReqPlayerClearTutorial tutorialReq = new ReqPlayerClearTutorial { tutorial_id = TutorialId.Ops_First };
 			Singleton<NetworkManager>.instance.Request<ResPlayerClearTutorial>("player/clear_tutorial", tutorialReq, (ret2, error2, res2) =>
 			{
-				TutorialData tutorial = new TutorialData();
-				tutorial.tutorial_id = TutorialId.Ops_First;
-				tutorial.pregress = true;
-				data.SetTutorialData(tutorial);
+				data.SetTutorialData(new TutorialData { tutorial_id = TutorialId.Ops_First, pregress = true });
 				GotoScene(next);
 			});
 		});
@@ -508,31 +438,18 @@ public class BattleMain : MonoBehaviour
 		SingletonMono<FadeManager>.instance.Play(FadeManager.Type.OUT, () => SingletonMono<soltazo.SceneManager>.instance.LoadScene(next));
 	}
 
-	/// <summary>
-	/// 散策帰還データ: the battle as it stands, saved on the device.
-	/// </summary>
+	/// <summary>散策帰還データ: the battle as it stands, saved on the device.</summary>
 	void SaveReturnData()
 	{
 		BattleInfo info = battle.battleInfo;
-		BattleReturnData saved = new BattleReturnData();
-		saved.version = CommonDefaines.BATTLE_RETURN_DATA_VERSION;
-		saved.isReceiveStart = true;
-		saved.isTutorial = battle.isTutorial;
-		saved.battleId = info.battleId;
-		saved.matsuId = info.matsuData.id;
-		saved.winNum = info.winNum;
-		saved.loseNum = info.loseNum;
-		saved.drawNum = info.drawNum;
-		saved.turnNum = info.turnNum;
-		saved.maxLifePt = info.maxLifePt;
-		saved.resLifePt = info.resLifePt;
-		saved.rescuePrice = info.rescuePrice;
-		saved.rescueItems = info.rescueItems;
-		saved.useItemIds = info.useItemIds;
-		saved.useCardGu = info.useCardNums[0];
-		saved.useCardChoki = info.useCardNums[1];
-		saved.useCardPa = info.useCardNums[2];
-		Singleton<GameDataManager>.instance.SaveBattleReturnData(saved);
+		Singleton<GameDataManager>.instance.SaveBattleReturnData(new BattleReturnData
+		{
+			version = CommonDefaines.BATTLE_RETURN_DATA_VERSION, isReceiveStart = true, isTutorial = battle.isTutorial,
+			battleId = info.battleId, matsuId = info.matsuData.id, winNum = info.winNum, loseNum = info.loseNum, drawNum = info.drawNum,
+			turnNum = info.turnNum, maxLifePt = info.maxLifePt, resLifePt = info.resLifePt, rescuePrice = info.rescuePrice,
+			rescueItems = info.rescueItems, useItemIds = info.useItemIds,
+			useCardGu = info.useCardNums[0], useCardChoki = info.useCardNums[1], useCardPa = info.useCardNums[2],
+		});
 	}
 
 	void OpenTutorial(TutorialType type, State next)
@@ -578,6 +495,19 @@ public class BattleMain : MonoBehaviour
 		ui.animCntlUiBattle.Play((int)BattleUIManager.AnimIdUiBattle.CardChange);
 	}
 
+	void OnToggleAR(bool on)
+	{
+		if (on)
+		{
+			ui.StartAR();
+		}
+		else
+		{
+			ui.StopAR();
+		}
+		ui.SetBackGround(on ? BattleUIManager.BackGroundType.AR : BattleUIManager.BackGroundType.Normal);
+	}
+
 	void OnButtonClickCamera()
 	{
 		PhotoShoot shooter = SingletonMono<CommonObject>.instance.CreatePhotoShoot();
@@ -593,9 +523,7 @@ public class BattleMain : MonoBehaviour
 		m_NextState = State.Finish;
 	}
 
-	/// <summary>
-	/// 見分け: the hand card of the type raises its bet; the cards it needs come off the deck's count.
-	/// </summary>
+	/// <summary>見分け: the hand card of the type raises its bet; the cards it needs come off the deck's count.</summary>
 	void OnButtonClickBet(BattleCardManager.CardType type)
 	{
 		BattlePlayer user = battle.playerUser;

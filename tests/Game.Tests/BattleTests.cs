@@ -123,7 +123,14 @@ public class BattleTests
 		BattleResultMain main = Object.FindObjectOfType<BattleResultMain>();
 		Assert.True(GameRun.Until(() => GameRun.Field<BattleResultMain.State>(main, "m_CurrState") == BattleResultMain.State.ResultAnim, 10f));
 		OwnMatsuData own = GameDataManager.instance.GetOwnMatsuData(GameDataManager.instance.captureOwnMatsuId);
-		GameRun.Field<UIPlaceUiBattleResult>(BattleResultUIManager.instance, "m_UiPlaceUiBattleResult").backButton.onClick.Invoke();
+		UIPlaceUiBattleResult place = GameRun.Field<UIPlaceUiBattleResult>(BattleResultUIManager.instance, "m_UiPlaceUiBattleResult");
+		// Rank 1 is a first capture; the plate of the matsu's rarity (star) shows its names.
+		Assert.Equal(own.rank == 1, place.newObject.activeSelf);
+		Assert.Equal(own.matsuData.GetMainName(), place.starNameBase.textUnder.text);
+		Input.SetMouseButton(0, true);
+		Assert.True(GameRun.Until(() => GameRun.Field<BattleResultMain.State>(main, "m_CurrState") == BattleResultMain.State.CharaStatus, 10f));
+		Input.SetMouseButton(0, false);
+		place.backButton.onClick.Invoke();
 		Assert.True(GameRun.UntilScene(SceneId.Ops, 20f));
 		return own;
 	}

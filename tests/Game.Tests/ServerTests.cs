@@ -167,4 +167,16 @@ public class ServerTests
 		Assert.NotEmpty(MasterDataManager.instance.GetMatsuDataList());
 		Host.unpaced = true;
 	}
+
+	[Fact]
+	public void BattleOfAnotherIdIsNotFinishedAndContinuesCostCoinsUntilTooFew()
+	{
+		SignIn();
+		ReqJbattleFinish finish = new ReqJbattleFinish();
+		finish.battle_id = 999;
+		Assert.Equal(NetworkCode.API_CODE_NOT_FOUND_BATTLE_ID, Send<ResJbattleFinish>("jbattle/finish", finish).err_no);
+		// A new player has 300 coins and no continue ticket: three continues of 100 coins.
+		int[] coins = Enumerable.Range(0, 4).Select(i => Send<ResJbattleDoContinue>("jbattle/do_continue", new ReqJbattleDoContinue())).Select(r => r.err_no == 0 ? r.coin : -r.err_no).ToArray();
+		Assert.Equal(new[] { 200, 100, 0, -NetworkCode.API_CODE_NOT_ENOUGH_COIN }, coins);
+	}
 }
