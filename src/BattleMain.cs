@@ -84,7 +84,7 @@ public class BattleMain : MonoBehaviour
 				case State.Load: Load(); break;
 				case State.Entrance: StartCoroutine(CoEntrance()); break;
 				case State.TurnStart: StartTurn(); break;
-				case State.Deal: Deal(); break;
+				case State.Deal: battle.GiveOutCard(battle.playerSoltazo, false); battle.GiveOutCard(battle.playerUser, true); break;
 				case State.Select: Select(); break;
 				case State.Judge: StartCoroutine(CoJudge()); break;
 				case State.Capture: Capture(); break;
@@ -147,10 +147,7 @@ public class BattleMain : MonoBehaviour
 		});
 	}
 
-	/// <summary>
-	/// The user's deck from the owned cards less those this battle used (the tutorial decks in the
-	/// tutorial, from the turn it goes on at), the items used so far; the matsu and its effect loaded.
-	/// </summary>
+	/// <summary>The user's deck: the owned cards less this battle's used ones, or the tutorial decks; the matsu loaded.</summary>
 	void Load()
 	{
 		GameDataManager data = Singleton<GameDataManager>.instance;
@@ -177,12 +174,6 @@ public class BattleMain : MonoBehaviour
 		// The skills' add-values are reset at each turn's start.
 		battle.CheckMatsuSkill();
 		m_NextState = State.Deal;
-	}
-
-	void Deal()
-	{
-		battle.GiveOutCard(battle.playerSoltazo, false);
-		battle.GiveOutCard(battle.playerUser, true);
 	}
 
 	/// <summary>The janken telop, then the hand cards and the buttons take touches (the tutorial's cards only).</summary>
