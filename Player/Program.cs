@@ -1,6 +1,7 @@
 // The start: does the host's part that Unity's player does for the game, and no more. It registers
 // each scene's root components (what the scene files would hold), loads scene 0 and runs the frame loop.
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -32,7 +33,16 @@ public static class Program
 		{
 			Host.HoldPlaceholder(typeof(MapObjectGenerater), prefab, true, typeof(BoxCollider));
 		}
+		foreach (string prefab in new[] { "m_GachaAnimNormal", "m_GachaAnimSecret", "m_GachaAnimSter" })
+		{
+			Host.HoldPlaceholder(typeof(GachaAnimManager), prefab, true);
+		}
+		Host.HoldPlaceholder(typeof(JiisikiListManager), "m_JiisikiRecycleWindow", true);
+		// The favourite window's toggles sit in its ToggleGroup.
+		Host.HoldPlaceholder(typeof(TitleDialogManager), "m_RegistrationSelectMatu", true, typeof(UnityEngine.UI.ToggleGroup));
+		Host.HoldPlaceholder(typeof(OptionDialogManager), "m_RegistrationSelectMatu", true, typeof(UnityEngine.UI.ToggleGroup));
 		Host.HoldPlaceholder(typeof(HelloWalkManager), "markerPrefab", true, typeof(Marker));
+		Host.HoldPlaceholder(typeof(DispatchBtn), "uiActiveSkill", false, typeof(UIActiveSkillHw));
 		Host.sceneLoaded += HoldScene;
 	}
 
@@ -43,12 +53,25 @@ public static class Program
 	{
 		switch ((SceneId)index)
 		{
+		case SceneId.Boot:
+			// The audio prefab's BGM sources loop.
+			foreach (AudioSource bgm in ((GameObject)Field(typeof(AudioManager), "m_BgmRoot").GetValue(AudioManager.instance)).GetComponentsInChildren<AudioSource>())
+			{
+				bgm.loop = true;
+			}
+			break;
 		case SceneId.Ops:
+			// The main camera orbits the avatar; the capture range animates its ring.
 			Camera.main.gameObject.AddComponent<TwoXOrbitGesture>().target = OpsManager.instance.moveAvatar.transform;
 			OpsUIManager.instance.GetCaptureRange().AddComponent<UICaptureRange>();
 			break;
 		case SceneId.Battle:
 			HoldBattle();
+			break;
+		case SceneId.PresentBox:
+			// The row prefab's PresentBoxNode names the row itself as its node.
+			GameObject row = (GameObject)Field(typeof(PresentBoxManager), "m_PresentNode").GetValue(UnityEngine.Object.FindObjectOfType<PresentBoxManager>());
+			Field(typeof(PresentBoxNode), "m_PresentNode").SetValue(row.GetComponent<PresentBoxNode>(), row);
 			break;
 		}
 	}
@@ -74,6 +97,14 @@ public static class Program
 		GameObject changeUI = new GameObject("ChangeUI");
 		changeUI.transform.SetParent(place.transform, false);
 		place.changeButton.transform.SetParent(changeUI.transform, false);
+	}
+
+	/// <summary>
+	/// A serialized field, as a scene file names it.
+	/// </summary>
+	static FieldInfo Field(Type type, string name)
+	{
+		return type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 	}
 
 	public static void Main(string[] args)

@@ -18,6 +18,7 @@ public class HelloWalkTests
 		NetworkManager.instance.DisposeAll();
 		GameRun.RegisterNewPlayer();
 		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		OpsTests.TapThrough(GameRun.Opened<Tutorial>());
 		Shown();
 		GameRun.Field<Button>(FooterManager.instance, "m_HelloWalkButton").onClick.Invoke();
 		return Arrive();
@@ -29,6 +30,9 @@ public class HelloWalkTests
 		HelloWalkManager hw = HelloWalkManager.instance;
 		Assert.True(GameRun.Until(() => hw.HakenMgr.Valid && !hw.isRequestingGetDispatchMatsus));
 		Shown();
+		// The walk's tutorial of the moment covers the map: a player taps through it first.
+		Tutorial tutorial = System.Array.Find(Object.FindObjectsOfType<Tutorial>(), t => t.name.EndsWith("(Clone)"));
+		OpsTests.TapThrough(tutorial);
 		return hw;
 	}
 
