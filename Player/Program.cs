@@ -38,6 +38,7 @@ public static class Program
 			Host.HoldPlaceholder(typeof(GachaAnimManager), prefab, true);
 		}
 		Host.HoldPlaceholder(typeof(JiisikiListManager), "m_JiisikiRecycleWindow", true);
+		Host.HoldPlaceholder(typeof(DataSetupController), "m_BattleReturnConfirmWindow", true);
 		// The favourite window's toggles sit in its ToggleGroup.
 		Host.HoldPlaceholder(typeof(TitleDialogManager), "m_RegistrationSelectMatu", true, typeof(UnityEngine.UI.ToggleGroup));
 		Host.HoldPlaceholder(typeof(OptionDialogManager), "m_RegistrationSelectMatu", true, typeof(UnityEngine.UI.ToggleGroup));
