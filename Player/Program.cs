@@ -4,6 +4,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -18,7 +19,7 @@ public static class Program
 		Host.RegisterScene((int)SceneId.UserRegister, typeof(UserRegisterController));
 		Host.RegisterScene((int)SceneId.DataSetup, typeof(DataSetupController));
 		Host.RegisterScene((int)SceneId.Ops, typeof(OpsManager), typeof(OpsUIManager), typeof(MapObjectManager), typeof(TouchManager), typeof(OpsMain), typeof(MapTextureController));
-		Host.RegisterScene((int)SceneId.Battle, typeof(BattleCardManager), typeof(BattleUIManager), typeof(BattleManager));
+		Host.RegisterScene((int)SceneId.Battle, typeof(BattleCardManager), typeof(BattleUIManager), typeof(BattleManager), typeof(BattleMain));
 		Host.RegisterScene((int)SceneId.HelloWalk, typeof(OnlineMapsTileSetControl), typeof(HelloWalkManager));
 		Host.RegisterScene((int)SceneId.CharaList, typeof(CharaListController));
 		Host.RegisterScene((int)SceneId.CharaDetail, typeof(CharaDetailController));
@@ -39,6 +40,7 @@ public static class Program
 			Host.HoldPlaceholder(typeof(GachaAnimManager), prefab, true);
 		}
 		Host.HoldPlaceholder(typeof(JiisikiListManager), "m_JiisikiRecycleWindow", true);
+		Host.HoldPlaceholder(typeof(DataSetupController), "m_BattleReturnConfirmWindow", true);
 		// The favourite window's toggles sit in its ToggleGroup.
 		Host.HoldPlaceholder(typeof(TitleDialogManager), "m_RegistrationSelectMatu", true, typeof(UnityEngine.UI.ToggleGroup));
 		Host.HoldPlaceholder(typeof(OptionDialogManager), "m_RegistrationSelectMatu", true, typeof(UnityEngine.UI.ToggleGroup));
@@ -66,12 +68,38 @@ public static class Program
 			Camera.main.gameObject.AddComponent<TwoXOrbitGesture>().target = OpsManager.instance.moveAvatar.transform;
 			OpsUIManager.instance.GetCaptureRange().AddComponent<UICaptureRange>();
 			break;
+		case SceneId.Battle:
+			HoldBattle();
+			break;
 		case SceneId.PresentBox:
 			// The row prefab's PresentBoxNode names the row itself as its node.
 			GameObject row = (GameObject)Field(typeof(PresentBoxManager), "m_PresentNode").GetValue(UnityEngine.Object.FindObjectOfType<PresentBoxManager>());
 			Field(typeof(PresentBoxNode), "m_PresentNode").SetValue(row.GetComponent<PresentBoxNode>(), row);
 			break;
 		}
+	}
+
+	/// <summary>
+	/// The Battle scene: the user's side, the six cards (Soltazo, then User: left, right, battle slot; the
+	/// spare entries battle slots), the battle area that a card is dropped on, under the UI's canvas, and
+	/// the change button in a group of its own (shown while the deck has cards).
+	/// </summary>
+	static void HoldBattle()
+	{
+		JsonUtility.FromJsonOverwrite("{\"m_PlayerType\":3}", BattleManager.instance.playerUser);
+		UIPlaceUiBattle place = BattleUIManager.instance.uiPlaceUiBattle;
+		for (int i = 0; i < place.cards.Length; i++)
+		{
+			JsonUtility.FromJsonOverwrite("{\"m_PlayerType\":" + (i < 3 ? 0 : 3) + ",\"m_CardPos\":" + (i < 6 ? i % 3 : 2) + "}", place.cards[i]);
+		}
+		place.gameObject.AddComponent<Canvas>();
+		place.gameObject.AddComponent<GraphicRaycaster>();
+		GameObject area = new GameObject("BattleArea");
+		area.AddComponent<Image>();
+		area.transform.SetParent(place.animatorBattleArea.transform, false);
+		GameObject changeUI = new GameObject("ChangeUI");
+		changeUI.transform.SetParent(place.transform, false);
+		place.changeButton.transform.SetParent(changeUI.transform, false);
 	}
 
 	/// <summary>
