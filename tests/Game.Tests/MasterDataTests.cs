@@ -69,6 +69,9 @@ public class MasterDataTests
 		GameRun.NewDataFolder();
 		Host.Reset();
 		Host.unpaced = true;
+		// A new start of the program: no request is left from the last run.
+		NetworkManager.instance.DisposeAll();
+		NetworkManager.instance.Update();
 		Host.RegisterScene(SCENE_COMMON, typeof(CommonObject));
 		Host.LoadScene(SCENE_COMMON);
 	}

@@ -62,8 +62,12 @@ public class OpsTests
 	internal static void Drag(float radius, params float[] angles)
 	{
 		Vector3 centre = Camera.main.WorldToScreenPoint(OpsManager.instance.moveAvatar.transform.position);
-		GameRun.Finger(centre + Quaternion.Euler(0f, 0f, angles[0]) * new Vector3(radius, 0f, 0f));
-		Host.Step();
+		// Down, then moving from there: the camera turns from where the finger first moves.
+		for (int i = 0; i < 2; i++)
+		{
+			GameRun.Finger(centre + Quaternion.Euler(0f, 0f, angles[0]) * new Vector3(radius, 0f, 0f));
+			Host.Step();
+		}
 		for (int k = 1; k < angles.Length; k++)
 		{
 			for (int i = 1; i <= 10; i++)
