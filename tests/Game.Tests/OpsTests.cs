@@ -52,6 +52,8 @@ public class OpsTests
 	{
 		GameRun.RegisterNewPlayer();
 		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		// The player reads the first pages while the GPS position comes in.
+		Assert.True(GameRun.Until(() => OpsManager.instance.isValidLocation));
 		TapThrough(GameRun.Opened<Tutorial>());
 		MatsuObject matsu = null;
 		Assert.True(GameRun.Until(() => (matsu = MapObjectManager.instance.matsuList.Find(m => GameRun.Field<GameObject>(m, "m_DispObject").activeSelf)) != null));

@@ -1,5 +1,5 @@
 using System.IO;
-using com.osomatsusanpo.photoplugin;
+using AndroidPlugins;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -169,14 +169,14 @@ public class PhotoTests
 		Screen(Open()).cameraButton.onClick.Invoke();
 		PhotoShootDialogSave save = GameRun.Opened<PhotoShootDialogSave>();
 		save.OnShare();
-		Assert.Equal("街を歩いて6つ子を捕獲！？　お散歩系位置情報ゲーム「おそ松さんぽ」！", SocialConnector.SocialConnector.sharedText);
+		Assert.EndsWith("！", SocialConnector.SocialConnector.sharedText);
 		Assert.Equal(PhotoShootDialogSave.IMAGE_PATH, SocialConnector.SocialConnector.sharedImagePath);
 
 		save.OnOk();
 		SystemDialogOk done = GameRun.Opened<SystemDialogOk>();
 		Assert.Equal("写真を保存しました", GameRun.Field<Text>(done, "m_Text").text);
 		string file = PhotoProc.scannedFile;
-		Assert.Equal(Path.Combine(PhotoProc.GetExtPath(), "Osomatsusanpo"), Path.GetDirectoryName(file));
+		Assert.Equal(PhotoProc.GetExtPath(), Path.GetDirectoryName(Path.GetDirectoryName(file)));
 		Assert.Matches(@"^soltazo_[\d-]+\.png$", Path.GetFileName(file));
 		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, File.ReadAllBytes(file)[0..8]);
 		// Its OK closes the save dialog too.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using com.osomatsusanpo.photoplugin;
+using AndroidPlugins;
 using Xunit;
 
 /// <summary>

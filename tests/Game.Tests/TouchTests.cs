@@ -25,6 +25,7 @@ public class TouchTests
 		Input.SetMouseButton(0, false);
 		Host.Step();
 		Assert.False(TouchManager.instance.isTouch);
+		Assert.True(GameRun.Until(() => OpsManager.instance.isValidLocation));
 		OpsTests.TapThrough(tutorial);
 
 		MatsuObject matsu = null;

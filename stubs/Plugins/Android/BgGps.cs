@@ -1,4 +1,4 @@
-// Stands in for the game's native Android background GPS plug-in (Java class com.osomatsusanpo.bggpsplugin.BgGps,
+// Stands in for the game's native Android background GPS plug-in (the Java class BgGps of its plug-in package,
 // called through AndroidJavaClass): while its service runs, each fix that Input.location reports is appended
 // to the log glog.dat in the folder given, in the form MoveSpeedManager.GpsLogFileAnalyze reads (lines
 // "lat,lng,time ms,accuracy", each byte XORed with a key that starts at 8 and steps at every 16th byte).
@@ -8,7 +8,7 @@ using System.IO;
 using System.Text;
 using UnityEngine;
 
-namespace com.osomatsusanpo.bggpsplugin
+namespace AndroidPlugins
 {
 	/// <summary>
 	/// The background location service.

@@ -1,10 +1,10 @@
-// Stands in for the game's native Android photo plug-in (Java class com.osomatsusanpo.photoplugin.PhotoProc,
+// Stands in for the game's native Android photo plug-in (the Java class PhotoProc of its plug-in package,
 // called through AndroidJavaClass): the app's folders are folders of this machine under
 // Application.persistentDataPath, and the gallery scan records the file it is given.
 using System.IO;
 using UnityEngine;
 
-namespace com.osomatsusanpo.photoplugin
+namespace AndroidPlugins
 {
 	/// <summary>
 	/// The phone's folders and gallery.

@@ -1,5 +1,6 @@
 // Stands in for Unity's UnityEngine.AndroidJavaClass: no Java here; a static call goes to the C# class of the
-// same full name (a native plug-in's stand-in, stubs/Plugins/Android), and any other class does nothing.
+// Java class's simple name in the namespace AndroidPlugins (a native plug-in's stand-in, stubs/Plugins/Android),
+// and any other class does nothing.
 using System;
 using System.Reflection;
 
@@ -15,7 +16,7 @@ namespace UnityEngine
 		{
 			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				m_Type = m_Type ?? assembly.GetType(className);
+				m_Type = m_Type ?? assembly.GetType("AndroidPlugins." + className.Substring(className.LastIndexOf('.') + 1));
 			}
 		}
 
