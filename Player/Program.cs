@@ -2,6 +2,7 @@
 // phone, registers each scene's root components (what the scene files would hold), loads scene 0 and runs
 // the frame loop.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -67,6 +68,13 @@ public static class Program
 			// The main camera orbits the avatar; the capture range animates its ring.
 			Camera.main.gameObject.AddComponent<TwoXOrbitGesture>().target = OpsManager.instance.moveAvatar.transform;
 			OpsUIManager.instance.GetCaptureRange().AddComponent<UICaptureRange>();
+			// The event window prefab's rows: one a matsu type, in order.
+			List<UIOpsEventWindow.EventItemInfo> rows = (List<UIOpsEventWindow.EventItemInfo>)Field(typeof(UIOpsEventWindow), "m_EventItemInfoList").GetValue(Field(typeof(OpsUIManager), "m_EventWindowBase").GetValue(OpsUIManager.instance));
+			rows.RemoveRange(6, rows.Count - 6);
+			for (int i = 0; i < rows.Count; i++)
+			{
+				rows[i].matsuType = (MatsuType)(i + 1);
+			}
 			break;
 		case SceneId.Battle:
 			HoldBattle();
