@@ -138,9 +138,10 @@ public class BattleTests
 	/// <summary>
 	/// A new player: the map's first-play tutorial, then the tutorial battle of a matsu tapped on the map:
 	/// four turns of the tutorial decks (paper against rock, paper, scissors, rock) with the capture
-	/// missed on the first and made on the fourth; back on the map the after-battle tutorial.
+	/// missed on the first and made on the fourth; back on the map the after-battle tutorial, tapped
+	/// through unless it is left open.
 	/// </summary>
-	static OwnMatsuData TutorialBattle()
+	internal static OwnMatsuData TutorialBattle(bool tapAfterBattle = true)
 	{
 		GameRun.RegisterNewPlayer();
 		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
@@ -164,7 +165,10 @@ public class BattleTests
 		}
 		Assert.Equal(new[] { 2, 1, 1 }, new[] { info.winNum, info.drawNum, info.loseNum });
 		OwnMatsuData own = Result();
-		TapThrough();
+		if (tapAfterBattle)
+		{
+			TapThrough();
+		}
 		return own;
 	}
 

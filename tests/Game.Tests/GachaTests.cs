@@ -13,16 +13,12 @@ public class GachaTests
 	// A new player (300 coins, 3 tickets, 1 jiisiki) presses Gacha in the Ops menu; the list is built.
 	static GachaNode EnterGacha(int localCoins = -1)
 	{
-		GameRun.RegisterNewPlayer();
-		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		BattleTests.TutorialBattle();
 		if (localCoins >= 0)
 		{
 			GameDataManager.instance.coin = localCoins;
 		}
-		UntilFadedIn();
-		OpsUIManager.instance.OpenMenuWindow();
-		System.Array buttons = GameRun.Field<System.Array>(GameRun.Opened<UIOpsMenuWindow>(), "m_Buttons");
-		((Button)buttons.GetValue((int)UIOpsMenuWindow.ButtonId.Gacha)).onClick.Invoke();
+		ItemTests.Menu(UIOpsMenuWindow.ButtonId.Gacha);
 		Assert.True(GameRun.UntilScene(SceneId.Gacha));
 		List<GachaNode> nodes = GameRun.Field<List<GachaNode>>(Manager(), "m_GachaNodeList");
 		Assert.True(GameRun.Until(() => nodes.Count > 0));
@@ -151,7 +147,7 @@ public class GachaTests
 	[Fact]
 	public void APackDrawGivesElevenAndTheBannerIsReleasedOnLeaving()
 	{
-		GameRun.RegisterNewPlayer();
+		BattleTests.TutorialBattle();
 		// 300 coins and two paid purchases of 500 in the shop.
 		ItemTests.Menu(UIOpsMenuWindow.ButtonId.Shop);
 		Assert.True(GameRun.UntilScene(SceneId.Shop));

@@ -22,12 +22,18 @@ public class ItemTests : System.IDisposable
 		GameRun.Until(() => GameRun.Field<System.Collections.IList>(NetworkManager.instance, "m_Operations").Count == 0, 10f);
 	}
 
-	/// <summary>Presses a button of the Ops menu.</summary>
+	/// <summary>Presses the Ops map's menu button (unless the menu is open), then a button of the menu.</summary>
 	internal static void Menu(UIOpsMenuWindow.ButtonId id)
 	{
 		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
-		FadedIn();
-		OpsUIManager.instance.OpenMenuWindow();
+		// A press made before the scene has faded in would have its fade out replaced by the fade in.
+		Assert.True(GameRun.Until(() => FadeManager.instance.GetColor().a == 0f && GameRun.Field<Coroutine>(FadeManager.instance, "m_Coroutine") == null));
+		Button button = Object.FindObjectOfType<UIPlaceUiOps>().menuButton;
+		if (!System.Array.Exists(Object.FindObjectsOfType<UIOpsMenuWindow>(), w => w.name.EndsWith("(Clone)")))
+		{
+			Assert.True(button.interactable);
+			button.onClick.Invoke();
+		}
 		UIOpsMenuWindow menu = GameRun.Opened<UIOpsMenuWindow>();
 		((Button)GameRun.Field<System.Array>(menu, "m_Buttons").GetValue((int)id)).onClick.Invoke();
 	}
@@ -93,8 +99,7 @@ public class ItemTests : System.IDisposable
 	[Fact]
 	public void ASkillItemIsUsedFromTheListAndASecondOneWhileItWorksShowsTheError()
 	{
-		GameRun.RegisterNewPlayer();
-		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		BattleTests.TutorialBattle();
 		ReqShopGetShopItem buy = new ReqShopGetShopItem();
 		buy.shop_item_id = 4;
 		GameDataManager.instance.SetOwnItemData(Request<ResShopGetShopItem>("shop/get_shop_item", buy).own_item);
@@ -136,7 +141,7 @@ public class ItemTests : System.IDisposable
 	[Fact]
 	public void ADtxSetOnABoxOpensItOnceWalkedAndTheBoxAnimationShowsTheOriginalDtx()
 	{
-		GameRun.RegisterNewPlayer();
+		BattleTests.TutorialBattle();
 		Menu(UIOpsMenuWindow.ButtonId.MatsuBox);
 		Assert.True(GameRun.UntilScene(SceneId.ItemList));
 		System.Collections.IList list = GameRun.Field<System.Collections.IList>(Object.FindObjectOfType<MatsuBoxListManager>(), "m_NodeList");
@@ -161,7 +166,20 @@ public class ItemTests : System.IDisposable
 		walk.dispatch_matsu_dists = new List<DispatchMatsuDistData>();
 		Request<ResGpsinfoUpdate>("gpsinfo/update", walk);
 		FadedIn();
-		Tap(Object.FindObjectOfType<UIItemListManager>(), "m_BackBtn");
+		// Leaving the list throws nothing (its jiisiki recycle window, a prefab, was never started).
+		System.IO.TextWriter console = System.Console.Error;
+		System.IO.StringWriter errors = new System.IO.StringWriter();
+		System.Console.SetError(errors);
+		try
+		{
+			Tap(Object.FindObjectOfType<UIItemListManager>(), "m_BackBtn");
+			Assert.True(GameRun.UntilScene(SceneId.Ops));
+		}
+		finally
+		{
+			System.Console.SetError(console);
+		}
+		Assert.DoesNotContain("Exception", errors.ToString());
 		Menu(UIOpsMenuWindow.ButtonId.MatsuBox);
 		Assert.True(GameRun.UntilScene(SceneId.ItemList));
 		list = GameRun.Field<System.Collections.IList>(Object.FindObjectOfType<MatsuBoxListManager>(), "m_NodeList");
@@ -183,8 +201,7 @@ public class ItemTests : System.IDisposable
 	[Fact]
 	public void AJiisikiUsedHereGoesToOpsAndARemoteOneToHelloWalkWhereItAppears()
 	{
-		GameRun.RegisterNewPlayer();
-		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		BattleTests.TutorialBattle();
 		Input.location.SetPosition(35.7f, 139.7f);
 		DrawJiisiki(1);
 
@@ -228,8 +245,7 @@ public class ItemTests : System.IDisposable
 	[Fact]
 	public void AJiisikiNeedsTheGpsAndOutsideTheWalkAreaIsUsedAtTheNearestAreaOnceConfirmed()
 	{
-		GameRun.RegisterNewPlayer();
-		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		BattleTests.TutorialBattle();
 		List<JiisikiListNode> nodes = JiisikiList(1, true);
 
 		Input.location.Stop();
@@ -253,8 +269,7 @@ public class ItemTests : System.IDisposable
 	[Fact]
 	public void DecliningTheJiisikiNoticeGoesBackAndFourJiisikiAreRecycledForGachaTickets()
 	{
-		GameRun.RegisterNewPlayer();
-		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		BattleTests.TutorialBattle();
 		Menu(UIOpsMenuWindow.ButtonId.Jiisiki);
 		Assert.True(GameRun.UntilScene(SceneId.ItemList));
 		UiJiishikiAlartWindow alart = GameRun.Opened<UiJiishikiAlartWindow>();
@@ -298,7 +313,7 @@ public class ItemTests : System.IDisposable
 	[Fact]
 	public void ARemoteJiisikiFromTheGachaCallsItsMatsuToItsOwnPlaceInHelloWalk()
 	{
-		GameRun.RegisterNewPlayer();
+		BattleTests.TutorialBattle();
 		Menu(UIOpsMenuWindow.ButtonId.Gacha);
 		Assert.True(GameRun.UntilScene(SceneId.Gacha));
 		List<GachaNode> gachas = GameRun.Field<List<GachaNode>>(GachaTests.Manager(), "m_GachaNodeList");

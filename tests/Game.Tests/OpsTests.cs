@@ -15,18 +15,10 @@ public class OpsTests
 	{
 	}
 
-	/// <summary>A new player who has seen the map's tutorials comes back to the Ops scene and waits for the targets.</summary>
+	/// <summary>A new player through the map's tutorials and the tutorial battle, back on the map, waits for the targets.</summary>
 	internal static void OpenMap()
 	{
-		GameRun.RegisterNewPlayer();
-		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
-		foreach (TutorialType type in new[] { TutorialType.Ops, TutorialType.Ops_BattleEnd, TutorialType.MatsuBox, TutorialType.DTX })
-		{
-			TutorialData data = new TutorialData();
-			data.tutorial_id = (int)type;
-			GameDataManager.instance.SetTutorialData(data);
-		}
-		soltazo.SceneManager.instance.LoadScene(SceneId.Ops, true);
+		BattleTests.TutorialBattle();
 		Assert.True(GameRun.Until(() => MapObjectManager.instance != null && MapObjectManager.instance.GetCount(MapObject.Type.Spot) == 1
 			&& MapObjectManager.instance.matsuBoxList.TrueForAll(b => b.isGenerate) && MapObjectManager.instance.GetCount(MapObject.Type.MatsuBox) == 2));
 		// The last request the scene starts: player/get_notification (the new player's presents light the notice).
@@ -138,6 +130,7 @@ public class OpsTests
 		int coins = GameDataManager.instance.coin;
 
 		Tap(box);
+		TapThrough(GameRun.Opened<Tutorial>());
 		ItemGetWindow window = GameRun.Opened<ItemGetWindow>();
 		Assert.Equal("アイテムを入手しました！", GameRun.Field<Text>(window, "m_MessageText").text);
 		Assert.False(TouchManager.instance.isEnabledTouch);
@@ -166,6 +159,7 @@ public class OpsTests
 		int coins = GameDataManager.instance.coin;
 		GameDataManager.instance.maxOwnItemNum = GameDataManager.instance.GetHaveItemNum();
 		Tap(boxes[0]);
+		TapThrough(GameRun.Opened<Tutorial>());
 		SystemDialogOk dialog = GameRun.Opened<SystemDialogOk>();
 		Assert.StartsWith("アイテム所持上限を超えているため", GameRun.Field<Text>(dialog, "m_Text").text);
 		dialog.OnOk();

@@ -18,14 +18,14 @@ public class ProfileTests : System.IDisposable
 	[Fact]
 	public void TheProfileShowsThePlayerTheWalkAndTheCaughtMatsusAndGoesBackToTheMenu()
 	{
-		GameRun.RegisterNewPlayer();
-		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		BattleTests.TutorialBattle();
 		ReqGpsinfoUpdate walk = new ReqGpsinfoUpdate();
 		walk.dist = 2500;
 		walk.dispatch_matsu_dists = new List<DispatchMatsuDistData>();
 		ItemTests.Request<ResGpsinfoUpdate>("gpsinfo/update", walk);
-		// Of the six matsus one is caught three times and one not yet.
+		// Of the six matsus (one caught again in the tutorial battle) one is caught three times, one not yet, the others once.
 		List<OwnMatsuData> matsus = GameDataManager.instance.GetOwnMatsuList();
+		matsus.ForEach(m => m.rank = 1);
 		matsus.Find(m => m.matsuData.type == 1).rank = 3;
 		matsus.Find(m => m.matsuData.type == 2).rank = 0;
 

@@ -15,8 +15,7 @@ public class ShopTests
 	// A new player (300 coins, 3 tickets) presses Shop in the Ops menu; the list is built.
 	static List<ShopListNode> EnterShop(int localCoins = -1)
 	{
-		GameRun.RegisterNewPlayer();
-		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		BattleTests.TutorialBattle();
 		if (localCoins >= 0)
 		{
 			GameDataManager.instance.coin = localCoins;
@@ -26,11 +25,7 @@ public class ShopTests
 
 	static List<ShopListNode> ReenterShop()
 	{
-		// The menu is pressed once Ops has faded in (its fade in would replace the menu's fade out).
-		Assert.True(GameRun.Until(() => FadeManager.instance.GetColor().a == 0f && GameRun.Field<Coroutine>(FadeManager.instance, "m_Coroutine") == null));
-		OpsUIManager.instance.OpenMenuWindow();
-		System.Array buttons = GameRun.Field<System.Array>(GameRun.Opened<UIOpsMenuWindow>(), "m_Buttons");
-		((Button)buttons.GetValue((int)UIOpsMenuWindow.ButtonId.Shop)).onClick.Invoke();
+		ItemTests.Menu(UIOpsMenuWindow.ButtonId.Shop);
 		Assert.True(GameRun.UntilScene(SceneId.Shop));
 		List<ShopListNode> nodes = GameRun.Field<List<ShopListNode>>(Manager(), "m_ShopListNodeList");
 		Assert.True(GameRun.Until(() => nodes.Count == 6));

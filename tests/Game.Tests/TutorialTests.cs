@@ -22,17 +22,10 @@ public class TutorialTests
 		return GameRun.Field<Text>(tutorial, "m_Massage").text;
 	}
 
-	/// <summary>A new player on the map with the first tutorial seen: the after-battle tutorial opens.</summary>
+	/// <summary>A new player back on the map from the tutorial battle: the after-battle tutorial opens.</summary>
 	static Tutorial BattleEndTutorial()
 	{
-		GameRun.RegisterNewPlayer();
-		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
-		TutorialData first = new TutorialData();
-		first.tutorial_id = TutorialId.Ops_First;
-		GameDataManager.instance.SetTutorialData(first);
-		OpsMain ops = Object.FindObjectOfType<OpsMain>();
-		soltazo.SceneManager.instance.LoadScene(SceneId.Ops, true);
-		Assert.True(GameRun.Until(() => ops == null && Object.FindObjectOfType<OpsMain>() != null));
+		BattleTests.TutorialBattle(false);
 		Tutorial tutorial = GameRun.Opened<Tutorial>();
 		Assert.Equal("Tutorial 6, page 1.", Page(tutorial));
 		Assert.True(tutorial.ToNextText());

@@ -81,8 +81,7 @@ public class WebviewTests
 		Loaded(CommonDefaines.EVENT_URL);
 		events.OnOk();
 
-		OpsUIManager.instance.OpenMenuWindow();
-		((Button)GameRun.Field<Array>(GameRun.Opened<UIOpsMenuWindow>(), "m_Buttons").GetValue((int)UIOpsMenuWindow.ButtonId.Gacha)).onClick.Invoke();
+		ItemTests.Menu(UIOpsMenuWindow.ButtonId.Gacha);
 		Assert.True(GameRun.UntilScene(SceneId.Gacha));
 		List<GachaNode> nodes = GameRun.Field<List<GachaNode>>(GameRun.Field<GachaManager>(UnityEngine.Object.FindObjectOfType<GachaController>(), "m_GachaMng"), "m_GachaNodeList");
 		Assert.True(GameRun.Until(() => nodes.Count > 0));
