@@ -177,13 +177,6 @@ public class OpsTests
 
 		// event/get_event_list: the first event's banner; tapping it opens its window and holds the map still.
 		Assert.True(GameRun.Until(() => GameRun.Field<Button>(ui.uiEventBanner, "m_BannerButton").gameObject.activeSelf));
-		// The window prefab's rows: one a matsu type.
-		List<UIOpsEventWindow.EventItemInfo> rows = GameRun.Field<List<UIOpsEventWindow.EventItemInfo>>(GameRun.Field<UIOpsEventWindow>(OpsUIManager.instance, "m_EventWindowBase"), "m_EventItemInfoList");
-		rows.RemoveRange(6, rows.Count - 6);
-		for (int i = 0; i < rows.Count; i++)
-		{
-			rows[i].matsuType = (MatsuType)(i + 1);
-		}
 		ui.uiEventBanner.OnClickBanner();
 		UIOpsEventWindow events = GameRun.Opened<UIOpsEventWindow>();
 		Assert.Equal(1, events.eventId);

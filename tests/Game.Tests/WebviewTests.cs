@@ -68,13 +68,6 @@ public class WebviewTests
 		OpsTests.OpenMap();
 		UIPlaceUiOps ops = UnityEngine.Object.FindObjectOfType<UIPlaceUiOps>();
 		Assert.True(GameRun.Until(() => GameRun.Field<Button>(ops.uiEventBanner, "m_BannerButton").gameObject.activeSelf));
-		// The window prefab's rows: one a matsu type (as OpsTests holds them).
-		List<UIOpsEventWindow.EventItemInfo> rows = GameRun.Field<List<UIOpsEventWindow.EventItemInfo>>(GameRun.Field<UIOpsEventWindow>(OpsUIManager.instance, "m_EventWindowBase"), "m_EventItemInfoList");
-		rows.RemoveRange(6, rows.Count - 6);
-		for (int i = 0; i < rows.Count; i++)
-		{
-			rows[i].matsuType = (MatsuType)(i + 1);
-		}
 		ops.uiEventBanner.OnClickBanner();
 		UIOpsEventWindow events = GameRun.Opened<UIOpsEventWindow>();
 		events.OnTapBanner();
