@@ -47,6 +47,8 @@ public static class Program
 		Host.HoldPlaceholder(typeof(OptionDialogManager), "m_RegistrationSelectMatu", true, typeof(UnityEngine.UI.ToggleGroup));
 		Host.HoldPlaceholder(typeof(HelloWalkManager), "markerPrefab", true, typeof(Marker));
 		Host.HoldPlaceholder(typeof(DispatchBtn), "uiActiveSkill", false, typeof(UIActiveSkillHw));
+		// The menu window's closing clip ends with its event.
+		Animator.HoldEvent(typeof(UIOpsMenuWindow), "Out", "OnWindowClose");
 		Host.sceneLoaded += HoldScene;
 	}
 
@@ -68,6 +70,9 @@ public static class Program
 			// The main camera orbits the avatar; the capture range animates its ring.
 			Camera.main.gameObject.AddComponent<TwoXOrbitGesture>().target = OpsManager.instance.moveAvatar.transform;
 			OpsUIManager.instance.GetCaptureRange().AddComponent<UICaptureRange>();
+			// The menu window prefab's animator is on the window itself.
+			UIOpsMenuWindow menu = (UIOpsMenuWindow)Field(typeof(OpsUIManager), "m_MenuWindowBase").GetValue(OpsUIManager.instance);
+			Field(typeof(UIOpsMenuWindow), "m_Animator").SetValue(menu, menu.gameObject.AddComponent<Animator>());
 			// The event window prefab's rows: one a matsu type, in order.
 			List<UIOpsEventWindow.EventItemInfo> rows = (List<UIOpsEventWindow.EventItemInfo>)Field(typeof(UIOpsEventWindow), "m_EventItemInfoList").GetValue(Field(typeof(OpsUIManager), "m_EventWindowBase").GetValue(OpsUIManager.instance));
 			rows.RemoveRange(6, rows.Count - 6);

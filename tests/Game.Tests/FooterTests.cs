@@ -47,16 +47,25 @@ public class FooterTests
 	}
 
 	[Fact]
-	public void OpsLeftByTheFooterTakesNoMoreTouchesAndKeepsItsRequestTimes()
+	public void OpsLeftByTheFooterTakesNoMoreTouchesAndKeepsItsRequestTimesAndCamera()
 	{
 		OpsTests.OpenMap();
 		OptionTests.Shown();
 		GameRun.Until(() => false, 1.5f);
+		OpsTests.Drag(200f, 0f, 90f);
+		float yaw = Camera.main.transform.eulerAngles.y;
 		Assert.True(TouchManager.instance.isEnabledTouch);
 		GameRun.Field<Button>(FooterManager.instance, "m_CharaListButton").onClick.Invoke();
 		// A tap during the fade out starts nothing; the time since the last request is kept for the way back.
 		Assert.False(TouchManager.instance.isEnabledTouch);
 		Assert.InRange(GameDataManager.instance.opsRequestTimeData.currReqTimeMatsu, 1f, 30f);
 		Assert.True(GameRun.UntilScene(SceneId.CharaList));
+		Press("m_OpsButton", SceneId.Ops);
+
+		// Back from the list the menu is open; closed by a tap beside it, the map turns again from where it was left.
+		GameRun.Opened<UIOpsMenuWindow>().OnTapOverlay(null);
+		Assert.True(GameRun.Until(() => Camera.main.GetComponent<TwoXOrbitGesture>().enabled));
+		GameRun.Until(() => false, 0.2f);
+		Assert.InRange(Mathf.DeltaAngle(yaw, Camera.main.transform.eulerAngles.y), -1f, 1f);
 	}
 }

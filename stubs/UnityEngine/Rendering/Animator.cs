@@ -1,4 +1,9 @@
-// Stands in for Unity's UnityEngine.Animator: records the state played, which counts as finished at once.
+// Stands in for Unity's UnityEngine.Animator: records the state played, which counts as finished at once;
+// an animation event that the host holds for a trigger's clip is called on the next frame.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -6,8 +11,18 @@ namespace UnityEngine
 	/// <summary>An animation state machine: no clip runs; Play and triggers are recorded.</summary>
 	public class Animator : Behaviour
 	{
+		private static readonly Dictionary<KeyValuePair<Type, int>, string> s_Events = new Dictionary<KeyValuePair<Type, int>, string>();
 		private string m_State;
 		private int m_StateHash;
+
+		/// <summary>
+		/// Holds an animation event, as the clip asset would: once the clip that the trigger starts has played,
+		/// the function is called on the component of the type on the animator's object.
+		/// </summary>
+		public static void HoldEvent(Type component, string trigger, string function)
+		{
+			s_Events[new KeyValuePair<Type, int>(component, StringToHash(trigger))] = function;
+		}
 
 		/// <summary>Playback speed.</summary>
 		public float speed { get; set; } = 1f;
@@ -63,6 +78,21 @@ namespace UnityEngine
 		public void SetTrigger(int id)
 		{
 			lastTrigger = id;
+			foreach (KeyValuePair<KeyValuePair<Type, int>, string> e in s_Events)
+			{
+				MonoBehaviour receiver = Array.Find(gameObject.GetComponents<MonoBehaviour>(), c => e.Key.Key.IsInstanceOfType(c));
+				if (e.Key.Value == id && receiver != null)
+				{
+					CoroutineScheduler.Start(receiver, SendEvent(receiver, e.Value));
+				}
+			}
+		}
+
+		// The clip plays for a frame, then its event calls the function.
+		private static IEnumerator SendEvent(MonoBehaviour receiver, string function)
+		{
+			yield return null;
+			receiver.GetType().GetMethod(function, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(receiver, null);
 		}
 
 		/// <summary>Clears a trigger.</summary>
