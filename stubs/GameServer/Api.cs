@@ -441,7 +441,8 @@ namespace GameServer
 				JsonArray matsus = m_Master.Rows("mst_matsu");
 				for (int i = 0; i < 3; i++)
 				{
-					Player.Target t = PlaceTarget(pl, lat, lng, 30, 80);
+					// Beyond the map's camera hide distance, within its capture range.
+					Player.Target t = PlaceTarget(pl, lat, lng, 70, 95);
 					t.masterId = (int)matsus[m_Random.Next(matsus.Count)]["id"];
 					t.type = 1;
 					pl.targetMatsus.Add(t);
