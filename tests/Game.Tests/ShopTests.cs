@@ -28,7 +28,7 @@ public class ShopTests
 		ItemTests.Menu(UIOpsMenuWindow.ButtonId.Shop);
 		Assert.True(GameRun.UntilScene(SceneId.Shop));
 		List<ShopListNode> nodes = GameRun.Field<List<ShopListNode>>(Manager(), "m_ShopListNodeList");
-		Assert.True(GameRun.Until(() => nodes.Count == 6));
+		Assert.True(GameRun.Until(() => nodes.Count == 7));
 		GameRun.Until(() => false, 0.5f);
 		return nodes;
 	}
@@ -77,7 +77,7 @@ public class ShopTests
 		List<ShopListNode> nodes = EnterShop();
 
 		// Store products first, then the coin items of type 0, each by order.
-		Assert.Equal(new[] { "コイン100枚", "コイン500枚", "ガチャチケット", "DTX", "アイテム所持数拡張", "ケバブ" }, nodes.ConvertAll(n => GameRun.Field<Text>(n, "m_ItemName").text));
+		Assert.Equal(new[] { "コイン100枚", "コイン500枚", "ガチャチケット", "DTX", "アイテム所持数拡張", "ケバブ", "チビ太のおでん" }, nodes.ConvertAll(n => GameRun.Field<Text>(n, "m_ItemName").text));
 		Assert.False(GameRun.Field<GameObject>(nodes[0], "m_CoinIcon").activeSelf);
 		Assert.True(GameRun.Field<GameObject>(nodes[2], "m_CoinIcon").activeSelf);
 		Assert.Equal("100", GameRun.Field<Text>(nodes[2], "m_Price").text);
@@ -139,5 +139,34 @@ public class ShopTests
 		Buy(nodes[5]);
 		Assert.Equal("コインが不足しています", Answer());
 		Assert.Equal(20, GameDataManager.instance.coin);
+	}
+
+	[Fact]
+	public void TheDispatchSkillItemBoughtAndUsedShowsOnTheHelloWalkSlotOfAMatsu()
+	{
+		List<ShopListNode> nodes = EnterShop();
+		Buy(nodes[6]);
+		Assert.Equal("チビ太のおでん", Bought());
+		Back();
+
+		ItemTests.Menu(UIOpsMenuWindow.ButtonId.Item);
+		Assert.True(GameRun.UntilScene(SceneId.ItemList));
+		List<ItemListNode> items = GameRun.Field<List<ItemListNode>>(Object.FindObjectOfType<ItemListManager>(), "m_ItemDataList");
+		ItemListNode oden = null;
+		Assert.True(GameRun.Until(() => (oden = items.Find(n => n.ItemData.item_id == 303)) != null));
+		ItemTests.FadedIn();
+		GameRun.Field<Button>(oden, "m_IconBtn").onClick.Invoke();
+		GameRun.Press<ItemUseWindow>("m_OKBtn");
+		Assert.Equal("チビ太のおでん\nを使用しました", Answer());
+
+		GameRun.Field<Button>(FooterManager.instance, "m_HelloWalkButton").onClick.Invoke();
+		HelloWalkManager hw = HelloWalkTests.Arrive();
+		HelloWalkTests.Slot(hw, 0).OnClickNoDispatch();
+		CharaTests.ListShown()[0].OnClickIcon();
+		GameRun.Field<Button>(CharaTests.DetailShown(), "m_DispatcBtn").onClick.Invoke();
+		hw = HelloWalkTests.Arrive();
+		UIActiveSkill skill = GameRun.Field<UIActiveSkill>(HelloWalkTests.Slot(hw, 0), "uiActiveSkill");
+		Assert.True(GameRun.Until(() => GameRun.Field<Animator>(skill, "m_Animator").gameObject.activeSelf));
+		Assert.Matches("^\\d\\d<size=26>:\\d\\d$", GameRun.Field<TMPro.TextMeshProUGUI>(skill, "m_Text").text);
 	}
 }
