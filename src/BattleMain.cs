@@ -127,7 +127,13 @@ public class BattleMain : MonoBehaviour
 		BattleInfo info = battle.battleInfo;
 		if (battle.isBattleReturn)
 		{
-			info.SetBattleReturnData(Singleton<GameDataManager>.instance.battleReturnData);
+			BattleReturnData saved = Singleton<GameDataManager>.instance.battleReturnData;
+			info.SetBattleReturnData(saved);
+			// In the tutorial the tallies start over (turn 0, the tutorial decks): played from its first turn with a full gauge.
+			if (saved.isTutorial)
+			{
+				info.maxLifePt = info.resLifePt = saved.maxLifePt;
+			}
 			m_NextState = State.Load;
 			return;
 		}

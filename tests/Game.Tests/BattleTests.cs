@@ -150,6 +150,21 @@ public class BattleTests
 		TapThrough();
 		BattleManager battle = TapMatsu();
 		Assert.True(battle.isTutorial);
+		TutorialTurns(battle);
+		OwnMatsuData own = Result();
+		if (tapAfterBattle)
+		{
+			TapThrough();
+		}
+		return own;
+	}
+
+	/// <summary>
+	/// The tutorial battle from its first page: four turns of the tutorial decks (paper against rock,
+	/// paper, scissors, rock) with the capture missed on the first and made on the fourth.
+	/// </summary>
+	static void TutorialTurns(BattleManager battle)
+	{
 		TapThrough();
 		BattleInfo info = battle.battleInfo;
 		for (int turn = 1; turn <= 4; turn++)
@@ -164,12 +179,6 @@ public class BattleTests
 			}
 		}
 		Assert.Equal(new[] { 2, 1, 1 }, new[] { info.winNum, info.drawNum, info.loseNum });
-		OwnMatsuData own = Result();
-		if (tapAfterBattle)
-		{
-			TapThrough();
-		}
-		return own;
 	}
 
 	[Fact]
@@ -295,5 +304,29 @@ public class BattleTests
 		Assert.True(GameRun.Until(MyTurn, 30f));
 		Assert.Equal(new[] { battleId, 2, 1 }, new[] { info.battleId, info.turnNum, info.drawNum });
 		Escape();
+	}
+
+	[Fact]
+	public void TutorialBattleLeftByARestartIsPlayedAgainFromItsFirstTurnToItsCapture()
+	{
+		GameRun.RegisterNewPlayer();
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		Assert.True(GameRun.Until(() => OpsManager.instance.isValidLocation));
+		TapThrough();
+		TapMatsu();
+		TapThrough();
+		Assert.True(GameRun.Until(MyTurn, 20f));
+		Play();
+		TapThrough();
+
+		GameRun.Boot();
+		GameRun.TapTitle();
+		GameRun.Opened<BattleReturnConfirmWindow>().OnOk();
+		Assert.True(GameRun.UntilScene(SceneId.Battle, 30f));
+		TutorialTurns(BattleManager.instance);
+		Result();
+		TapThrough();
+		ItemTests.Menu(UIOpsMenuWindow.ButtonId.Item);
+		Assert.True(GameRun.UntilScene(SceneId.ItemList));
 	}
 }
