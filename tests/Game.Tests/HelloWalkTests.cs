@@ -6,7 +6,8 @@ using Xunit;
 /// <summary>
 /// Job 9, Hello Walk dispatch: the map from the Ops footer, a slot filled from the character list and
 /// detail (hellowalk/set_dispatch_matsu), a walk to a tapped point (start_dispatch_matsu), the slot
-/// button's taps, the map's limits, buying an extra slot, and a slot the server rejects.
+/// button's taps, the map's limits, a finger drag and a pinch of the map, buying an extra slot, and a
+/// slot the server rejects.
 /// </summary>
 [Collection("Server")]
 public class HelloWalkTests
@@ -79,6 +80,32 @@ public class HelloWalkTests
 		GameRun.Until(() => false, 0.05f);
 		Input.SetMouseButton(0, false);
 		GameRun.Until(() => false, 0.05f);
+	}
+
+	/// <summary>Drags one finger along the screen's middle row, between offsets from the centre, in ten moves.</summary>
+	static void DragMap(float fromX, float toX)
+	{
+		Vector3 centre = new Vector3(Screen.width / 2, Screen.height / 2, 0f);
+		for (int i = 0; i <= 10; i++)
+		{
+			GameRun.Finger(centre + new Vector3(Mathf.Lerp(fromX, toX, i / 10f), 0f, 0f));
+			Host.Step();
+		}
+		GameRun.Finger(null);
+		GameRun.Until(() => false, 0.1f);
+	}
+
+	/// <summary>Two fingers about the screen centre, the given distances apart, one after the other.</summary>
+	static void Pinch(params float[] distances)
+	{
+		Vector2 centre = new Vector2(Screen.width / 2, Screen.height / 2);
+		foreach (float d in distances)
+		{
+			Input.touches = new[] { new Touch { position = centre - new Vector2(d / 2f, 0f) }, new Touch { fingerId = 1, position = centre + new Vector2(d / 2f, 0f) } };
+			Host.Step();
+		}
+		Input.touches = new Touch[0];
+		GameRun.Until(() => false, 0.1f);
 	}
 
 	static DetailWinControl OpenedDetail()
@@ -201,6 +228,37 @@ public class HelloWalkTests
 		GameRun.Until(() => false, 0.5f);
 		Assert.Equal(HakenManager.eStat.Wait, info.status);
 		Assert.Equal(HelloWalkManager.ePhase.Move, hw.Phase);
+	}
+
+	[Fact]
+	public void FingerDragMovesTheMapAPinchZoomsItTargetsComeOnceStillAndOnlyAPlainTapSelects()
+	{
+		HelloWalkManager hw = WithAWaitingSlot();
+		HakenManager.HakenInfo info = hw.HakenMgr.GetInfo(0);
+		OnlineMaps map = OnlineMaps.instance;
+		double lng0, lat0, lng, lat;
+		map.GetPosition(out lng0, out lat0);
+		Tap(Slot(hw, 0));
+		GameRun.Field<Button>(GameRun.Opened<DetailWinControl>(), "BtnMove").onClick.Invoke();
+
+		// Two fingers from 100 to 400 pixels apart: two zoom levels in; lifting them is no tap.
+		Pinch(100f, 250f, 400f);
+		Assert.Equal(11, map.zoom);
+		// One finger 300 pixels west: the centre goes east by as much; its release is no tap either.
+		DragMap(-50f, -350f);
+		map.GetPosition(out lng, out lat);
+		Assert.Equal(lng0 + 300.0 / (256 << 11) * 360.0, lng, 6);
+		Assert.Equal(lat0, lat, 6);
+		Assert.NotEqual(lng, GameRun.Field<double>(hw, "m_RequestCLng"));
+		// The targets are asked for the new area once the map has been still.
+		Assert.True(GameRun.Until(() => GameRun.Field<double>(hw, "m_RequestCLng") == lng, 5f));
+		Assert.Equal(HakenManager.eStat.Wait, info.status);
+		Assert.Null(Object.FindObjectOfType<SystemDialogOk>());
+
+		// A plain tap picks the goal: 50 pixels east of where the start was before the drag.
+		ClickMap(-250f, 0f);
+		Assert.True(GameRun.Until(() => info.status == HakenManager.eStat.Haken));
+		Assert.Equal(lng0 + 50.0 / (256 << 11) * 360.0, info.goalLng, 4);
 	}
 
 	[Fact]
