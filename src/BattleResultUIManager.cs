@@ -146,8 +146,6 @@ public class BattleResultUIManager : calvonor.SingletonMono<BattleResultUIManage
 
         // The background prefab is chosen by character type and rarity from master data.
         var operation = ResourceUtility.LoadMatsuDetailBg((MatsuType)data.type, data.rarity);
-
-        operation = ResourceUtility.LoadMatsuDetailBg((MatsuType)data.type, data.rarity);
         yield return operation;
 
         var prefab = operation.GetAsset<GameObject>();
@@ -170,6 +168,13 @@ public class BattleResultUIManager : calvonor.SingletonMono<BattleResultUIManage
 
         var data = calvonor.Singleton<MasterDataManager>.instance.GetMatsuData(m_MatsuId);
         ResourceUtility.UnloadMatsuDetailBg((MatsuType)data.type, data.rarity);
+    }
+
+    // The BattleResult and MatsuBoxAnim scenes release the matsu's prefab and background when left.
+    void OnDestroy()
+    {
+        RemoveSoltazo();
+        RemoveBackGround();
     }
 
     UIPlaceUiBattleResult.NameBase GetNameBase(int i_rarity)

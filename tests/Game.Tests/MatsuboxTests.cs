@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -5,7 +8,8 @@ using Xunit;
 /// <summary>
 /// Box opening (job 12): a box with a DTX walked far enough is opened from the item list (ops/open_dtx),
 /// and the MatsuBoxAnim scene plays MatsuboxAnimController's states through MatsuboxAnimManager,
-/// UIMatsuboxPochittona (the button) and UIMatsuboxExplpsion (the burst) to the matsu it held.
+/// UIMatsuboxPochittona (the button) and UIMatsuboxExplpsion (the burst) to the matsu it held. The result
+/// scenes (a capture's, the box's) release the matsu's prefab and background when left.
 /// </summary>
 [Collection("Server")]
 public class MatsuboxTests
@@ -22,11 +26,29 @@ public class MatsuboxTests
 		return answer;
 	}
 
-	[Fact]
-	public void OpenedBoxPlaysItsSceneAndShowsTheMatsuInside()
+	/// <summary>What ResourceUtility holds, the loads counted by folder and asset (its manager lives for the whole run).</summary>
+	static Dictionary<string, int> Held()
 	{
-		GameRun.RegisterNewPlayer();
-		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		return GameRun.Field<Dictionary<string, ResourceManager.ResourceData>>(ResourceManager.instance, "m_ResourceDataTable").ToDictionary(e => e.Key, e => e.Value.m_ReferencedCount);
+	}
+
+	/// <summary>The result scene's matsu prefab and detail background are held as often as before it.</summary>
+	static void AssertReleased(Dictionary<string, int> before, OwnMatsuData own)
+	{
+		Dictionary<string, int> now = Held();
+		foreach (string key in new[] { Path.Combine(ResourceUtility.GetMatsuAssetBundleName(own.matsu_id), ResourceUtility.GetMatsuPrefabLAssetName(own.matsu_id, false)),
+			Path.Combine(ResourceUtility.CHARA_DETAIL_BG_PREFAB_PATH, ResourceUtility.GetMatsuDetailBgAssetName((MatsuType)own.matsuData.type, own.matsuData.rarity)) })
+		{
+			Assert.Equal(before.GetValueOrDefault(key), now.GetValueOrDefault(key));
+		}
+	}
+
+	[Fact]
+	public void OpenedBoxPlaysItsSceneAndShowsTheMatsuInsideAndEachResultReleasesItsMatsu()
+	{
+		// A new player's tutorial capture first: its result scene, left for the map, keeps nothing of the matsu.
+		Dictionary<string, int> before = Held();
+		AssertReleased(before, BattleTests.TutorialBattle());
 		// The new player's box holds the DTX and has been walked its distance (2000 m for box 1).
 		OwnMboxData box = GameDataManager.instance.GetOwnMboxList()[0];
 		ReqOpsSetDtx set = new ReqOpsSetDtx();
@@ -70,5 +92,6 @@ public class MatsuboxTests
 		GameRun.Opened<ItemGetWindow>().OnPushClose();
 		Assert.True(GameRun.UntilScene(SceneId.ItemList));
 		Assert.Equal(ItemListType.MBox, GameDataManager.instance.startItemListType);
+		AssertReleased(before, matsu);
 	}
 }
