@@ -3,6 +3,7 @@
 // and err_msg where the request cannot be met.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -34,6 +35,7 @@ namespace GameServer
 		private const int EXTENSION_DISPATCH = 1;
 		private const int EXTENSION_ITEM_BOX = 2;
 		private const int EXTENSION_DTX = 3;
+		private const int RARITY_STAR = 3;
 
 		private const int SKILL_SECONDS = 1800;
 		private const int TARGET_LIFE_SECONDS = 600;
@@ -199,7 +201,8 @@ namespace GameServer
 			AddItem(pl, m_Master.ItemId(ITEM_TYPE_SKILL, 1), 1, null);
 			AddItem(pl, m_Master.ItemId(ITEM_TYPE_SKILL, 2), 1, null);
 			AddItem(pl, m_Master.ItemId(ITEM_TYPE_JIISIKI, 1), 1, null);
-			foreach (JsonNode matsu in m_Master.Rows("mst_matsu"))
+			// The six (star) from the start; the mob and super-mob matsus are met on the map.
+			foreach (JsonNode matsu in m_Master.Rows("mst_matsu").Where(m => (int)m["rarity"] == RARITY_STAR))
 			{
 				pl.matsus.Add(new Player.OwnMatsu { id = pl.NextId(), matsuId = (int)matsu["id"], rank = 1 });
 			}
@@ -438,12 +441,13 @@ namespace GameServer
 			if (placeNew)
 			{
 				pl.targetMatsus.Clear();
-				JsonArray matsus = m_Master.Rows("mst_matsu");
+				// The tutorials' targets (reasons 4, 5) are of the six (star); the others of every matsu.
+				JsonNode[] matsus = m_Master.Rows("mst_matsu").Where(m => call.Int("reason") < 4 || (int)m["rarity"] == RARITY_STAR).ToArray();
 				for (int i = 0; i < 3; i++)
 				{
 					// Beyond the map's camera hide distance, within its capture range.
 					Player.Target t = PlaceTarget(pl, lat, lng, 70, 95);
-					t.masterId = (int)matsus[m_Random.Next(matsus.Count)]["id"];
+					t.masterId = (int)matsus[m_Random.Next(matsus.Length)]["id"];
 					t.type = 1;
 					pl.targetMatsus.Add(t);
 				}

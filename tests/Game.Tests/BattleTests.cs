@@ -80,7 +80,7 @@ public class BattleTests
 	/// Plays turn after turn (Play) until the condition holds or the battle is left; the continue (coins)
 	/// and rescue windows are answered OK.
 	/// </summary>
-	static void PlayUntil(System.Func<bool> done, params BattleCardManager.CardType[] prefer)
+	internal static void PlayUntil(System.Func<bool> done, params BattleCardManager.CardType[] prefer)
 	{
 		System.Func<bool> over = () => done() || Host.currentScene != (int)SceneId.Battle;
 		while (true)

@@ -64,7 +64,7 @@ public class CharaTests
 		GameRun.Field<Button>(FooterManager.instance, "m_CharaListButton").onClick.Invoke();
 		List<CharaIcon> icons = ListShown();
 		CharaListController list = Object.FindObjectOfType<CharaListController>();
-		Assert.Equal("6 / 6", GameRun.Field<TextMeshProUGUI>(list, "m_ObtainRate").text);
+		Assert.Equal("6 / 8", GameRun.Field<TextMeshProUGUI>(list, "m_ObtainRate").text);
 		Assert.Equal(new[] { 10001, 20001, 30001, 40001, 50001, 60001 }, Ids(icons));
 		Assert.Equal(FooterManager.Type.Inventory_Base_Scene, FooterManager.instance.currType);
 
@@ -125,7 +125,7 @@ public class CharaTests
 		soltazo.SceneManager.instance.LoadScene(SceneId.CharaList);
 		List<CharaIcon> icons = ListShown();
 		CharaListController list = Object.FindObjectOfType<CharaListController>();
-		Assert.Equal("5 / 6", GameRun.Field<TextMeshProUGUI>(list, "m_ObtainRate").text);
+		Assert.Equal("5 / 8", GameRun.Field<TextMeshProUGUI>(list, "m_ObtainRate").text);
 		Assert.Equal(FooterManager.Type.Inventory_Dispatch_Scene, FooterManager.instance.currType);
 
 		Assert.False(GameRun.Field<GameObject>(Icon(icons, 20001), "m_MatsuRankBase").activeSelf);
@@ -193,5 +193,44 @@ public class CharaTests
 			Assert.Equal(on, Icon(icons, 30001).gameObject.activeSelf);
 			Assert.True(Icon(icons, 40001).gameObject.activeSelf);
 		}
+	}
+
+	[Fact]
+	public void MobMetOnTheMapAndCapturedShowsTheNewMarkAndItsPlateAndCountsInTheRate()
+	{
+		BattleTests.TutorialBattle();
+		// Each way back to the map places new targets, of every matsu after the tutorials: the list and back until the mob shows.
+		MatsuObject mob = null;
+		for (int back = 0; mob == null; back++)
+		{
+			Assert.True(back < 12);
+			GameRun.Field<Button>(FooterManager.instance, "m_CharaListButton").onClick.Invoke();
+			ListShown();
+			GameRun.Field<Button>(FooterManager.instance, "m_OpsButton").onClick.Invoke();
+			Assert.True(GameRun.UntilScene(SceneId.Ops));
+			GameRun.Opened<UIOpsMenuWindow>().OnTapOverlay(null);
+			List<MatsuObject> matsus = MapObjectManager.instance.matsuList;
+			Assert.True(GameRun.Until(() => Camera.main.GetComponent<TwoXOrbitGesture>().enabled && matsus.Count == 3 && matsus.TrueForAll(m => m.isWithinCaptureRange), 30f));
+			mob = matsus.Find(m => GameRun.Field<MatsuData>(m, "m_MatsuData").id == 10002);
+		}
+		OpsTests.Tap(mob);
+		Assert.True(GameRun.UntilScene(SceneId.Battle, 20f));
+		BattleTests.PlayUntil(() => false, BattleCardManager.CardType.Paper, BattleCardManager.CardType.Rock);
+
+		// A first capture: the new mark, and the mob's plate with its name.
+		Assert.True(GameRun.UntilScene(SceneId.BattleResult, 30f));
+		BattleResultMain main = Object.FindObjectOfType<BattleResultMain>();
+		Assert.True(GameRun.Until(() => GameRun.Field<BattleResultMain.State>(main, "m_CurrState") == BattleResultMain.State.ResultAnim, 10f));
+		UIPlaceUiBattleResult place = GameRun.Field<UIPlaceUiBattleResult>(BattleResultUIManager.instance, "m_UiPlaceUiBattleResult");
+		Assert.True(place.newObject.activeSelf);
+		Assert.True(place.mobNameBase.parent.activeSelf);
+		Assert.False(place.starNameBase.parent.activeSelf);
+		Assert.Equal("モブおそ松", place.mobNameBase.textUnder.text);
+		place.backButton.onClick.Invoke();
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 20f));
+
+		GameRun.Field<Button>(FooterManager.instance, "m_CharaListButton").onClick.Invoke();
+		Assert.NotNull(Icon(ListShown(), 10002));
+		Assert.Equal("7 / 8", GameRun.Field<TextMeshProUGUI>(Object.FindObjectOfType<CharaListController>(), "m_ObtainRate").text);
 	}
 }
