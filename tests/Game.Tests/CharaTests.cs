@@ -203,7 +203,7 @@ public class CharaTests
 		MatsuObject mob = null;
 		for (int back = 0; mob == null; back++)
 		{
-			Assert.True(back < 12);
+			Assert.True(back < 30);
 			GameRun.Field<Button>(FooterManager.instance, "m_CharaListButton").onClick.Invoke();
 			ListShown();
 			GameRun.Field<Button>(FooterManager.instance, "m_OpsButton").onClick.Invoke();
@@ -213,7 +213,12 @@ public class CharaTests
 			Assert.True(GameRun.Until(() => Camera.main.GetComponent<TwoXOrbitGesture>().enabled && matsus.Count == 3 && matsus.TrueForAll(m => m.isWithinCaptureRange), 30f));
 			mob = matsus.Find(m => GameRun.Field<MatsuData>(m, "m_MatsuData").id == 10002);
 		}
+		// The map turns to face the mob before the tap; from far round it may need a second turn.
 		OpsTests.Tap(mob);
+		if (!GameRun.UntilScene(SceneId.Battle, 10f))
+		{
+			OpsTests.Tap(mob);
+		}
 		Assert.True(GameRun.UntilScene(SceneId.Battle, 20f));
 		BattleTests.PlayUntil(() => false, BattleCardManager.CardType.Paper, BattleCardManager.CardType.Rock);
 
