@@ -36,7 +36,6 @@ public class BattleMain : MonoBehaviour
 	bool m_IsDraw;
 	bool m_IsForceWin;
 	bool m_IsCaptured;
-	bool m_IsRescueCancel;
 	BattleCard m_AiCard;
 
 	static BattleManager battle { get { return SingletonMono<BattleManager>.instance; } }
@@ -46,6 +45,8 @@ public class BattleMain : MonoBehaviour
 	{
 		SingletonMono<BattleCardManager>.instance.Initialize();
 		battle.Initialize();
+		// No data names the AI's janken rates: a fair opponent draws each card alike, and the skills add to these.
+		battle.playerSoltazo.SetBattleRate(BattlePlayerAI.MAX_RATE / 3, BattlePlayerAI.MAX_RATE / 3, BattlePlayerAI.MAX_RATE / 3);
 		ui.Initialize();
 		GameDataManager data = Singleton<GameDataManager>.instance;
 		// The first-play tutorial leads here before its record exists.
@@ -90,7 +91,9 @@ public class BattleMain : MonoBehaviour
 				case State.Capture: Capture(); break;
 				case State.Escape: MatsuEscape(); break;
 				case State.TurnEnd: EndTurn(); break;
-				case State.Rescue: ui.OpenUsedUpCardWindow(() => m_IsRescueCancel = true, () => m_NextState = m_IsRescueCancel ? State.Finish : State.Deal); break;
+				// OK closes the window before the purchase, and the purchase answer closes it again once the deck is
+				// refilled: the cards are dealt only then. Cancel, or a failed purchase, ends the battle.
+				case State.Rescue: ui.OpenUsedUpCardWindow(() => m_NextState = State.Finish, () => { if (battle.playerUser.restCardCount > 0) m_NextState = State.Deal; }); break;
 				case State.Continue: RequestContinue(); break;
 				case State.Finish: RequestFinish(); break;
 			}

@@ -138,17 +138,15 @@ public class UIBattleUsedUpCardWindow : ConfirmWindowBase
             if (result != NetworkClient.Result.Success || res.err_no != 0)
             {
                 // エラー時は画面閉じて終了表示
-                onClosed = () =>
+                // OK has closed the window already, so the notice shows now; its OK cancels (the battle ends).
+                var ok = calvonor.SingletonMono<CommonObject>.instance.CreateSystemDialogOk();
+                ok.SetText("購入処理が正常に完了しませんでした\n戦闘から離脱します");
+                ok.onClosed = () =>
                 {
-                    var ok = calvonor.SingletonMono<CommonObject>.instance.CreateSystemDialogOk();
-                    ok.SetText("購入処理が正常に完了しませんでした\n戦闘から離脱します");
-                    ok.onClosed = () =>
-                    {
-                        OnCancel();
-                        Close();
-                    };
-                    ok.Open();
+                    OnCancel();
+                    Close();
                 };
+                ok.Open();
                 return;
             }
             // アイテム取得処理

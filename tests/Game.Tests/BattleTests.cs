@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -7,9 +8,9 @@ using Xunit;
 /// <summary>
 /// Janken battle (job 7) and the battle result (job 8), through the Battle scene's main (BattleMain) as
 /// the start joins it: a matsu tapped on the Ops map opens the battle; each turn the player drags a card
-/// onto the battle area, the AI (which, with its rates left at 0, always draws rock) plays its card and
-/// the turn is judged; a capture shows the result scene, escapes and the player's escape go back to the
-/// map; the rescue and continue windows; a battle left by a restart is offered again after data setup.
+/// onto the battle area, the AI (drawing each card alike) plays one of its two and the turn is judged;
+/// a capture shows the result scene, escapes and the player's escape go back to the map; the rescue and
+/// continue windows; a battle left by a restart is offered again after data setup.
 /// </summary>
 [Collection("Server")]
 public class BattleTests
@@ -51,13 +52,21 @@ public class BattleTests
 	}
 
 	/// <summary>
-	/// Drags the first hand card of the preferred types onto the battle area, as a touch would; with none
-	/// of them, presses Change while it shows and works, else plays the first card.
+	/// Drags a hand card onto the battle area, as a touch would: one judged as the first wanted against the
+	/// AI's card, else as any wanted; with none, presses Change while it shows and works, else plays the first.
+	/// The AI plays the one of its two cards that scores 2 or more above the other against the player's
+	/// face-up hand (BattleManager.GetStrongestCardPos), else either: then the card must do against both.
 	/// </summary>
-	static void Play(params BattleCardManager.CardType[] prefer)
+	static void Play(params BattleManager.Judgment[] want)
 	{
+		BattleManager battle = BattleManager.instance;
 		BattleCard[] hand = { Hand(BattleCardManager.CardPos.Left), Hand(BattleCardManager.CardPos.Right) };
-		BattleCard card = prefer.Select(t => hand.FirstOrDefault(c => c.isUse && c.cardType == t)).FirstOrDefault(c => c != null);
+		BattleCard[] ai = BattleCardManager.instance.GetCards(BattlePlayer.PlayerType.Soltazo);
+		System.Func<BattleCard, int> points = a => hand.Where(c => c.isUse && c.isFrontSide).Sum(c => (int)battle.GetJudgmentResult(a.cardType, c.cardType));
+		BattleCard strongest = ai.FirstOrDefault(a => ai.All(b => b == a || points(a) >= points(b) + 2));
+		ai = strongest != null ? new[] { strongest } : ai;
+		System.Func<BattleManager.Judgment[], BattleCard> judged = js => hand.FirstOrDefault(c => c.isUse && ai.All(a => js.Contains(battle.GetJudgmentResult(c.cardType, a.cardType))));
+		BattleCard card = judged(want.Take(1).ToArray()) ?? judged(want);
 		Button change = BattleUIManager.instance.uiPlaceUiBattle.changeButton;
 		if (card == null && change.interactable && change.gameObject.activeInHierarchy)
 		{
@@ -80,7 +89,7 @@ public class BattleTests
 	/// Plays turn after turn (Play) until the condition holds or the battle is left; the continue (coins)
 	/// and rescue windows are answered OK.
 	/// </summary>
-	static void PlayUntil(System.Func<bool> done, params BattleCardManager.CardType[] prefer)
+	static void PlayUntil(System.Func<bool> done, params BattleManager.Judgment[] want)
 	{
 		System.Func<bool> over = () => done() || Host.currentScene != (int)SceneId.Battle;
 		while (true)
@@ -102,7 +111,7 @@ public class BattleTests
 			}
 			else
 			{
-				Play(prefer);
+				Play(want);
 			}
 		}
 	}
@@ -195,8 +204,8 @@ public class BattleTests
 		Assert.False(battle.isTutorial);
 		BattleInfo info = battle.battleInfo;
 
-		// Paper beats the AI's rock; without paper in hand a change, else rock (a draw).
-		PlayUntil(() => false, BattleCardManager.CardType.Paper, BattleCardManager.CardType.Rock);
+		// A sure win, else a win or a draw.
+		PlayUntil(() => false, BattleManager.Judgment.Win, BattleManager.Judgment.Draw);
 		OwnMatsuData own = Result();
 		Assert.True(info.winNum >= 1);
 		Assert.Equal(info.matsuData.id, own.matsu_id);
@@ -208,12 +217,12 @@ public class BattleTests
 	{
 		TutorialBattle();
 		BattleInfo info = TapMatsu().battleInfo;
-		PlayUntil(() => info.drawNum == 1, BattleCardManager.CardType.Rock);
+		PlayUntil(() => info.drawNum == 1, BattleManager.Judgment.Draw, BattleManager.Judgment.Lose);
 		Assert.True(GameRun.Until(MyTurn, 20f));
-		Assert.Equal(2, info.turnNum);
+		Assert.Equal(info.loseNum + 2, info.turnNum);
 		Assert.True(GameDataManager.instance.IsBattleReturn());
 		int used = info.useCardNums.Sum();
-		Assert.InRange(used, 1, 11);
+		Assert.InRange(used, 1, 15);
 
 		Escape();
 		GameDataManager data = GameDataManager.instance;
@@ -227,8 +236,8 @@ public class BattleTests
 		TutorialBattle();
 		BattleManager battle = TapMatsu();
 		GameDataManager data = GameDataManager.instance;
-		// Scissors lose to the AI's rock: after a loss the matsu may escape.
-		PlayUntil(() => Window<UiBattleContinueWindowC>() != null, BattleCardManager.CardType.Scissors, BattleCardManager.CardType.Rock);
+		// After a loss the matsu may escape.
+		PlayUntil(() => Window<UiBattleContinueWindowC>() != null, BattleManager.Judgment.Lose, BattleManager.Judgment.Draw);
 		UiBattleContinueWindowC window = GameRun.Opened<UiBattleContinueWindowC>();
 		int coins = data.coin;
 		Assert.Equal("100", GameRun.Field<Text>(window, "m_Price").text);
@@ -244,26 +253,90 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void CardsUsedUpOpenTheRescueWhichRefillsTheDeck()
+	public void CardsUsedUpOpenTheRescueOnceWhoseOKRefillsTheDeckAndCancelEndsTheBattle()
 	{
-		// Rock draws; without rock a change while changes are left, else the first card. A paper played
-		// last may capture the matsu first: then a new player tries again.
-		for (int attempt = 0; Window<UIBattleUsedUpCardWindow>() == null; attempt++)
+		// The changes first (two cards each), then draws, else draws or losses, until the cards run out; a card
+		// played without a choice may capture the matsu first: then a new player tries again.
+		System.Func<bool> usedUp = () =>
+		{
+			Button change = BattleUIManager.instance.uiPlaceUiBattle.changeButton;
+			while (GameRun.Until(MyTurn, 30f) && change.interactable && change.gameObject.activeInHierarchy)
+			{
+				change.onClick.Invoke();
+				GameRun.Until(() => BattleCardManager.instance.IsActionCard(), 2f);
+			}
+			PlayUntil(() => Window<UIBattleUsedUpCardWindow>() != null, BattleManager.Judgment.Draw, BattleManager.Judgment.Lose);
+			return Window<UIBattleUsedUpCardWindow>() != null;
+		};
+		GameDataManager data;
+		for (int attempt = 0; ; attempt++)
 		{
 			Assert.True(attempt < 3);
 			TutorialBattle();
 			TapMatsu();
-			PlayUntil(() => Window<UIBattleUsedUpCardWindow>() != null, BattleCardManager.CardType.Rock);
+			if (!usedUp())
+			{
+				continue;
+			}
+			data = GameDataManager.instance;
+			BattlePlayer user = BattleManager.instance.playerUser;
+			int coins = data.coin;
+			GameRun.Press<UIBattleUsedUpCardWindow>("m_OKBtn");
+			Assert.True(GameRun.Until(MyTurn, 20f));
+			// Bought once; the new hand takes touches with no second window over it.
+			Assert.Null(Window<UIBattleUsedUpCardWindow>());
+			Assert.Equal(coins - 100, data.coin);
+			Assert.Equal(2, user.handCount);
+			Assert.Equal(7, user.restCardCount);
+			Escape();
+
+			// The cards left run out in the next battle.
+			TapMatsu();
+			if (usedUp())
+			{
+				break;
+			}
 		}
-		GameDataManager data = GameDataManager.instance;
-		BattlePlayer user = BattleManager.instance.playerUser;
-		int coins = data.coin;
-		GameRun.Press<UIBattleUsedUpCardWindow>("m_OKBtn");
-		Assert.True(GameRun.Until(MyTurn, 20f));
-		Assert.Equal(coins - 100, data.coin);
-		Assert.Equal(2, user.handCount);
-		Assert.Equal(7, user.restCardCount);
-		Escape();
+		// Cancel ends the battle with jbattle/finish, which takes the cards used.
+		GameRun.Press<UIBattleUsedUpCardWindow>("m_CancelBtn");
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 20f));
+		Assert.False(data.IsBattleReturn());
+		Assert.Equal(0, data.cardNumG + data.cardNumC + data.cardNumP);
+	}
+
+	[Fact]
+	public void AIsCardsVaryOverTheTurnsAndEachTurnIsJudgedByBothCards()
+	{
+		TutorialBattle();
+		HashSet<BattleCardManager.CardType> seen = new HashSet<BattleCardManager.CardType>();
+		// A battle may end (a capture, or no coins for a continue) before the three came up: then the next
+		// matsu is played.
+		for (int battles = 0; seen.Count < 3; battles++)
+		{
+			Assert.True(battles < 3);
+			BattleManager battle = TapMatsu();
+			BattleInfo info = battle.battleInfo;
+			BattleMain main = Object.FindObjectOfType<BattleMain>();
+			int[] counts = new int[3];
+			// At each judgment the AI's hand is noted, and the count of the player's card judged against the
+			// AI's card played goes up.
+			PlayUntil(() =>
+			{
+				int[] judged = { info.loseNum, info.drawNum, info.winNum };
+				if (judged.Sum() > counts.Sum())
+				{
+					seen.UnionWith(BattleCardManager.instance.GetCards(BattlePlayer.PlayerType.Soltazo).Select(c => c.cardType));
+					BattleCardManager.CardType ai = GameRun.Field<BattleCard>(main, "m_AiCard").cardType;
+					counts[(int)battle.GetJudgmentResult(battle.playerUser.selectCard.cardType, ai)]++;
+					Assert.Equal(counts, judged);
+				}
+				return seen.Count == 3;
+			}, BattleManager.Judgment.Draw, BattleManager.Judgment.Lose);
+			if (Host.currentScene == (int)SceneId.BattleResult)
+			{
+				Result();
+			}
+		}
 	}
 
 	[Fact]
@@ -271,7 +344,7 @@ public class BattleTests
 	{
 		TutorialBattle();
 		BattleInfo info = TapMatsu().battleInfo;
-		PlayUntil(() => info.drawNum == 1, BattleCardManager.CardType.Rock);
+		PlayUntil(() => info.drawNum == 1, BattleManager.Judgment.Draw, BattleManager.Judgment.Lose);
 		Assert.True(GameRun.Until(MyTurn, 20f));
 		int battleId = info.battleId;
 
@@ -284,16 +357,17 @@ public class BattleTests
 		Assert.False(GameDataManager.instance.IsBattleReturn());
 
 		info = TapMatsu().battleInfo;
-		PlayUntil(() => info.drawNum == 1, BattleCardManager.CardType.Rock);
+		PlayUntil(() => info.drawNum == 1, BattleManager.Judgment.Draw, BattleManager.Judgment.Lose);
 		Assert.True(GameRun.Until(MyTurn, 20f));
 		battleId = info.battleId;
+		int turn = info.turnNum;
 		GameRun.Boot();
 		GameRun.TapTitle();
 		GameRun.Opened<BattleReturnConfirmWindow>().OnOk();
 		Assert.True(GameRun.UntilScene(SceneId.Battle, 30f));
 		info = BattleManager.instance.battleInfo;
 		Assert.True(GameRun.Until(MyTurn, 30f));
-		Assert.Equal(new[] { battleId, 2, 1 }, new[] { info.battleId, info.turnNum, info.drawNum });
+		Assert.Equal(new[] { battleId, turn, 1 }, new[] { info.battleId, info.turnNum, info.drawNum });
 		Escape();
 	}
 }
