@@ -255,9 +255,10 @@ public class BattleTests
 	[Fact]
 	public void CardsUsedUpOpenTheRescueOnceWhoseOKRefillsTheDeckAndCancelEndsTheBattle()
 	{
-		// The changes first (two cards each), then draws, else draws or losses, until the cards run out; a card
-		// played without a choice may capture the matsu first: then a new player tries again.
-		System.Func<bool> usedUp = () =>
+		// Changes take the cards two at a time (the server takes the used ones when the battle ends); then
+		// draws, else draws or losses, until the cards run out. The last card, played without a choice, may
+		// capture the matsu first: then a new player tries again.
+		System.Action changes = () =>
 		{
 			Button change = BattleUIManager.instance.uiPlaceUiBattle.changeButton;
 			while (GameRun.Until(MyTurn, 30f) && change.interactable && change.gameObject.activeInHierarchy)
@@ -265,6 +266,11 @@ public class BattleTests
 				change.onClick.Invoke();
 				GameRun.Until(() => BattleCardManager.instance.IsActionCard(), 2f);
 			}
+		};
+		System.Func<bool> usedUp = () =>
+		{
+			TapMatsu();
+			changes();
 			PlayUntil(() => Window<UIBattleUsedUpCardWindow>() != null, BattleManager.Judgment.Draw, BattleManager.Judgment.Lose);
 			return Window<UIBattleUsedUpCardWindow>() != null;
 		};
@@ -273,7 +279,10 @@ public class BattleTests
 		{
 			Assert.True(attempt < 3);
 			TutorialBattle();
+			// 15 cards, 10 changed: 5 left for the next battle.
 			TapMatsu();
+			changes();
+			Escape();
 			if (!usedUp())
 			{
 				continue;
@@ -290,8 +299,7 @@ public class BattleTests
 			Assert.Equal(7, user.restCardCount);
 			Escape();
 
-			// The cards left run out in the next battle.
-			TapMatsu();
+			// The 9 cards left run out in the next battle.
 			if (usedUp())
 			{
 				break;
