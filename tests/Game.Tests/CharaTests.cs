@@ -198,41 +198,38 @@ public class CharaTests
 	[Fact]
 	public void MobMetOnTheMapAndCapturedShowsTheNewMarkAndItsPlateAndCountsInTheRate()
 	{
-		BattleTests.TutorialBattle();
-		// Each way back to the map places new targets, of every matsu after the tutorials: the list and back until the mob shows.
-		MatsuObject mob = null;
-		for (int back = 0; mob == null; back++)
+		// A battle may end without a capture (no coins left for a continue or a rescue): a new player tries again.
+		for (int attempt = 0; attempt == 0 || Host.currentScene != (int)SceneId.BattleResult; attempt++)
 		{
-			Assert.True(back < 30);
-			GameRun.Field<Button>(FooterManager.instance, "m_CharaListButton").onClick.Invoke();
-			ListShown();
-			GameRun.Field<Button>(FooterManager.instance, "m_OpsButton").onClick.Invoke();
-			Assert.True(GameRun.UntilScene(SceneId.Ops));
-			GameRun.Opened<UIOpsMenuWindow>().OnTapOverlay(null);
-			List<MatsuObject> matsus = MapObjectManager.instance.matsuList;
-			Assert.True(GameRun.Until(() => Camera.main.GetComponent<TwoXOrbitGesture>().enabled && matsus.Count == 3 && matsus.TrueForAll(m => m.isWithinCaptureRange), 30f));
-			mob = matsus.Find(m => GameRun.Field<MatsuData>(m, "m_MatsuData").id == 10002);
-		}
-		// The map turns to face the mob before the tap; from far round it may need a second turn.
-		OpsTests.Tap(mob);
-		if (!GameRun.UntilScene(SceneId.Battle, 10f))
-		{
+			Assert.True(attempt < 3);
+			BattleTests.TutorialBattle();
+			// Each way back to the map places new targets, of every matsu after the tutorials: the list and back until the mob shows.
+			MatsuObject mob = null;
+			for (int back = 0; mob == null; back++)
+			{
+				Assert.True(back < 30);
+				GameRun.Field<Button>(FooterManager.instance, "m_CharaListButton").onClick.Invoke();
+				ListShown();
+				GameRun.Field<Button>(FooterManager.instance, "m_OpsButton").onClick.Invoke();
+				Assert.True(GameRun.UntilScene(SceneId.Ops));
+				GameRun.Opened<UIOpsMenuWindow>().OnTapOverlay(null);
+				List<MatsuObject> matsus = MapObjectManager.instance.matsuList;
+				Assert.True(GameRun.Until(() => Camera.main.GetComponent<TwoXOrbitGesture>().enabled && matsus.Count == 3 && matsus.TrueForAll(m => m.isWithinCaptureRange), 30f));
+				mob = matsus.Find(m => GameRun.Field<MatsuData>(m, "m_MatsuData").id == 10002);
+			}
+			// The map turns to face the mob before the tap; from far round it may need a second turn.
 			OpsTests.Tap(mob);
+			if (!GameRun.UntilScene(SceneId.Battle, 10f))
+			{
+				OpsTests.Tap(mob);
+			}
+			Assert.True(GameRun.UntilScene(SceneId.Battle, 20f));
+			BattleTests.PlayUntil(() => false, BattleManager.Judgment.Win, BattleManager.Judgment.Draw);
 		}
-		Assert.True(GameRun.UntilScene(SceneId.Battle, 20f));
-		BattleTests.PlayUntil(() => false, BattleCardManager.CardType.Paper, BattleCardManager.CardType.Rock);
 
-		// A first capture: the new mark, and the mob's plate with its name.
-		Assert.True(GameRun.UntilScene(SceneId.BattleResult, 30f));
-		BattleResultMain main = Object.FindObjectOfType<BattleResultMain>();
-		Assert.True(GameRun.Until(() => GameRun.Field<BattleResultMain.State>(main, "m_CurrState") == BattleResultMain.State.ResultAnim, 10f));
-		UIPlaceUiBattleResult place = GameRun.Field<UIPlaceUiBattleResult>(BattleResultUIManager.instance, "m_UiPlaceUiBattleResult");
-		Assert.True(place.newObject.activeSelf);
-		Assert.True(place.mobNameBase.parent.activeSelf);
-		Assert.False(place.starNameBase.parent.activeSelf);
-		Assert.Equal("モブおそ松", place.mobNameBase.textUnder.text);
-		place.backButton.onClick.Invoke();
-		Assert.True(GameRun.UntilScene(SceneId.Ops, 20f));
+		// A first capture: the new mark, and the mob's plate with its name (BattleTests.Result).
+		OwnMatsuData own = BattleTests.Result();
+		Assert.Equal(new[] { 10002, 1 }, new[] { own.matsu_id, own.rank });
 
 		GameRun.Field<Button>(FooterManager.instance, "m_CharaListButton").onClick.Invoke();
 		Assert.NotNull(Icon(ListShown(), 10002));
