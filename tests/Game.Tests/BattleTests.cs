@@ -192,6 +192,26 @@ public class BattleTests
 		Assert.Equal(new[] { 2, 1, 1 }, new[] { info.winNum, info.drawNum, info.loseNum });
 	}
 
+	/// <summary>
+	/// A new player's tutorial battle, then the battle of the matsu that meet taps, played (a sure win, else a
+	/// win or a draw) until the result scene loads. A battle may end without a capture (no coins left for a
+	/// continue or a rescue): a new player tries again.
+	/// </summary>
+	internal static BattleInfo PlayToCapture(System.Func<BattleManager> meet)
+	{
+		BattleInfo info = null;
+		for (int attempt = 0; attempt == 0 || Host.currentScene != (int)SceneId.BattleResult; attempt++)
+		{
+			Assert.True(attempt < 3);
+			TutorialBattle();
+			BattleManager battle = meet();
+			Assert.False(battle.isTutorial);
+			info = battle.battleInfo;
+			PlayUntil(() => false, BattleManager.Judgment.Win, BattleManager.Judgment.Draw);
+		}
+		return info;
+	}
+
 	[Fact]
 	public void NewPlayersTutorialBattleCapturesItsMatsuAndTheMapsAfterBattleTutorialFreesTheMenu()
 	{
@@ -210,18 +230,7 @@ public class BattleTests
 	[Fact]
 	public void MatsuTappedOnTheMapIsPlayedTurnAfterTurnUntilItIsCaptured()
 	{
-		BattleInfo info = null;
-		// A sure win, else a win or a draw. A battle may end without a capture (no coins left for a continue
-		// or a rescue): a new player tries again.
-		for (int attempt = 0; attempt == 0 || Host.currentScene != (int)SceneId.BattleResult; attempt++)
-		{
-			Assert.True(attempt < 3);
-			TutorialBattle();
-			BattleManager battle = TapMatsu();
-			Assert.False(battle.isTutorial);
-			info = battle.battleInfo;
-			PlayUntil(() => false, BattleManager.Judgment.Win, BattleManager.Judgment.Draw);
-		}
+		BattleInfo info = PlayToCapture(TapMatsu);
 		OwnMatsuData own = Result();
 		Assert.True(info.winNum >= 1);
 		Assert.Equal(info.matsuData.id, own.matsu_id);

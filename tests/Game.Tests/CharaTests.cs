@@ -198,11 +198,8 @@ public class CharaTests
 	[Fact]
 	public void MobMetOnTheMapAndCapturedShowsTheNewMarkAndItsPlateAndCountsInTheRate()
 	{
-		// A battle may end without a capture (no coins left for a continue or a rescue): a new player tries again.
-		for (int attempt = 0; attempt == 0 || Host.currentScene != (int)SceneId.BattleResult; attempt++)
+		BattleTests.PlayToCapture(() =>
 		{
-			Assert.True(attempt < 3);
-			BattleTests.TutorialBattle();
 			// Each way back to the map places new targets, of every matsu after the tutorials: the list and back until the mob shows.
 			MatsuObject mob = null;
 			for (int back = 0; mob == null; back++)
@@ -224,8 +221,8 @@ public class CharaTests
 				OpsTests.Tap(mob);
 			}
 			Assert.True(GameRun.UntilScene(SceneId.Battle, 20f));
-			BattleTests.PlayUntil(() => false, BattleManager.Judgment.Win, BattleManager.Judgment.Draw);
-		}
+			return BattleManager.instance;
+		});
 
 		// A first capture: the new mark, and the mob's plate with its name (BattleTests.Result).
 		OwnMatsuData own = BattleTests.Result();
