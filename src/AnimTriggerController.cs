@@ -113,13 +113,14 @@ public class AnimTriggerController : MonoBehaviour {
 			i_finishAction();
 		}
 
-		if (m_NextAnimList.Count > 0) {
+		while (m_NextAnimList.Count > 0) {
 			var next = m_NextAnimList[0];
+			m_NextAnimList.RemoveAt(0);
 			// A queued animation whose condition returns false is dropped rather than retried.
 			if (next.isPlay()) {
 				Play(next.id, next.finish);
+				break;
 			}
-			m_NextAnimList.RemoveAt(0);
 		}
 	}
 }
