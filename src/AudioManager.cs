@@ -49,6 +49,7 @@ public class AudioManager : SingletonMono<AudioManager>
 	private List<AudioSourceController> m_SeSourceList = new List<AudioSourceController>();	//!< 効果音SE用Source.
 
 	private string m_CurrentBgmKey = string.Empty;   // 現在のBGMキー
+	private int m_BgmStopCount = 0;                  // BGM停止回数
 	private int m_CurrentBgmIndex = 0;
 	private int m_CurrentSeIndex = 0;
 	private float m_MasterVolume = 1.0f;			// マスター音量
@@ -278,6 +279,7 @@ public class AudioManager : SingletonMono<AudioManager>
 	/// <returns>コルーチン</returns>
 	private IEnumerator CoPlayBgm(string key, float fadeInterval)
 	{
+		int stopCount = this.m_BgmStopCount;
 		// 読込が終わっているのをまつ.
 		var operation = this.LoadAudioClip(key);
 		if (operation == null)
@@ -290,6 +292,9 @@ public class AudioManager : SingletonMono<AudioManager>
 		{
 			yield return operation;
 		}
+
+		// 待機中に停止された場合は再生しない.
+		if (stopCount != this.m_BgmStopCount) { yield break; }
 
 		// クリップを取得.
 		var audioClip = operation.GetAsset<AudioClip>();
@@ -327,6 +332,7 @@ public class AudioManager : SingletonMono<AudioManager>
 			this.m_BgmSourceList[this.m_CurrentBgmIndex].Stop();
 		}
 		this.m_CurrentBgmKey = string.Empty;
+		this.m_BgmStopCount++;
 	}
 
 	/// <summary>
