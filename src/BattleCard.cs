@@ -613,9 +613,9 @@ public class BattleCard : UICard {
         BattleCard cardLeft = BattleCardManager.instance.GetCard(m_PlayerType, BattleCardManager.CardPos.Left);
         BattleCard cardRight = BattleCardManager.instance.GetCard(m_PlayerType, BattleCardManager.CardPos.Right);
         Vector3 targetPos = (cardLeft.transform.position + cardRight.transform.position) / 2.0f;
-        // Averaging Euler angles only works when both cards have similar angles; values either
-        // side of 0/360 average to an unrelated rotation.
-        Quaternion targetRot = Quaternion.Euler((cardLeft.transform.eulerAngles + cardRight.transform.eulerAngles) / 2.0f);
+        // The two rotations are blended halfway, so angles either side of 0/360 still give the
+        // rotation between them.
+        Quaternion targetRot = Quaternion.Slerp(cardLeft.transform.rotation, cardRight.transform.rotation, 0.5f);
 
         m_Action.SameTransform(targetPos, targetRot, transform.localScale, m_Options.originToCenterTime);
     }
