@@ -379,7 +379,7 @@ public class BattlePlayer : MonoBehaviour
 
 		// Fewer fixed cards are added as i_currTurn grows. The fixed cards go on top, and the
 		// counts from GameDataManager follow in the order Paper, Rock, Scissors.
-		for (int i = i_currTurn - 1; i < limitedCardSet.Length; i++)
+		for (int i = Math.Max(i_currTurn - 1, 0); i < limitedCardSet.Length; i++)
 		{
 			AddCard(limitedCardSet[i], 1);
 		}
