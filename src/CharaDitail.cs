@@ -100,9 +100,9 @@ public class CharaDitail : MonoBehaviour
         m_BackBtn.onClick.AddListener(PushBackBtn);
         m_CameraBtn.onClick.AddListener(PushCameraBtn);
 
+        m_ControllerAction = action;
         var data = calvonor.Singleton<GameDataManager>.instance.GetOwnMatsuDataFromMatsuId(matsuID);
-        // With no owned data, only the buttons are wired, and dispatch and back would find no
-        // controller action.
+        // With no owned data, only the buttons and the controller action are set up.
         if (data == null)
         {
             Debug.LogWarning("Not OwnMatsuData : " + matsuID);
@@ -110,7 +110,6 @@ public class CharaDitail : MonoBehaviour
         }
 
         m_MatsuData = data;
-        m_ControllerAction = action;
 
         if (m_DispCharaBg == null)
         {
