@@ -40,6 +40,7 @@ public class DispatchBtn : MonoBehaviour
     private GameObject tutorialArrowPrefab;
 
     private int matsuId;
+    private int loadedMatsuId;
 
     private ResourceLoadOperation resourceLoadOperation;
 
@@ -117,10 +118,11 @@ public class DispatchBtn : MonoBehaviour
 
     private void OnBtnUp(PointerEventData data)
     {
+        bool wasPressed = btnPress;
         btnPress = false;
         // A release counts as a tap only while the pointer is still over the button. Leaving the
         // button first cancels it through OnBtnExit.
-        if (btnEnter)
+        if (btnEnter && wasPressed)
         {
             if (onClickDispatch != null)
             {
@@ -228,11 +230,17 @@ public class DispatchBtn : MonoBehaviour
     /// </summary>
     private IEnumerator CoLoadChara()
     {
-        if (resourceLoadOperation == null)
+        if (resourceLoadOperation == null || loadedMatsuId != matsuId)
         {
+            if (resourceLoadOperation != null)
+            {
+                ResourceUtility.UnloadMatsuPrefabMF(loadedMatsuId);
+            }
             resourceLoadOperation = ResourceUtility.LoadMatsuPrefabMF(matsuId);
+            loadedMatsuId = matsuId;
         }
-        yield return resourceLoadOperation;
+        ResourceLoadOperation op = resourceLoadOperation;
+        yield return op;
 
         foreach (Transform t in this.trnsChara)
         {
@@ -240,7 +248,7 @@ public class DispatchBtn : MonoBehaviour
         }
 
 
-        GameObject prefab = resourceLoadOperation.GetAsset<GameObject>();
+        GameObject prefab = op.GetAsset<GameObject>();
         if (prefab != null)
         {
             UnityEngine.Object.Instantiate(prefab,this.trnsChara,false);
@@ -250,8 +258,8 @@ public class DispatchBtn : MonoBehaviour
     {
         if (resourceLoadOperation != null)
         {
-            // Unloads using the matsuId current at destroy time.
-            ResourceUtility.UnloadMatsuPrefabMF(matsuId);
+            // Unloads using the matsuId that was last loaded.
+            ResourceUtility.UnloadMatsuPrefabMF(loadedMatsuId);
         }
     }
 
