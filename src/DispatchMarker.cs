@@ -23,6 +23,7 @@ public class DispatchMarker : MarkerController
 
     private ResourceLoadOperation resourceLoadOperation;
     private IEnumerator coLoadChara;
+    private bool loadStartedOnEnable;
 
     public void Setup(int matsuId)
     {
@@ -34,7 +35,7 @@ public class DispatchMarker : MarkerController
 
     public void Start()
     {
-        if (coLoadChara != null)
+        if (coLoadChara != null && !loadStartedOnEnable)
         {
             StartCoroutine(coLoadChara);
         }
@@ -82,6 +83,7 @@ public class DispatchMarker : MarkerController
         if (coLoadChara != null)
         {
             StartCoroutine(coLoadChara);
+            loadStartedOnEnable = true;
         }
     }
 
