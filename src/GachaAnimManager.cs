@@ -57,9 +57,9 @@ public class GachaAnimManager : MonoBehaviour
     public void Init(List<ItemData> resultData, UnityAction animEndAction, MatsuRarity rarity, bool isResultSkip = false)
     {
         GachaGet gachaAnimPrefab = m_GachaAnimNormal;
-        // The result sequence runs when there are items to show, or when skipping was not
-        // requested even with no items.
-        bool isResultAnim = resultData.Count > 0 || !isResultSkip;
+        // The result sequence runs only when there are items to show and skipping was not
+        // requested.
+        bool isResultAnim = resultData.Count > 0 && !isResultSkip;
 
         m_ResultItemData = resultData;
         m_LoadFinishAction = null;
@@ -98,7 +98,7 @@ public class GachaAnimManager : MonoBehaviour
             m_DispGachaAnim = Instantiate(gachaAnimPrefab);
             m_DispGachaAnim.Init(playCallBack, rarity);
             StartCoroutine(CoLoadPicture());
-            if ( !isResultSkip ) {
+            if ( isResultAnim ) {
                 CreateGachaResultAnim();
             }
         }
@@ -250,9 +250,9 @@ public class GachaAnimManager : MonoBehaviour
             // Icon and background are loaded one after the other for each item, in item order.
             yield return StartCoroutine ( CoLoadItemImage ( m_ResultItemData [ loadCount ].icon_id , loadCount ) );
             yield return StartCoroutine (CoLoadBgImage (m_ResultItemData [ loadCount ] , loadCount ));
-          // The loop stops once both lists hold one entry per item; an entry is added only when
+          // The loop stops once every item has been tried; an entry is added only when
           // its prefab was found.
-          if ( m_LoadIconList.Count >= m_ResultItemData.Count && m_LoadBgList.Count >= m_ResultItemData.Count)
+          if ( loadCount + 1 >= m_ResultItemData.Count )
             {
                 break;
             }
@@ -265,9 +265,9 @@ public class GachaAnimManager : MonoBehaviour
          });
           m_ResultLoadFinish = true;
         // One icon and its background are created per frame, spreading the instantiation cost.
-        for(int i = 0;i < m_LoadIconList.Count; i++ ) {
-            m_DispResult.CreateIcon(m_LoadIconList[i].obj);
-            m_DispResult.CreateBg(m_LoadBgList[i].obj);
+        for(int i = 0;i < Mathf.Max(m_LoadIconList.Count, m_LoadBgList.Count); i++ ) {
+            if (i < m_LoadIconList.Count) m_DispResult.CreateIcon(m_LoadIconList[i].obj);
+            if (i < m_LoadBgList.Count) m_DispResult.CreateBg(m_LoadBgList[i].obj);
             yield return null;
         }
         // Runs the start reserved by a fade that finished before loading did.
