@@ -105,6 +105,7 @@ public class HelloWalkMap : MonoBehaviour
 		m_Marker.Selected(true);
 		m_Marker.transform.SetLocalPosition(x, y, 0f);
 		SingletonMono<AudioManager>.instance.PlaySe(SeId.HELLOWALK_MAP_IN);
+		StopAllCoroutines();
 		StartCoroutine(CoPlay(ANIM_TRIGGER_IN));
 	}
 
@@ -149,6 +150,7 @@ public class HelloWalkMap : MonoBehaviour
 
 		// The callback runs only after the out animation ends and the object is hidden.
 		m_AppearAnimFinishAction = FinishAction;
+		StopAllCoroutines();
 		StartCoroutine(CoPlayAppear(ANIM_TRIGGER_JIISIKI));
 	}
 
