@@ -20,6 +20,8 @@ public class ItemGetWindow : WindowBase {
 
     private List<OwnItemGetData> m_ItemList = null;
     private OwnMboxData          m_Mbox = null;
+    private Coroutine            m_BuildCoroutine = null;
+    private List<ItemGetNode>    m_Nodes = new List<ItemGetNode>();
 
     public bool closableByTapFrame { get; set; }
 
@@ -46,7 +48,7 @@ public class ItemGetWindow : WindowBase {
         // 表示順でソート
         m_ItemList.Sort((a, b) => { return a.itemData.order - b.itemData.order; });
 
-        StartCoroutine(CoBuildList());
+        StartBuild();
     }
 
     public void SetItem(OwnItemGetData item)
@@ -61,9 +63,20 @@ public class ItemGetWindow : WindowBase {
 
         m_Mbox = mbox;
 
-        // Calling both SetItems and SetMbox starts two builds; the second one adds the item nodes
-        // again.
-        StartCoroutine(CoBuildList());
+        // Calling both SetItems and SetMbox restarts the build; nodes from the earlier build are
+        // removed first.
+        StartBuild();
+    }
+
+    private void StartBuild(){
+        if(m_BuildCoroutine != null){
+            StopCoroutine(m_BuildCoroutine);
+        }
+        foreach(var node in m_Nodes){
+            Destroy(node.gameObject);
+        }
+        m_Nodes.Clear();
+        m_BuildCoroutine = StartCoroutine(CoBuildList());
     }
 
     /// <summary>
@@ -106,6 +119,7 @@ public class ItemGetWindow : WindowBase {
         node.Setup(name, num, iconId);
         // The false argument keeps the prefab's local layout under the scroll content.
         node.transform.SetParent(m_ScrillView.content, false);
+        m_Nodes.Add(node);
     }
 
     /// <summary>
