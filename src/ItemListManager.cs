@@ -187,6 +187,10 @@ public class ItemListManager : MonoBehaviour
         {
             // Ascending order. Subtraction assumes the order values are small enough not to
             // overflow int.
+            if (x.itemData == null || y.itemData == null)
+            {
+                return (x.itemData == null ? 1 : 0) - (y.itemData == null ? 1 : 0);
+            }
             return x.itemData.order - y.itemData.order;
         });
 
@@ -411,7 +415,7 @@ public class ItemListManager : MonoBehaviour
         {
             // Reads current data rather than the nodes, so it stays right after a node is hidden.
             // The digital-currency row is not counted here.
-            if(data.num > 0 && data.itemData.item_type != 4)
+            if(data.num > 0 && data.itemData != null && data.itemData.item_type != 4)
             {
                 m_NoItemText.SetActive(false);
                 return;
