@@ -80,7 +80,10 @@ public class ItemListNode : MonoBehaviour
         {
             // Passes the index fixed at Setup. The node's position in the list is not looked up
             // again.
-            action(m_NodeID);
+            if (action != null)
+            {
+                action(m_NodeID);
+            }
         });
     }
 
@@ -126,9 +129,9 @@ public class ItemListNode : MonoBehaviour
 
     public void StartLoadIcon()
     {
-        // Once an icon exists it is never loaded again. A load that is still pending is replaced
-        // by a new enumerator.
-        if (m_isLoadIcon == false)
+        // Once an icon exists it is never loaded again. A load that is still pending is left
+        // to finish.
+        if (m_isLoadIcon == false && m_CoIconLoad == null)
         {
             m_CoIconLoad = CoLoadItemImage();
             // An inactive node keeps the enumerator, and OnEnable starts it later.
@@ -147,11 +150,16 @@ public class ItemListNode : MonoBehaviour
     IEnumerator CoLoadItemImage()
     {
         // 画像の読み込み
-        m_ItemLoadOperation = ResourceUtility.LoadItemIcon(m_ItemData.itemData.icon_id);
+        // A load cut short by a disable is waited on again rather than requested a second time.
+        if (m_ItemLoadOperation == null)
+        {
+            m_ItemLoadOperation = ResourceUtility.LoadItemIcon(m_ItemData.itemData.icon_id);
+        }
         yield return m_ItemLoadOperation;
         GameObject prefab = m_ItemLoadOperation.GetAsset<GameObject>();
         if (prefab == null)
         {
+            m_CoIconLoad = null;
             yield break;
         }
 
@@ -168,6 +176,7 @@ public class ItemListNode : MonoBehaviour
     {
         if(m_CoIconLoad != null)
         {
+            m_CoIconLoad = CoLoadItemImage();
             StartCoroutine(m_CoIconLoad);
         }
     }
