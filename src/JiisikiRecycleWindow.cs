@@ -395,7 +395,9 @@ public class JiisikiRecycleWindow : ConfirmWindowBase
         // ends.
         yield return new WaitForSeconds(0.3f);
         m_IsWaitSe = false;
-        m_SeEndAction?.Invoke();
+        var seEndAction = m_SeEndAction;
+        m_SeEndAction = null;
+        seEndAction?.Invoke();
     }
 
     /// <summary>
