@@ -51,7 +51,11 @@ public class MapObjectManager : SingletonMono<MapObjectManager>
     public List<SpotObject> spotList { get { return m_SpotList.ConvertAll<SpotObject>(CnvToSpotObject); } }
     static int CmpByDistance(MapObject a, MapObject b)
     {
-        if(a.transform.position == b.transform.position)
+        Vector3 origin = Camera.main.transform.position;
+        float da = (a.transform.position - origin).sqrMagnitude;
+        float db = (b.transform.position - origin).sqrMagnitude;
+        if(da < db) { return -1; }
+        if(da > db) { return 1; }
         {
             int aid = a.transform.GetInstanceID();
             int bid = b.transform.GetInstanceID();
@@ -59,7 +63,7 @@ public class MapObjectManager : SingletonMono<MapObjectManager>
             if(aid < bid) { return 1; }
         }
 
-        return -1;
+        return 0;
     }
 
     protected override void InitializeSingleton()

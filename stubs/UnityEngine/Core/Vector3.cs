@@ -52,6 +52,12 @@ namespace UnityEngine
 			get { return (float)Math.Sqrt(x * x + y * y + z * z); }
 		}
 
+		/// <summary>Squared length.</summary>
+		public float sqrMagnitude
+		{
+			get { return x * x + y * y + z * z; }
+		}
+
 		/// <summary>This vector scaled to length 1 (zero stays zero).</summary>
 		public Vector3 normalized
 		{
