@@ -137,6 +137,10 @@ public class NetworkIndicatorAnime : MonoBehaviour {
       StopCoroutine(m_CoUndisp);
       m_CoUndisp = null;
     }
+    if (m_CoDisp != null) {
+      StopCoroutine(m_CoDisp);
+      m_CoDisp = null;
+    }
     m_CharaImage.gameObject.SetActive(false);
     m_Animator.SetTime(0);
     SetMaskAlpha(0);
