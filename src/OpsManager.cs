@@ -282,6 +282,7 @@ public class OpsManager : SingletonMono<OpsManager> {
 				return ;
 			}
 		}
+		if(m_TwoXOrbitGesture == null) { return ; }
 		bool i_nextEnableOperateCamera = (m_IsEnabledOperateCamera && isEnableOperateOps);
 		if(m_TwoXOrbitGesture.enabled != i_nextEnableOperateCamera)
 		{
