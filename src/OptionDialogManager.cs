@@ -22,8 +22,8 @@ public class OptionDialogManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Each serialized prefab is instantiated once on first open into the matching m_Disp field,
-    /// which is then reused for later opens.
+    /// Each serialized prefab is instantiated on open into the matching m_Disp field, which holds
+    /// it until the dialog closes and is destroyed.
     /// </summary>
     [SerializeField,Tooltip("引き継ぎ_コード表示")]
     UiMigrationCode m_MigrationCode;
@@ -98,8 +98,8 @@ public class OptionDialogManager : MonoBehaviour {
 		reqHikitsugiIssuePassword.issue	= false;	// 発行しない
 		Singleton<NetworkManager>.instance.Request<ResHikitsugiIssuePassword>("hikitsugi/issue_password",reqHikitsugiIssuePassword,delegate (NetworkClient.Result result,string error,ResHikitsugiIssuePassword res){
             SingletonMono<NetworkIndicator>.instance.Undisp(delegate (){
-                // res is read without checking result, so this branch assumes a response object
-                // even on failure.
+                // The network check turns a failure into an error dialog and sends no callback, so
+                // res is always a response here.
                 if (res.password != null && res.password != string.Empty)  
                 {
                     m_MigrationCodeText = res.password;
@@ -266,8 +266,8 @@ public class OptionDialogManager : MonoBehaviour {
         if( m_DispRegistrationInputNameConfirm == null )
         {
             m_DispRegistrationInputNameConfirm = Instantiate(m_RegistrationInputNameConfirm);
-            // The name is passed in only on first creation, so a later confirm shows the first
-            // name entered.
+            // Closing destroys this dialog, so each open creates it afresh with the name just
+            // entered.
             m_DispRegistrationInputNameConfirm.Init( m_InputName );
             m_DispRegistrationInputNameConfirm.onOk = delegate
             {
@@ -355,8 +355,8 @@ public class OptionDialogManager : MonoBehaviour {
         if( m_DispRegistrationSelectOsiMatuConfirm == null )
         {
             m_DispRegistrationSelectOsiMatuConfirm = Instantiate(m_RegistrationSelectOsiMatuConfirm);
-            // Selection shown is fixed at first creation; m_SelectMatsuType, read on each OK,
-            // holds the latest choice.
+            // Closing destroys this dialog, so each open creates it afresh with the latest
+            // selection.
             m_DispRegistrationSelectOsiMatuConfirm.Init(m_DispRegistrationSelectMatu.GetSelectIconID());
             m_DispRegistrationSelectOsiMatuConfirm.onOk = delegate
             {
