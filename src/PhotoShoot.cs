@@ -352,11 +352,12 @@ public class PhotoShoot : MonoBehaviour {
 		}
 
 		// Turning the backgrounds off and on again makes them take the new material and texture.
-		// This leaves them active even when AR is off.
+		// Afterwards the backgrounds follow the AR toggle again.
 		m_UiPlaceScreen.arBackground.gameObject.SetActive(false);
 		m_UiPlacePhoto.arBackground.gameObject.SetActive(false);
 		m_UiPlaceScreen.arBackground.gameObject.SetActive(true);
 		m_UiPlacePhoto.arBackground.gameObject.SetActive(true);
+		UpdateBackground(m_UiPlaceScreen.arToggle.isOn);
 	}
 
 	/// <summary>
