@@ -84,6 +84,7 @@ public class PictureLoader : MonoBehaviour
 	{
 		if (m_CoLoad != null)
 		{
+			m_CoLoad = CoLoad();
 			StartCoroutine(m_CoLoad);
 		}
 	}
