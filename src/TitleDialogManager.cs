@@ -3,8 +3,8 @@ using UnityEngine.Events;
 using calvonor;
 
 /// <summary>
-/// Drives the title-screen dialogs by DialogType: each dialog is instantiated from its prefab on
-/// first open, cached in its m_Disp field and reused, and moves on by setting onClosed before Close
+/// Drives the title-screen dialogs by DialogType: each dialog is instantiated from its prefab when
+/// opened, kept in its m_Disp field until it closes and is destroyed, and moves on by setting onClosed before Close
 /// so the next dialog opens only after this one has finished closing.
 /// </summary>
 public class TitleDialogManager : MonoBehaviour {
@@ -256,9 +256,8 @@ public class TitleDialogManager : MonoBehaviour {
   private void OpenDialogRegistrationInputNameConfirm() {
     if (m_DispRegistrationInputNameConfirm == null) {
       m_DispRegistrationInputNameConfirm = Instantiate(m_RegistrationInputNameConfirm);
-      // Init runs only when the dialog is first created, so after going back and entering a
-      // different name this dialog keeps showing the first name, while m_InputName holds the new
-      // one.
+      // Closing destroys this dialog, so after going back and entering a different name the next
+      // confirmation is created afresh with the name then in m_InputName.
       m_DispRegistrationInputNameConfirm.Init(m_InputName);
       m_DispRegistrationInputNameConfirm.onOk = () => {
         GameDataManager.instance.playerName = m_InputName;
@@ -536,8 +535,8 @@ public class TitleDialogManager : MonoBehaviour {
           if (m_DispMigrationCollation == null) {
             m_DispMigrationCollation = Instantiate(m_MigrationCollation);
             m_DispMigrationCollation.Init();
-            // Name and ID are set only when the dialog is first created; a later reopen shows the
-            // values from the first time.
+            // Closing destroys this dialog, so each open creates it afresh with this response's
+            // name and ID.
             m_DispMigrationCollation.SetUserName(res.name);
             m_DispMigrationCollation.SetUserID(m_InputMigrationId);
             m_DispMigrationCollation.onOk = () => {
