@@ -124,6 +124,7 @@ public class UIActiveSkill : MonoBehaviour
 			if (bChange)
 			{
 				// 表示状態の変更制御
+				m_CurrentActiveSkillInfo = m_ActiveSkillInfoList[currentIdx];
 				for (int i = 0; i < m_ActiveSkillInfoList.Count; i++)
 				{
 					ActiveSkillInfo info = m_ActiveSkillInfoList[i];
