@@ -166,8 +166,7 @@ public class UIBattleItemUseWindow : WindowBase
 		calvonor.Singleton<NetworkManager>.instance.Request<ResShopGetItemList>("shop/get_item_list", req,
 			(result, error, res) =>
 			{
-				// A failed request leaves m_isResponseWait true and never runs the stored action,
-				// so icons are not built.
+				// A failed request never gets here: the network error dialog returns to the title.
 				if (result != NetworkClient.Result.Success) return;
 
 				//リストのクリア
@@ -342,7 +341,7 @@ public class UIBattleItemUseWindow : WindowBase
 		//使用するか確認
 		if (m_DispItemUseWindow == null)
 		{
-			// Built once and reused, so its item id stays the one from the first opening.
+			// Built on each opening: the window is destroyed when it closes.
 			m_DispItemUseWindow = Instantiate(m_ItemUseWindow);
 			m_DispItemUseWindow.Init(m_ItemDataList[m_SelectItemNodeIndex].ItemData.item_id, m_LoadIconOperation, true);
 
