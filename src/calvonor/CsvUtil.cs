@@ -52,9 +52,12 @@ namespace calvonor
 					j++;
 				}
 				t = j;
-				// The whole record is dropped if the comment string appears anywhere in it, not
-				// only from that point.
-				if(i_Commentator!=null && one_line.IndexOf(i_Commentator) != -1) continue;
+				// Text from the comment string to the end of the record is dropped; a record left
+				// with no text is dropped whole.
+				if(i_Commentator!=null && one_line.IndexOf(i_Commentator) != -1) {
+					one_line = one_line.Substring(0, one_line.IndexOf(i_Commentator));
+					if (one_line.Trim().Length == 0) continue;
+				}
 				
 				// Trimming removes a trailing carriage return, so CRLF input gives the same
 				// records as LF.
