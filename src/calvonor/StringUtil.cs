@@ -58,7 +58,7 @@ namespace calvonor
 			if( str.Length == 0 ) {
 				return str;
 			}
-			return str.Remove( str.Length-1 );	// Last Separator
+			return str.Remove( str.Length-separator.Length );	// Last Separator
 		}
 
 		public static string toHexString( Color color )
