@@ -48,7 +48,7 @@ namespace soltazo
 			// The previous ID is saved before it is overwritten.
 			calvonor.Singleton<GameDataManager>.instance.prevSceneId = m_CurrentSceneId;
 			m_CurrentSceneId = sceneId;
-			// isLoading is never cleared here.
+			// isLoading is cleared once the load completes.
 			isLoading = true;
 			StartCoroutine(LoadSceneAsync());
 		}
@@ -65,6 +65,11 @@ namespace soltazo
 				yield return new WaitForEndOfFrame();
 			}
 			async.allowSceneActivation = true;
+			while (!async.isDone)
+			{
+				yield return null;
+			}
+			isLoading = false;
 		}
 	}
 }
