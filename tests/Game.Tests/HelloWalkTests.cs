@@ -185,10 +185,12 @@ public class HelloWalkTests
 		GameRun.Field<Button>(OpenedDetail(), "BtnClose").onClick.Invoke();
 		Assert.True(GameRun.Until(() => OpenedDetail() == null));
 
-		// Held for more than half a second, the detail opens without lifting, once.
+		// Held for more than half a second, the detail opens without lifting, once, and the lift opens no other.
 		Touch(button, EventTriggerType.PointerEnter, EventTriggerType.PointerDown);
 		Assert.Null(OpenedDetail());
 		GameRun.Until(() => false, 0.7f);
+		Assert.Single(System.Array.FindAll(Object.FindObjectsOfType<DetailWinControl>(), w => w.name.EndsWith("(Clone)")));
+		Touch(button, EventTriggerType.PointerUp);
 		Assert.Single(System.Array.FindAll(Object.FindObjectsOfType<DetailWinControl>(), w => w.name.EndsWith("(Clone)")));
 	}
 
