@@ -82,6 +82,7 @@ public class DispatchMarker : MarkerController
     {
         if (coLoadChara != null)
         {
+            coLoadChara = CoLoadChara();
             StartCoroutine(coLoadChara);
             loadStartedOnEnable = true;
         }
