@@ -174,6 +174,7 @@ public class TargetMarker : MarkerController
 	{
 		if (coLoadChara != null)
 		{
+			coLoadChara = CoLoadChara();
 			StartCoroutine(coLoadChara);
 		}
 	}
