@@ -87,6 +87,7 @@ public class TargetAppearMarker : MonoBehaviour
     {
         if (coLoadChara != null)
         {
+            coLoadChara = CoLoadChara();
             StartCoroutine(coLoadChara);
         }
     }
