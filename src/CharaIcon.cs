@@ -140,8 +140,8 @@ public class CharaIcon : MonoBehaviour
 		// タップエリアにアクションを登録
 		m_TapArea.onClick.AddListener(OnClickIcon);
 
-		// The enumerator is kept so OnEnable can restart it if the object was disabled before the
-		// load finished.
+		// The enumerator stays set until the load finishes, so OnEnable can start the load again if
+		// the object was disabled before then.
 		m_CoLoadImage = LoadMatsuImage( );
 		StartCoroutine( m_CoLoadImage );
 	}
@@ -175,7 +175,7 @@ public class CharaIcon : MonoBehaviour
 		if( m_isDispathMatsu == false )
 		{
 			// Dispatched characters skip the image load but still mark the load as done.
-			m_IconLoadOperation = ResourceUtility.LoadMatsuPrefabS( m_MatsuData.matsu_id );
+			if( m_IconLoadOperation == null )	{ m_IconLoadOperation = ResourceUtility.LoadMatsuPrefabS( m_MatsuData.matsu_id ); }
 			yield return m_IconLoadOperation;
 
 			GameObject prefab = m_IconLoadOperation.GetAsset<GameObject>();
@@ -205,6 +205,7 @@ public class CharaIcon : MonoBehaviour
 	{
 		if( m_CoLoadImage != null )
 		{
+			m_CoLoadImage = LoadMatsuImage( );
 			StartCoroutine( m_CoLoadImage );
 		}
 	}
