@@ -44,7 +44,10 @@ public class UIOpsEventWindow : ConfirmWindowBase
 
 	private IEnumerator CoLoadBanner()
 	{
-		m_BannerLoadOperation = ResourceUtility.LoadEventBannerPrefab(m_EventId, true);
+		if (m_BannerLoadOperation == null)
+		{
+			m_BannerLoadOperation = ResourceUtility.LoadEventBannerPrefab(m_EventId, true);
+		}
 		yield return m_BannerLoadOperation;
 		GameObject prefab = m_BannerLoadOperation.GetAsset<GameObject>();
 
@@ -120,7 +123,10 @@ public class UIOpsEventWindow : ConfirmWindowBase
 			yield break;
 		}
 
-		info.iconLoadOperation = ResourceUtility.LoadItemIcon(m_LoadItemIconIDList[(int)info.matsuType - 1]);
+		if (info.iconLoadOperation == null)
+		{
+			info.iconLoadOperation = ResourceUtility.LoadItemIcon(m_LoadItemIconIDList[(int)info.matsuType - 1]);
+		}
 		yield return info.iconLoadOperation;
 
 		GameObject prefab = info.iconLoadOperation.GetAsset<GameObject>();
@@ -135,9 +141,10 @@ public class UIOpsEventWindow : ConfirmWindowBase
 	private void OnEnable()
 	{
 		// Each enumerator clears itself when done, so only loads that have not finished are
-		// resumed.
+		// started again.
 		if (coLoadBanner != null)
 		{
+			coLoadBanner = CoLoadBanner();
 			StartCoroutine(coLoadBanner);
 		}
 
@@ -145,6 +152,7 @@ public class UIOpsEventWindow : ConfirmWindowBase
 		{
 			if (info.coIconLoad != null)
 			{
+				info.coIconLoad = CoLoadItemIcon(m_EventItemInfoList.IndexOf(info));
 				StartCoroutine(info.coIconLoad);
 			}
 		}
