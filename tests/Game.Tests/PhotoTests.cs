@@ -126,6 +126,18 @@ public class PhotoTests
 	}
 
 	[Fact]
+	public void WithArOffTurningTheCameraKeepsThePlainBackground()
+	{
+		Detail();
+		UIPlaceUiPhoto screen = Screen(Open());
+		screen.arToggle.isOn = true;
+		screen.arToggle.isOn = false;
+		screen.insideCameraToggle.isOn = true;
+		Assert.False(screen.arBackground.gameObject.activeSelf);
+		Assert.True(screen.normalBackground.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void CharacterIsDraggedAndPinchedAndThePhotoCopyFollows()
 	{
 		Detail();
