@@ -139,6 +139,33 @@ public class ItemTests : System.IDisposable
 	}
 
 	[Fact]
+	public void TheItemTabLeftAndTakenAgainWhileAnIconLoadsShowsItOnceAndReleasesItOnLeaving()
+	{
+		BattleTests.TutorialBattle();
+		Menu(UIOpsMenuWindow.ButtonId.Item);
+		Assert.True(GameRun.UntilScene(SceneId.ItemList));
+		ItemListManager list = Object.FindObjectOfType<ItemListManager>();
+		List<ItemListNode> nodes = GameRun.Field<List<ItemListNode>>(list, "m_ItemDataList");
+		Assert.True(GameRun.Until(() => nodes.Count > 0));
+		// Another tab and back before the first node's icon has loaded.
+		Toggle tab = GameRun.Field<Toggle>(list, "m_TabItem");
+		Assert.False(GameRun.Field<bool>(nodes[0], "m_isLoadIcon"));
+		Assert.NotNull(GameRun.Field<System.Collections.IEnumerator>(nodes[0], "m_CoIconLoad"));
+		tab.isOn = false;
+		tab.isOn = true;
+		Assert.True(GameRun.Until(() => nodes.Count > 1 && GameRun.Field<GameObject>(nodes[0], "m_LoadItemIcon") != null));
+		GameRun.Until(() => false, 0.5f);
+		Assert.Equal(1, GameRun.Field<GameObject>(nodes[0], "m_ItemIconRoot").transform.childCount);
+
+		string icon = System.IO.Path.Combine(ResourceUtility.ITEM_ICON_PATH, ResourceUtility.GetItemIconAssetName(nodes[0].ItemData.itemData.icon_id));
+
+		FadedIn();
+		Tap(Object.FindObjectOfType<UIItemListManager>(), "m_BackBtn");
+		Assert.True(GameRun.UntilScene(SceneId.Ops));
+		Assert.False(GameRun.Field<Dictionary<string, ResourceManager.ResourceData>>(ResourceManager.instance, "m_ResourceDataTable").ContainsKey(icon));
+	}
+
+	[Fact]
 	public void ADtxSetOnABoxOpensItOnceWalkedAndTheBoxAnimationShowsTheOriginalDtx()
 	{
 		BattleTests.TutorialBattle();
