@@ -562,7 +562,7 @@ public class JiisikiListManager : MonoBehaviour
         // still being created.
         foreach (var ownItem in Singleton<GameDataManager>.instance.GetOwnItemList())
         {
-            if (ownItem.num > 0 && ownItem.itemData.item_type == 4)
+            if (ownItem.num > 0 && ownItem.itemData != null && ownItem.itemData.item_type == 4)
             {
                 m_NoItemText.SetActive(false);
                 return;
@@ -628,7 +628,15 @@ public class JiisikiListManager : MonoBehaviour
         var itemDataList = Singleton<GameDataManager>.instance.GetOwnItemList();
         // Sorts the shared owned-item list in place by master order, which also reorders it for
         // other users of GetOwnItemList.
-        itemDataList.Sort((x, y) => { return x.itemData.order - y.itemData.order; });
+        itemDataList.Sort((x, y) =>
+        {
+            // Rows with no master data go last; the loop below skips them.
+            if (x.itemData == null || y.itemData == null)
+            {
+                return (x.itemData == null ? 1 : 0) - (y.itemData == null ? 1 : 0);
+            }
+            return x.itemData.order - y.itemData.order;
+        });
 
         foreach (var JiisikiData in itemDataList)
         {
