@@ -1630,7 +1630,7 @@ public class GameDataManager : calvonor.Singleton<GameDataManager>
 		foreach(OwnItemData itemData in m_OwnItemList)
 		{
 			//	アイテム数取得時は時化識(大)は除外する
-			if(itemData.itemData.item_type!=(int)ItemType.Jiisiki)
+			if(itemData.itemData==null || itemData.itemData.item_type!=(int)ItemType.Jiisiki)
 			{
 				ret += itemData.num;
 			}
@@ -1663,7 +1663,7 @@ public class GameDataManager : calvonor.Singleton<GameDataManager>
 		int ret = 0;
 		foreach(OwnItemData itemData in m_OwnItemList)
 		{
-			if(itemData.itemData.item_type==(int)ItemType.Jiisiki)
+			if(itemData.itemData!=null && itemData.itemData.item_type==(int)ItemType.Jiisiki)
 			{
 				ret += itemData.num;
 			}
