@@ -162,7 +162,8 @@ public class JiisikiListNode : MonoBehaviour
 
     public void StartLoadIcon()
     {
-        if (!m_isLoadIcon)
+        // A load that is still pending is left to finish.
+        if (!m_isLoadIcon && m_CoIconLoad == null)
         {
             m_CoIconLoad = CoLoadMatsuImage();
             // When inactive, the enumerator is kept and OnEnable starts it later.
@@ -179,11 +180,16 @@ public class JiisikiListNode : MonoBehaviour
     /// <returns></returns>
     private IEnumerator CoLoadMatsuImage()
     {
-        m_LoadIconOperation = ResourceUtility.LoadItemIcon(m_JiisikiData.itemData.icon_id);
+        // A load cut short by a disable is waited on again rather than requested a second time.
+        if (m_LoadIconOperation == null)
+        {
+            m_LoadIconOperation = ResourceUtility.LoadItemIcon(m_JiisikiData.itemData.icon_id);
+        }
         yield return m_LoadIconOperation;
         var prefab = m_LoadIconOperation.GetAsset<GameObject>();
         if (prefab == null)
         {
+            m_CoIconLoad = null;
             yield break;
         }
         var clone = Instantiate(prefab, m_JiisikiIconRoot.transform, false);
@@ -198,6 +204,7 @@ public class JiisikiListNode : MonoBehaviour
     {
         if (m_CoIconLoad != null)
         {
+            m_CoIconLoad = CoLoadMatsuImage();
             StartCoroutine(m_CoIconLoad);
         }
     }
