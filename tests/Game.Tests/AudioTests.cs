@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Audio (job 21): AudioManager made by CommonObject, its BGM and SE channels found under the prefab's
+/// Audio: AudioManager made by CommonObject, its BGM and SE channels found under the prefab's
 /// roots; the BGM handed between two channels with a fade as the scenes change; SE channels in turn and
 /// PlaySeObject stopping the sound it played. (Volumes saved in options and applied at boot: OptionTests.)
 /// </summary>

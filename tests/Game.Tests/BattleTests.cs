@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Janken battle (job 7) and the battle result (job 8), through the Battle scene's main (BattleMain) as
+/// Janken battle and the battle result, through the Battle scene's main (BattleMain) as
 /// the start joins it: a matsu tapped on the Ops map opens the battle; each turn the player drags a card
 /// onto the battle area, the AI (drawing each card alike) plays one of its two and the turn is judged;
 /// a capture shows the result scene, escapes and the player's escape go back to the map; the rescue and

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 10, character list and detail: the list from the Ops footer with its rate, icons, sort menu
+/// Character list and detail: the list from the Ops footer with its rate, icons, sort menu
 /// and saved order, the detail and its way back, and the detail's dispatch with its GPS and area checks.
 /// </summary>
 [Collection("Server")]

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Data setup (job 5): with a player known to the server, the DataSetup scene's controller downloads
+/// Data setup: with a player known to the server, the DataSetup scene's controller downloads
 /// master_info and every master table, caches each one, and asks for the Ops scene; a later update
 /// takes the cached tables and downloads again only what it cannot read; a failed update goes back to
 /// the title.

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Footer navigation (job 20): FooterManager, made by CommonObject, shown on the main scenes and hidden on
+/// Footer navigation: FooterManager, made by CommonObject, shown on the main scenes and hidden on
 /// the title; its buttons load the scenes they name through a fade; the button of the scene shown does nothing.
 /// </summary>
 [Collection("Server")]

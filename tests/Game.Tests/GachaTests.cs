@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Gacha (job 15): the Gacha scene from the Ops menu, the list, the confirmation, gacha/draw_gacha, the
+/// Gacha: the Gacha scene from the Ops menu, the list, the confirmation, gacha/draw_gacha, the
 /// reveal and the result; the draws refused on the client (too few coins, a full jiisiki box) and by the server.
 /// </summary>
 [Collection("Server")]

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 9, Hello Walk dispatch: the map from the Ops footer, a slot filled from the character list and
+/// Hello Walk dispatch: the map from the Ops footer, a slot filled from the character list and
 /// detail (hellowalk/set_dispatch_matsu), a walk to a tapped point (start_dispatch_matsu), the slot
 /// button's taps, the map's limits, a finger drag and a pinch of the map, buying an extra slot, and a
 /// slot the server rejects.

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Items (job 11): the item list reached from the Ops menu, a skill item used, a DTX set on a box and
+/// Items: the item list reached from the Ops menu, a skill item used, a DTX set on a box and
 /// the box opened, jiisiki used (here, far away, out of the walk area), their notice and their recycling.
 /// </summary>
 [Collection("Server")]

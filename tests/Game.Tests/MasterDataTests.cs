@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Master data (jobs 5, 6, 9): MasterDataManager downloads the tables as DataSetup does (UpdateData, from
+/// Master data: MasterDataManager downloads the tables as DataSetup does (UpdateData, from
 /// a small loopback server of the test's own rows), then its lookups answer the ops, dispatch and event
 /// screens; GameDataManager sums the skill effects that the ops requests and the dispatch walk use.
 /// </summary>

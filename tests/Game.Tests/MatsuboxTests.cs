@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Box opening (job 12): a box with a DTX walked far enough is opened from the item list (ops/open_dtx),
+/// Box opening: a box with a DTX walked far enough is opened from the item list (ops/open_dtx),
 /// and the MatsuBoxAnim scene plays MatsuboxAnimController's states through MatsuboxAnimManager,
 /// UIMatsuboxPochittona (the button) and UIMatsuboxExplpsion (the burst) to the matsu it held. The result
 /// scenes (a capture's, the box's) release the matsu's prefab and background when left.

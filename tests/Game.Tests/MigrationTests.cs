@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Account migration (job 4): a code issued in Options for player A and taken over on the title of a new
+/// Account migration: a code issued in Options for player A and taken over on the title of a new
 /// install through the migration windows; a wrong code and a cancel leave the new install as it was.
 /// </summary>
 [Collection("Server")]

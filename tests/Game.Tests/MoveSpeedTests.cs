@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// GPS walk (job 6, MoveSpeedManager) on the phone: the game sent to the background starts the background
+/// GPS walk (MoveSpeedManager) on the phone: the game sent to the background starts the background
 /// GPS plug-in (BgGps stand-in), and back in front the walk that it logged is sent with gpsinfo/update.
 /// </summary>
 [Collection("Server")]

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using Xunit;
 
 /// <summary>
-/// The network layer (job 22): NetworkManager sends a request through NetworkClient and WWW, and hands
+/// The network layer: NetworkManager sends a request through NetworkClient and WWW, and hands
 /// the parsed answer to its callback; NetworkClient reads the HTTP code from the status line.
 /// </summary>
 public class NetworkTests

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Ops map walk (job 6): OpsMain, OpsManager, MapObjectManager/Requester/Generater with the server
+/// Ops map walk: OpsMain, OpsManager, MapObjectManager/Requester/Generater with the server
 /// stand-in's targets around the GPS position; a box taken on the map (ops/get_mbox) through a tap that
 /// TouchManager reports; the event banner and window, the menu and its notice icon, the GPS alert.
 /// </summary>

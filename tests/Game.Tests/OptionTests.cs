@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Options (job 17): the Option scene reached from the footer's profile; volumes, vibration
+/// Options: the Option scene reached from the footer's profile; volumes, vibration
 /// and camera reverse saved on Back and applied at the next boot; name and favourite changed through the
 /// option dialogs (cool times lock the buttons); links through WebviewManager; back to the title.
 /// </summary>

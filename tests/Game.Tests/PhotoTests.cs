@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Photo (job 18): the character detail's camera button opens PhotoShoot over the back camera's feed;
+/// Photo: the character detail's camera button opens PhotoShoot over the back camera's feed;
 /// a shot is kept as a PNG in the cache while the save dialog previews it; the back button's end dialog
 /// closes it; the camera, upside-down and AR toggles; the character moved and pinched (ImageTouchControl).
 /// </summary>

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Present box (job 13): reached from the profile; present/list, one present received, all received,
+/// Present box: reached from the profile; present/list, one present received, all received,
 /// presents that do not fit in the item box, a present gone from the server; back to the profile.
 /// </summary>
 [Collection("Server")]

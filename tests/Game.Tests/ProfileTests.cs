@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Profile (job 14): the profile reached from the Ops menu shows the player, player/get_result and
+/// Profile: the profile reached from the Ops menu shows the player, player/get_result and
 /// player/get_notification; its back button returns to the Ops menu.
 /// </summary>
 [Collection("Server")]

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Push notifications (job 25): CommonObject makes the PushNotificationManager (with its FelloPush) at
+/// Push notifications: CommonObject makes the PushNotificationManager (with its FelloPush) at
 /// boot; it lives on across scene loads, once.
 /// </summary>
 [Collection("Server")]

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Resources (job 24): ResourceManager, ResourceLoadOperation and ResourceUtility as the boot scene's
+/// Resources: ResourceManager, ResourceLoadOperation and ResourceUtility as the boot scene's
 /// CommonObject drives them each frame, with the AssetBundleManager stand-in (every asset a blank
 /// placeholder of the type asked): one operation a key, counted unloads, bundles after the frame's
 /// update and packaged assets at once; PictureLoader sharing one load and releasing it.

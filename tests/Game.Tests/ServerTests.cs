@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The game server stand-in (issue 7, stubs/GameServer) through the game's own code: NetworkManager with the
+/// The game server stand-in (stubs/GameServer) through the game's own code: NetworkManager with the
 /// API attributes and the check delegate CommonObject sets at boot, the k check of ATTR_PROTECT_S2C answers,
 /// and MasterDataManager.UpdateData downloading the master tables and taking them from its cache later.
 /// </summary>

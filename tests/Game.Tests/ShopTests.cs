@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Shop (job 16): the Shop scene from the Ops menu, its list (store products, then coin items), coin
+/// Shop: the Shop scene from the Ops menu, its list (store products, then coin items), coin
 /// purchases (shop/get_shop_item) and their limits, store purchases (billing answers unpaid; a paid or
 /// restored receipt goes to monetize/buy_product once).
 /// </summary>

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The start (Player's scene table) and the first jobs it runs: boot, title, registration of a new
+/// The start (Player's scene table) and what it runs first: boot, title, registration of a new
 /// player, data setup, the Ops scene; a returning player; the title without a server.
 /// </summary>
 [Collection("Server")]

@@ -5,7 +5,7 @@ using AndroidPlugins;
 using Xunit;
 
 /// <summary>
-/// Local storage (job 23): GameDataManager saves its data through StorageUtility and Crypter, encrypted,
+/// Local storage: GameDataManager saves its data through StorageUtility and Crypter, encrypted,
 /// and a fresh GameDataManager (the next start of the app) reads it back; a file it cannot decrypt
 /// does not load.
 /// </summary>

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Tutorial (job 19): the Ops map's first-play tutorial of a new player, its pages from the shipped
+/// Tutorial: the Ops map's first-play tutorial of a new player, its pages from the shipped
 /// message data (src/Resources/Tutorial), taps through to the end; the after-battle tutorial cleared on
 /// the server (player/clear_tutorial) and recorded in GameDataManager; the error dialog when the clear fails;
 /// the Hello Walk tutorial ending with its guide message (TutorialGuideMessage) and the first slot's arrow.

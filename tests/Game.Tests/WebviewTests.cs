@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Web view (job 26): WebviewManager, made by CommonObject at boot, opens a page in its WebviewWindow and
+/// Web view: WebviewManager, made by CommonObject at boot, opens a page in its WebviewWindow and
 /// loads it in the web view plug-in (WebViewObject stand-in) on the phone that the start plays; the
 /// screens' links are pages of this machine.
 /// </summary>

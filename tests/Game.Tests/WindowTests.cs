@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Xunit;
 
 /// <summary>
-/// Own managers (jobs 17, 22 and every screen): a window made by CommonObject opens and closes through
+/// Own managers (used by every screen): a window made by CommonObject opens and closes through
 /// WindowBase with its events in order; FadeManager runs its finish action once the fade has ended.
 /// </summary>
 public class WindowTests
