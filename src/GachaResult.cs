@@ -168,10 +168,10 @@ public class GachaResult : MonoBehaviour
             // レア度に応じて名前の背景を表示
             int matsuId = MasterDataManager.instance.GetJiisikiData(getItem.item_type_id).matsu_id;
             int rarity = MasterDataManager.instance.GetMatsuData( matsuId ).rarity;
-            m_NamePlate[(int)PlateType.Mob].plate.SetActive(rarity == 1);
-            m_NamePlate[(int)PlateType.SMob].plate.SetActive(rarity == 2);
-            m_NamePlate[(int)PlateType.Star].plate.SetActive(rarity == 3);
-            m_NamePlate[(int)PlateType.Secret].plate.SetActive(rarity == 4);
+            m_NamePlate[(int)PlateType.Mob].plate.SetActive(rarity == (int)MatsuRarity.Mob);
+            m_NamePlate[(int)PlateType.SMob].plate.SetActive(rarity == (int)MatsuRarity.SuperMob);
+            m_NamePlate[(int)PlateType.Star].plate.SetActive(rarity == (int)MatsuRarity.Star);
+            m_NamePlate[(int)PlateType.Secret].plate.SetActive(rarity == (int)MatsuRarity.Limited);
             m_NamePlate[(int)PlateType.Event].plate.SetActive(false);
 
             // 名前セット

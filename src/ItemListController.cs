@@ -81,7 +81,7 @@ public class ItemListController : MonoBehaviour
             JiisikiData useJisikiData = MasterDataManager.instance.GetJiisikiData(useItemData.item_type_id);
 
             // 次シーンID設定
-            SceneId nextScene = useJisikiData.type == 1 ? 
+            SceneId nextScene = useJisikiData.type == (int)JiisikiType.Remote ? 
                 SceneId.HelloWalk : SceneId.Ops;
 
             // じしき使用演出開始

@@ -74,7 +74,7 @@ public class ItemUseWindow : ConfirmWindowBase
         }
 
         // 使用できないアイテムの場合はOKボタンを無効化
-        if ((!isBattle && ownItemData.itemData.item_type == 3) || ownItemData.item_id == dtxItemID)
+        if ((!isBattle && ownItemData.itemData.item_type == (int)ItemType.Janken) || ownItemData.item_id == dtxItemID)
         {
             m_OKBtn.interactable = false;
             m_DisabledBtn.SetActive(!m_OKBtn.interactable);

@@ -238,7 +238,7 @@ public class JiisikiListManager : MonoBehaviour
         }
 
         // Only type 2 items are tied to an area; every other usable item needs no GPS.
-        if (dataJiisiki.type != 2)
+        if (dataJiisiki.type != (int)JiisikiType.Local)
         {
             return true;
         }
@@ -409,7 +409,7 @@ public class JiisikiListManager : MonoBehaviour
                 // Repeats the area check of CheckUseJiisiki, since the player may have moved
                 // between tap and confirm; again an outside position is replaced by the nearest
                 // area's centre.
-                if (JiisikiData.type == 2)
+                if (JiisikiData.type == (int)JiisikiType.Local)
                 {
                     string errorText = null;
                     if (!Singleton<GpsManager>.instance.isRunning && !m_ForcedUseGps)
@@ -562,7 +562,7 @@ public class JiisikiListManager : MonoBehaviour
         // still being created.
         foreach (var ownItem in Singleton<GameDataManager>.instance.GetOwnItemList())
         {
-            if (ownItem.num > 0 && ownItem.itemData != null && ownItem.itemData.item_type == 4)
+            if (ownItem.num > 0 && ownItem.itemData != null && ownItem.itemData.item_type == (int)ItemType.Jiisiki)
             {
                 m_NoItemText.SetActive(false);
                 return;
@@ -645,7 +645,7 @@ public class JiisikiListManager : MonoBehaviour
                 continue;
             }
 
-            if (JiisikiData.itemData.item_type == 4)
+            if (JiisikiData.itemData.item_type == (int)ItemType.Jiisiki)
             {
                 GameObject icon = Instantiate(m_IconNode);
                 JiisikiListNode node = icon.GetComponent<JiisikiListNode>();

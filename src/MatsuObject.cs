@@ -102,7 +102,7 @@ public class MatsuObject : MapObject {
     public bool isLowRarity {
         get {
             if ( m_MatsuData == null ) return false;
-            return (m_MatsuData.rarity == 1) || (m_MatsuData.rarity == 2);
+            return (m_MatsuData.rarity == (int)MatsuRarity.Mob) || (m_MatsuData.rarity == (int)MatsuRarity.SuperMob);
         }
     }
 
@@ -110,7 +110,7 @@ public class MatsuObject : MapObject {
     public bool isHighwRarity {
         get {
             if ( m_MatsuData == null ) return false;
-            return (m_MatsuData.rarity == 3) || (m_MatsuData.rarity == 4);
+            return (m_MatsuData.rarity == (int)MatsuRarity.Star) || (m_MatsuData.rarity == (int)MatsuRarity.Limited);
         }
     }
 

@@ -780,7 +780,7 @@ public class PresentBoxManager : MonoBehaviour
             ItemData itemTempData = Singleton<MasterDataManager>.instance.GetItemData(itemID);
 
             //時式か
-            if (itemTempData.item_type == 4)
+            if (itemTempData.item_type == (int)ItemType.Jiisiki)
             {
                 //所持時式数が最大を超えないか
                 if (m_HaveJiisikiNum + presentData.num > max_own_jiisiki_num)
