@@ -263,7 +263,7 @@ public class BattleCardAction : MonoBehaviour {
             // Only the pointer's change since the last frame is applied, so the card keeps its
             // offset from where it was grabbed.
             Vector3 diff = nowPos - prevPos;
-            transform.localPosition += (Vector3)diff;
+            transform.localPosition += diff;
 
             prevPos = nowPos;
             yield return new WaitForEndOfFrame();

@@ -184,7 +184,7 @@ public class CharaIcon : MonoBehaviour
 				yield break;
 			}
 
-			GameObject icon = (GameObject)Instantiate(prefab, m_MatsuIconRoot.transform, false);
+			GameObject icon = Instantiate(prefab, m_MatsuIconRoot.transform, false);
 			
 			//未入手は白黒
 			if(matsuData.rank == 0){

@@ -129,7 +129,7 @@ public class DetailWinControl : WindowBase
 
 
         // レアリティに応じてBG切り替え
-        var CharBGObj = GameObject.Instantiate(CharaBG[(int)calvonor.Singleton<MasterDataManager>.instance.GetMatsuData(matsuId).rarity-1]);
+        var CharBGObj = GameObject.Instantiate(CharaBG[calvonor.Singleton<MasterDataManager>.instance.GetMatsuData(matsuId).rarity-1]);
         CharBGObj.transform.SetParent(CharaBGRoot.transform, false);
 
         var cBg = CharBGObj.GetComponent<CharaDitailBg>();

@@ -30,7 +30,7 @@ public class DispatchButtonController : MonoBehaviour
     {
         for(int i = 0; i < dispatchButtonRootList.Count; i++)
         {
-            DispatchBtn btnObj = (DispatchBtn)Instantiate(prefabDispatchBtn, dispatchButtonRootList[i], false);
+            DispatchBtn btnObj = Instantiate(prefabDispatchBtn, dispatchButtonRootList[i], false);
             // The button's idx is its position in the list, so GetDispatchBtn(no) and
             // SelectFrame(no) use the same slot numbers.
             btnObj.idx = i;

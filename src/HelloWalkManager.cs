@@ -279,7 +279,7 @@ public class HelloWalkManager : calvonor.SingletonMono<HelloWalkManager>
 		// The object is instantiated before the info check, so when the info is missing an object
 		// named "Unknown ..." stays under the root while null is returned. The other Create*
 		// methods follow the same order.
-		DispatchMarker marker = (DispatchMarker)GameObject.Instantiate(dispatchMarkerPrefab, dispatchMarkerRoot, false);
+		DispatchMarker marker = GameObject.Instantiate(dispatchMarkerPrefab, dispatchMarkerRoot, false);
 
 		HakenManager.HakenInfo info = hakenMgr.GetInfo(mark.hakenIdx);
 		if (info == null) {
@@ -304,7 +304,7 @@ public class HelloWalkManager : calvonor.SingletonMono<HelloWalkManager>
 	/// </summary>
 	public MarkerController CreateTargetMarker(SoltazoMarker mark)
 	{
-		TargetMarker marker = (TargetMarker)GameObject.Instantiate(targetMarkerPrefab, targetMarkerRoot, false);
+		TargetMarker marker = GameObject.Instantiate(targetMarkerPrefab, targetMarkerRoot, false);
 
 		TargetManager.TargetInfo info = targetMgr.GetInfo(mark.targetId);
 		if (info == null) {
@@ -326,7 +326,7 @@ public class HelloWalkManager : calvonor.SingletonMono<HelloWalkManager>
 	/// </summary>
 	public MarkerController CreateFlagMarker(SoltazoMarker mark)
 	{
-		FlagControl marker = (FlagControl)GameObject.Instantiate(flagPrefab, goalMarkerRoot, false);
+		FlagControl marker = GameObject.Instantiate(flagPrefab, goalMarkerRoot, false);
 
 		HakenManager.HakenInfo info = hakenMgr.GetInfo(mark.hakenIdx);
 		if (info == null) {
@@ -349,7 +349,7 @@ public class HelloWalkManager : calvonor.SingletonMono<HelloWalkManager>
 	/// </summary>
 	public MarkerController CreateGuideMarker(SoltazoMarker mark)
 	{
-		GuideControl marker = (GuideControl)GameObject.Instantiate(guidePrefab, guideMarkerRoot, false);
+		GuideControl marker = GameObject.Instantiate(guidePrefab, guideMarkerRoot, false);
 
 		HakenManager.HakenInfo info = hakenMgr.GetInfo(mark.hakenIdx);
 		if (info == null) {
@@ -379,7 +379,7 @@ public class HelloWalkManager : calvonor.SingletonMono<HelloWalkManager>
 	/// </summary>
 	public MarkerController CreateRangeMarker(SoltazoMarker mark)
 	{
-		RangeMarker marker = (RangeMarker)GameObject.Instantiate(rangeMarkerPrefab, rangeMarkerRoot, false);
+		RangeMarker marker = GameObject.Instantiate(rangeMarkerPrefab, rangeMarkerRoot, false);
 
 		HakenManager.HakenInfo info = hakenMgr.GetInfo(mark.hakenIdx);
 		if (info == null) {
@@ -718,7 +718,7 @@ public class HelloWalkManager : calvonor.SingletonMono<HelloWalkManager>
 	/// </summary>
 	public void RequestSetDispatchMatsu(int matu_id, int sel_id, double lat, double lng)
 	{
-		var matsuData = (OwnMatsuData)GameDataManager.instance.GetOwnMatsuDataFromMatsuId(matu_id);
+		var matsuData = GameDataManager.instance.GetOwnMatsuDataFromMatsuId(matu_id);
 		if (matsuData == null) {
 			return;
 		}

@@ -80,7 +80,7 @@ public class JiisikiUseEffect : MonoBehaviour
     public void SetLoadIcomImage(GameObject iconObj)
     {
         Instantiate(iconObj, m_ItemIconRoot.transform, false);
-        var clone = (GameObject)Instantiate(iconObj, m_ItemIconEffectRoot.transform, false);
+        var clone = Instantiate(iconObj, m_ItemIconEffectRoot.transform, false);
         var image = clone.transform.GetComponent<Image>();
         // Each call gets its own copy of the material, so changes made by the effect do not touch
         // the shared asset.

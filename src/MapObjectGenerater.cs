@@ -41,7 +41,7 @@ public class MapObjectGenerater : MonoBehaviour
             return null;
         }
 
-        var go = GameObject.Instantiate(m_MatsuPrefab) as GameObject;
+        var go = GameObject.Instantiate(m_MatsuPrefab);
         go.transform.parent = m_MatsuParent;
         go.name = i_data.id + "_" + i_data.matsu_id + "_" + i_data.type;
 
@@ -75,7 +75,7 @@ public class MapObjectGenerater : MonoBehaviour
             return null;
         }
 
-        var go = GameObject.Instantiate(m_MatsuBoxPrefab) as GameObject;
+        var go = GameObject.Instantiate(m_MatsuBoxPrefab);
         go.transform.parent = m_MatsuBoxParent;
         go.name = i_data.id + "_" + i_data.mbox_id;
 
@@ -95,7 +95,7 @@ public class MapObjectGenerater : MonoBehaviour
             return null;
         }
 
-        var go = GameObject.Instantiate(m_SpotPrefab) as GameObject;
+        var go = GameObject.Instantiate(m_SpotPrefab);
         go.transform.parent = m_SpotParent;
         go.name = i_data.id + "_" + i_data.kind_cd;
 

@@ -223,7 +223,7 @@ public class MapObjectRequester : MonoBehaviour
 
 				// currReqTime is lastReqExpireTime minus requestMatsuTime. For example, 100 - 0 =
 				// 100, which is >= 100, so it counts as expired.
-				m_MatsuInfo.currReqTime	= (int)m_MatsuInfo.lastReqExpireTime - calvonor.Singleton<GameDataManager>.instance.requestMatsuTime;
+				m_MatsuInfo.currReqTime	= m_MatsuInfo.lastReqExpireTime - calvonor.Singleton<GameDataManager>.instance.requestMatsuTime;
 				if(IsOverReqTime(m_MatsuInfo.currReqTime, m_MatsuInfo.lastReqExpireTime) == true)
 				{
 					// The distance is reset only when a request is actually sent. While too many
@@ -359,7 +359,7 @@ public class MapObjectRequester : MonoBehaviour
 			if(m_MBoxInfo.isRequesting == false)
 			{
 				// This uses the same expiry arithmetic as the Matsu check, with requestMBoxTime.
-				m_MBoxInfo.currReqTime = (int)m_MBoxInfo.lastReqExpireTime - calvonor.Singleton<GameDataManager>.instance.requestMBoxTime;
+				m_MBoxInfo.currReqTime = m_MBoxInfo.lastReqExpireTime - calvonor.Singleton<GameDataManager>.instance.requestMBoxTime;
 				if(IsOverReqTime(m_MBoxInfo.currReqTime, m_MBoxInfo.lastReqExpireTime) == true)
 				{
 					m_MBoxInfo.moveDistance = 0.0f;

@@ -34,16 +34,16 @@ public class MapTextureController : MonoBehaviour {
             // Copies the shared material assets once, so later changes affect only these copies;
             // the flag stops repeat calls from copying the copies again.
             if(!this.isInstantiated){
-                clouds = GameObject.Instantiate(clouds) as Material;
-                building = GameObject.Instantiate(building) as Material;
-                ground = GameObject.Instantiate(ground) as Material;
-                park = GameObject.Instantiate(park) as Material;
-                road = GameObject.Instantiate(road) as Material;
-                roadSide = GameObject.Instantiate(roadSide) as Material;
-                path = GameObject.Instantiate(path) as Material;
-                pathSide = GameObject.Instantiate(pathSide) as Material;
-                rail = GameObject.Instantiate(rail) as Material;
-                waterSide = GameObject.Instantiate(waterSide) as Material;
+                clouds = GameObject.Instantiate(clouds);
+                building = GameObject.Instantiate(building);
+                ground = GameObject.Instantiate(ground);
+                park = GameObject.Instantiate(park);
+                road = GameObject.Instantiate(road);
+                roadSide = GameObject.Instantiate(roadSide);
+                path = GameObject.Instantiate(path);
+                pathSide = GameObject.Instantiate(pathSide);
+                rail = GameObject.Instantiate(rail);
+                waterSide = GameObject.Instantiate(waterSide);
                 this.isInstantiated = true;
             }
         }

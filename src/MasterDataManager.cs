@@ -199,7 +199,7 @@ public class MasterDataManager : calvonor.Singleton<MasterDataManager>
         // default.
         cfgBattleCardChangeNum = this.GetConfigInt("BattleCardChangeNum", 5);
         // The default is 10 km/h expressed in m/s: 10 * 1000 / 3600 = 2.777...
-        cfgGpsLimitSpeed = this.GetConfigDouble("GpsLimitSpeed", (double)(10.0 * 1000.0 / 3600.0));
+        cfgGpsLimitSpeed = this.GetConfigDouble("GpsLimitSpeed", 10.0 * 1000.0 / 3600.0);
         cfgGpsSpeedOverLimitRate = this.GetConfigFloat("GpsSpeedOverLimitRate", 100.0f);
         // With the default limit of 100, this gives ceil(100 / 5) = 20, so the penalty fills from
         // 0 to the limit in 5 minutes.
@@ -226,8 +226,8 @@ public class MasterDataManager : calvonor.Singleton<MasterDataManager>
         cfgMboxRequiredDistance_2 = this.GetConfigInt("MboxRequiredDistance_2", 5000);
         cfgMboxRequiredDistance_3 = this.GetConfigInt("MboxRequiredDistance_3", 10000);
         // The default is 0.125 km written in metres, which is 125 m.
-        cfgCaptureRangeOps = this.GetConfigDouble("CaptureRangeOps", (double)(0.125 * 1000.0));
-        cfgCaptureRangeHw = this.GetConfigDouble("CaptureRangeHw", (double)(0.125 * 1000.0));
+        cfgCaptureRangeOps = this.GetConfigDouble("CaptureRangeOps", 0.125 * 1000.0);
+        cfgCaptureRangeHw = this.GetConfigDouble("CaptureRangeHw", 0.125 * 1000.0);
         // The default is 100 * 1000 = 100000 m.
         cfgGetTargetRangeHw = this.GetConfigInt("GetTargetRangeHw", 100 * 1000);
         cfgMaxOwnItemNumLimit = this.GetConfigInt("MaxOwnItemNumLimit", 2000);
