@@ -144,8 +144,7 @@ public class PresentBoxNode : MonoBehaviour
         }
 
         //オブジェクト生成
-        Object clone = Instantiate(prefab, m_PresentIconRoot.transform, false);
-        m_LoadPresentIcon = (GameObject)clone;
+        m_LoadPresentIcon = Instantiate(prefab, m_PresentIconRoot.transform, false);
 
     }
     //------------------------------------------
