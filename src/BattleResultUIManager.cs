@@ -198,7 +198,6 @@ public class BattleResultUIManager : calvonor.SingletonMono<BattleResultUIManage
 
     public void SetNameBase(OwnMatsuData i_data)
     {
-        OwnMatsuData ownMatsuData = i_data;
         MatsuData matsuData = i_data.matsuData;
         var nameBase = GetNameBase(matsuData.rarity);
         if(nameBase != null)

@@ -26,9 +26,6 @@ public class CharaIconNone : MonoBehaviour
 	public void SetIconID(int IconID, int matsuID )
 	{
 		m_IconID = IconID;
-		// The stored ID is 0-based; the value shown would be 1-based, but the text is disabled
-		// here.
-		int text = m_IconID + 1;		//0番目の文字が0になってしまうため、１足して表示する
 		m_IconIDText.enabled = false ;
 	}
 }

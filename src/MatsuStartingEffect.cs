@@ -176,7 +176,6 @@ using UnityEngine.Events;
 		{
 			float	elapsedTime = 0.0f;
 			Color	currColor = i_image.color;
-			Color	targetColor = i_target;
 
 			while (elapsedTime < i_time)
 			{
