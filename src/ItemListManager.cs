@@ -206,7 +206,7 @@ public class ItemListManager : MonoBehaviour
 
             // Item type 4 is never listed; SetDispNoItemText skips the same type, so the empty
             // text matches the list.
-            if(itemData.itemData.item_type == 4)
+            if(itemData.itemData.item_type == (int)ItemType.Jiisiki)
             {
                 continue;
             }
@@ -415,7 +415,7 @@ public class ItemListManager : MonoBehaviour
         {
             // Reads current data rather than the nodes, so it stays right after a node is hidden.
             // The digital-currency row is not counted here.
-            if(data.num > 0 && data.itemData != null && data.itemData.item_type != 4)
+            if(data.num > 0 && data.itemData != null && data.itemData.item_type != (int)ItemType.Jiisiki)
             {
                 m_NoItemText.SetActive(false);
                 return;

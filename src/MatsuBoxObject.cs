@@ -175,7 +175,7 @@ public class MatsuBoxObject : MapObject
 			});
 
 			// SE
-			if ( m_MatsuBoxData.type == 4 ) { MapObjectManager.instance.PlaySe( SeId.OPS_TAP_MBOX_FOR_DTX ); }
+			if ( m_MatsuBoxData.type == (int)MboxType.Dtx ) { MapObjectManager.instance.PlaySe( SeId.OPS_TAP_MBOX_FOR_DTX ); }
 			else { MapObjectManager.instance.PlaySe( SeId.OPS_TAP_MBOX ); }
 		}
 
@@ -190,7 +190,7 @@ public class MatsuBoxObject : MapObject
 	{
 		// 種類に応じてズーム条件を設定
 		TutorialType tutType = TutorialType.None;
-		if ( m_MatsuBoxData.type == 4 ) { tutType = TutorialType.DTX; }
+		if ( m_MatsuBoxData.type == (int)MboxType.Dtx ) { tutType = TutorialType.DTX; }
 		else { tutType = TutorialType.MatsuBox; }
 
 		// 実施の有無確認
@@ -232,7 +232,7 @@ public class MatsuBoxObject : MapObject
 		int maxNum = 0;
 
 		// 松の所持率
-		if ( m_MatsuBoxData.type == 4 ) 
+		if ( m_MatsuBoxData.type == (int)MboxType.Dtx ) 
 		{
 			haveNum = GameDataManager.instance.GetOwnMboxList().Count;
 			maxNum = MasterDataManager.instance.cfgMaxOwnMboxNum;
@@ -253,7 +253,7 @@ public class MatsuBoxObject : MapObject
 		}
 
 		// 松宝て箱の場合は別処理
-		if ( m_MatsuBoxData.type == 3 )
+		if ( m_MatsuBoxData.type == (int)MboxType.AdMovie )
 		{
 			// 動画広告が再生可能でない
 			if(!AdfurikunManager.instance.isPreparedMovieReward)
