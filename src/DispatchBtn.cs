@@ -289,7 +289,7 @@ public class DispatchBtn : MonoBehaviour
         if (isDisp) {
             // The arrow is created once on first display and then only shown or hidden afterwards.
             if (tutorialArrow == null) {
-                tutorialArrow = GameObject.Instantiate(tutorialArrowPrefab, tutorialArrowRoot, false) as GameObject;
+                tutorialArrow = GameObject.Instantiate(tutorialArrowPrefab, tutorialArrowRoot, false);
             }
             tutorialArrow.SetActive(true);
         } else {

@@ -164,8 +164,7 @@ public class ItemListNode : MonoBehaviour
         }
 
         // Instantiate
-        Object clone = Instantiate(prefab, m_ItemIconRoot.transform, false);
-        m_LoadItemIcon = (GameObject)clone;
+        m_LoadItemIcon = Instantiate(prefab, m_ItemIconRoot.transform, false);
         m_isLoadIcon = true;
         m_CoIconLoad = null;
     }

@@ -192,8 +192,7 @@ public class JiisikiListNode : MonoBehaviour
             m_CoIconLoad = null;
             yield break;
         }
-        var clone = Instantiate(prefab, m_JiisikiIconRoot.transform, false);
-        m_LoadJiisikiIcon = (GameObject)clone;
+        m_LoadJiisikiIcon = Instantiate(prefab, m_JiisikiIconRoot.transform, false);
         // The flag is set only on success. A missing prefab leaves it false, so a later
         // StartLoadIcon tries again.
         m_isLoadIcon = true;

@@ -74,7 +74,7 @@ public class PictureLoader : MonoBehaviour
 		{
 			// The instance keeps the loader's local layout because world position is not
 			// preserved.
-			m_Object = (GameObject)Instantiate(prefab, transform, false);
+			m_Object = Instantiate(prefab, transform, false);
 		}
 
 		m_CoLoad = null;

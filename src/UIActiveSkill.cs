@@ -98,7 +98,7 @@ public class UIActiveSkill : MonoBehaviour
 			GameObject prefab = info.loadOperation.GetAsset<GameObject>();
 			if (prefab != null)
 			{
-				info.obj = (GameObject)Instantiate(prefab, m_IconRoot, false);
+				info.obj = Instantiate(prefab, m_IconRoot, false);
 			}
 		}
 
