@@ -56,12 +56,10 @@ public class MapObjectManager : SingletonMono<MapObjectManager>
         float db = (b.transform.position - origin).sqrMagnitude;
         if(da < db) { return -1; }
         if(da > db) { return 1; }
-        {
-            int aid = a.transform.GetInstanceID();
-            int bid = b.transform.GetInstanceID();
-            if(aid > bid) { return -1; }
-            if(aid < bid) { return 1; }
-        }
+        int aid = a.transform.GetInstanceID();
+        int bid = b.transform.GetInstanceID();
+        if(aid > bid) { return -1; }
+        if(aid < bid) { return 1; }
 
         return 0;
     }
