@@ -486,7 +486,7 @@ public class MatsuBoxObject : MapObject
 				else
 				{
 					// インジケータ終了
-					NetworkIndicator.instance.Undisp( () => { OnDialogClosed(); } );
+					NetworkIndicator.instance.Undisp( OnDialogClosed );
 				}
 			});
 	}
