@@ -49,7 +49,7 @@ namespace UnityEngine
 		/// <summary>Length.</summary>
 		public float magnitude
 		{
-			get { return (float)Math.Sqrt(x * x + y * y + z * z); }
+			get { return (float)Math.Sqrt(sqrMagnitude); }
 		}
 
 		/// <summary>Squared length.</summary>
