@@ -120,6 +120,7 @@ public class CharaDetailController : MonoBehaviour
                         GotoNextScene(SceneId.HelloWalk);
                     });
                 };
+                window.Open();
             }
         }
     }

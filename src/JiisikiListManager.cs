@@ -32,8 +32,8 @@ public class JiisikiListManager : MonoBehaviour
     [Tooltip("じきしきリサイクルウィンドウ")]
     private JiisikiRecycleWindow m_JiisikiRecycleWindow;//じきしきリサイクルウィンドウ
     /// <summary>
-    /// Instance of the recycle window, created on first use and then reused; OpenUseJiisikiWindow
-    /// also checks it and opens nothing once it exists.
+    /// Instance of the recycle window while it is open (a closed window is destroyed);
+    /// OpenUseJiisikiWindow opens nothing while it is open.
     /// </summary>
     private JiisikiRecycleWindow m_DispJiisikiRecycleWindow;
 
@@ -287,6 +287,7 @@ public class JiisikiListManager : MonoBehaviour
                     OpenUseJiisikiWindow(ownItem.item_id, lat, lng);
                 };
             };
+            window.Open();
             return false;
         }
     }
@@ -299,8 +300,8 @@ public class JiisikiListManager : MonoBehaviour
     /// <param name="lng"></param>
     public void OpenUseJiisikiWindow(int itemId, double lat, double lng)
     {
-        // Checks the recycle window, not the use window, so no use window opens once the recycle
-        // window has been created.
+        // Checks the recycle window, not the use window, so no use window opens while the recycle
+        // window is open.
         if (m_DispJiisikiRecycleWindow == null)
         {
             m_DispJiisikiUseWindow = GameObject.Instantiate<JiisikiUseWindow>(m_JiisikiUseWindow);
@@ -324,7 +325,7 @@ public class JiisikiListManager : MonoBehaviour
         SingletonMono<AudioManager>.instance.PlaySe(SeId.SYS_DECIDE, false);
         if (m_DispJiisikiRecycleWindow == null)
         {
-            // Created once and reused; the recycle window is given the same icon and node lists as
+            // Created when none is open; the recycle window is given the same icon and node lists as
             // this screen.
             m_DispJiisikiRecycleWindow = GameObject.Instantiate<JiisikiRecycleWindow>(m_JiisikiRecycleWindow);
 

@@ -164,6 +164,7 @@ public class CharaTests
 		Input.location.SetPosition(34.69f, 135.50f);
 		dispatch.onClick.Invoke();
 		OutOfRangeDispatchConfirmWindow confirm = GameRun.Opened<OutOfRangeDispatchConfirmWindow>();
+		Assert.Equal(WindowBase.ANIM_TRIGGER_OPEN, GameRun.Field<Animator>(confirm, "m_Animator").lastTrigger);
 		confirm.OnCancel();
 		GameRun.Until(() => false, 1f);
 		Assert.Equal((int)SceneId.CharaDetail, Host.currentScene);

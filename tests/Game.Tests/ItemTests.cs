@@ -285,7 +285,9 @@ public class ItemTests : System.IDisposable
 		Input.location.Start();
 		Input.location.SetPosition(35.0f, 139.0f);
 		Tap(nodes[0], "m_IconBtn");
-		GameRun.Opened<OutOfRangeJiisikiConfirmWindow>().OnOk();
+		OutOfRangeJiisikiConfirmWindow confirm = GameRun.Opened<OutOfRangeJiisikiConfirmWindow>();
+		Assert.Equal(WindowBase.ANIM_TRIGGER_OPEN, GameRun.Field<Animator>(confirm, "m_Animator").lastTrigger);
+		confirm.OnOk();
 		GameRun.Press<JiisikiUseWindow>("m_OKBtn");
 		Assert.True(GameRun.UntilScene(SceneId.Ops));
 		// The centre of the stand-in's one walk area (35.6-35.8, 139.6-139.9).
