@@ -447,11 +447,9 @@ public class MoveSpeedManager : calvonor.SingletonMono<MoveSpeedManager> {
     if (result != NetworkClient.Result.Success || res.err_no != 0) {
       if (!string.IsNullOrEmpty(error)) {
         Debug.LogWarning("Gpsinfo Update Failed!! : " + error);
-        return;
       }
+      return;
     }
-    // The return above only happens when an error text is present. A failure with an empty error
-    // still reaches this line.
     GameDataManager.instance.SetDispatchMatsuList(res.dispatch_matsus, false);
   }
 
