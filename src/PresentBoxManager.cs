@@ -249,6 +249,12 @@ public class PresentBoxManager : MonoBehaviour
         //リストの中から受け取りたいプレゼントを検索
         var presentData = m_PresentNodeList.Find(x => x.Node.PresentData.id == presentID);
 
+        // IsBuyable adds to the held counts, so each check starts from what is held now: a receive
+        // that failed or was refused leaves nothing behind.
+        m_HaveItemNum     = Singleton<GameDataManager>.instance.GetHaveItemNum();
+        m_HaveDtxNum      = Singleton<GameDataManager>.instance.GetHaveDtxNum();
+        m_HaveJiisikiNum  = Singleton<GameDataManager>.instance.GetHaveJiisikiNum();
+
         //プレゼントを受け取れるか
         if (IsBuyable(presentData.Node.PresentData))
         {
@@ -396,7 +402,11 @@ public class PresentBoxManager : MonoBehaviour
                 // the top.
                 m_PresentDataList.Insert(0, res.own_present);
                 // CreateNode returns null when the reward has num of zero or less.
-                CreateNode(res.own_present).transform.SetSiblingIndex(0);
+                var node = CreateNode(res.own_present);
+                if (node != null)
+                {
+                    node.transform.SetSiblingIndex(0);
+                }
             }
             
             //プレゼントの数の各テキスト表示を更新
@@ -418,6 +428,10 @@ public class PresentBoxManager : MonoBehaviour
         //一括受け取りで使うリストを初期化
         m_RequestIDList.Clear();
         m_NotGetPresentNodeList.Clear();
+        // The held counts start from what is held now, as for a single receive.
+        m_HaveItemNum     = Singleton<GameDataManager>.instance.GetHaveItemNum();
+        m_HaveDtxNum      = Singleton<GameDataManager>.instance.GetHaveDtxNum();
+        m_HaveJiisikiNum  = Singleton<GameDataManager>.instance.GetHaveJiisikiNum();
 
         //プレゼント一つ一つを確認して受け取れるものと受け取れないものを分けてリストに入れる
         foreach (var list in m_PresentNodeList)
@@ -640,7 +654,11 @@ public class PresentBoxManager : MonoBehaviour
             {
                 // Each reward goes to index 0, so the last one in own_presents ends up on top.
                 m_PresentDataList.Insert(0, data);
-                CreateNode(data).transform.SetSiblingIndex(0);
+                var node = CreateNode(data);
+                if (node != null)
+                {
+                    node.transform.SetSiblingIndex(0);
+                }
             }
 
             //プレゼントの数の各テキスト表示を更新

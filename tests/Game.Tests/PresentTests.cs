@@ -118,4 +118,32 @@ public class PresentTests : System.IDisposable
 		Assert.True(GameRun.Until(() => Nodes().Count == 0));
 		Assert.Equal("0", Count(box));
 	}
+
+	[Fact]
+	public void AllReceivedAgainAfterAPresentGoneFromTheServerTakesWhatFitsTheBox()
+	{
+		GameRun.RegisterNewPlayer();
+		Assert.True(GameRun.UntilScene(SceneId.Ops, 60f));
+		PresentBoxManager box = OpenBox(3);
+		// Room for the one DTX present and no more.
+		System.Reflection.PropertyInfo maxDtx = typeof(MasterDataManager).GetProperty("cfgMaxOwnDtxNum");
+		int max = MasterDataManager.instance.cfgMaxOwnDtxNum;
+		maxDtx.SetValue(MasterDataManager.instance, GameDataManager.instance.GetHaveDtxNum() + 1);
+		try
+		{
+			ReqPresentOpenPresent take = new ReqPresentOpenPresent();
+			take.own_present_id = Nodes().Find(n => n.PresentData.item_id == CommonDefaines.ITEM_ID_COIN).PresentData.id;
+			ItemTests.Request<ResPresentOpenPresent>("present/open_present", take);
+
+			GameRun.Field<Button>(box, "m_AllReceiveBtn").onClick.Invoke();
+			Assert.StartsWith("受け取り期限を過ぎている", DialogText());
+			CloseItemGet("以下のプレゼントを受け取りました");
+			Assert.True(GameRun.Until(() => Nodes().Count == 0));
+			Assert.Equal("0", Count(box));
+		}
+		finally
+		{
+			maxDtx.SetValue(MasterDataManager.instance, max);
+		}
+	}
 }
